@@ -1,0 +1,32 @@
+// Stand-in for Boo.Lang's runtime helpers: GenericGenerator<T>, GenericGeneratorEnumerator<T> (the state machine base) and Hash.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Boo.Lang
+{
+    public abstract class GenericGenerator<T> : IEnumerable<T>
+    {
+        public abstract IEnumerator<T> GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public abstract class GenericGeneratorEnumerator<T> : IEnumerator<T>
+    {
+        protected T _current;
+        public int _state;
+        public T Current { get { return _current; } }
+        object IEnumerator.Current { get { return _current; } }
+        public abstract bool MoveNext();
+        public void Reset() { _state = 0; _current = default(T); }
+        public void Dispose() { }
+        protected bool Yield(int state, T value) { _state = state; _current = value; return true; }
+        protected bool YieldDefault(int state) { _state = state; _current = default(T); return true; }
+    }
+
+    [Serializable]
+    public class Hash : Hashtable
+    {
+        public Hash() { }
+    }
+}
