@@ -1,0 +1,8 @@
+// Stand-in for the Upsight (PlayHaven) Android SDK's purchase resolution enum.
+public enum UpsightAndroidPurchaseResolution
+{
+    Bought,
+    Cancelled,
+    Error,
+    Failed
+}
