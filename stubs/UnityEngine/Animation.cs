@@ -51,14 +51,12 @@ namespace UnityEngine
         public AnimationState this[string name] { get { foreach (AnimationState s in states) if (s.name == name) return s; return null; } }
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
         public int GetClipCount() { return states.Count; }
-        public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
         public void AddClip(AnimationClip clip, string newName)
         {
             AnimationState s = this[newName];
             if (s == null) states.Add(s = new AnimationState { name = newName });
             s.clip = clip;
         }
-        public void RemoveClip(string clipName) { states.RemoveAll(s => s.name == clipName); }
 
         public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }

@@ -22,7 +22,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public Component[] GetComponents(Type type) { return go.GetComponents(type); }
         public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
         public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }

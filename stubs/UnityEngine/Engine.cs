@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static string pendingLevel;
         static List<Component> queue = new List<Component>();
         static int building;
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         public static void Reset()
         {
@@ -159,7 +159,7 @@ namespace UnityEngine
         // --- components and messages ---
         internal static MethodInfo Method(Type t, string name, int argc)
         {
-            string key = t.AssemblyQualifiedName + ":" + name + ":" + argc;
+            var key = (t, name, argc);
             MethodInfo m;
             if (methods.TryGetValue(key, out m)) return m;
             for (Type k = t; m == null && k != null && k != typeof(MonoBehaviour); k = k.BaseType)

@@ -67,11 +67,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type) { return Collect<Component>(type, false, true, false).ToArray(); }
         public T[] GetComponents<T>() where T : Component { return Collect<T>(typeof(T), false, true, false).ToArray(); }
         public Component GetComponentInChildren(Type type)

@@ -68,8 +68,6 @@ namespace UnityEngine
         public bool Create() { return created = true; }
         public bool IsCreated() { return created; }
         public void Release() { created = false; }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
     public class Mesh : Object

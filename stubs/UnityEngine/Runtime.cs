@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static float dt = Engine.frameTime;
         public static float time { get { return (float)t; } }
         public static float deltaTime { get { return dt; } }
-        public static float smoothDeltaTime { get { return dt; } }
         public static float unscaledDeltaTime { get { return Engine.frameTime; } }
         public static float realtimeSinceStartup { get { return (float)real; } }
         public static float timeSinceLevelLoad { get { return (float)(t - levelStart); } }
@@ -42,7 +41,6 @@ namespace UnityEngine
         public static float value { get { return (float)rng.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
-        public static Vector2 insideUnitCircle { get { double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); } }
     }
 
     public sealed class Input
@@ -86,7 +84,7 @@ namespace UnityEngine
     {
         public static string loadedLevelName { get; internal set; } = "";
         public static bool isLoadingLevel { get { return Engine.pendingLevel != null; } }
-        public static string persistentDataPath { get { return Engine.dataPath; } }
+        public static string persistentDataPath { get { System.IO.Directory.CreateDirectory(Engine.dataPath); return Engine.dataPath; } }
         public static string dataPath { get { return Engine.dataPath; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
@@ -142,7 +140,6 @@ namespace UnityEngine
     {
         public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef"; } }
         public static string deviceModel { get { return "Engine stand-in"; } }
-        public static string deviceName { get { return "stand-in"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 }
