@@ -73,14 +73,14 @@ public partial class GlobalObj : MonoBehaviour
         while (!IAP.RestoreFinished())
             yield return null;
         Debug.Log("Restore Finished");
-        // ERROR formats the error into the localized text; any state other than ERROR or OK leaves
-        // the message empty, so no result dialog is shown.
+        // RESTORE_ERROR formats the error into the localized text; any state other than RESTORE_ERROR
+        // or RESTORE_OK leaves the message empty, so no result dialog is shown.
         switch (IAP.restoreState)
         {
-            case IAP.RestoreState.ERROR:
+            case IAP.RestoreState.RESTORE_ERROR:
                 finalMsg = string.Format(LocMgr.GetText("#PURCHASE_FAILED"), IAP.lastRestoreError);
                 break;
-            case IAP.RestoreState.OK:
+            case IAP.RestoreState.RESTORE_OK:
                 finalMsg = LocMgr.GetText("#RESTORE_OK");
                 break;
             default:
@@ -554,9 +554,9 @@ public partial class GlobalObj : MonoBehaviour
         HideWarning();
         var num = 0;
         var profile = SaveData.instance.CurrentProfile();
-        SaveData.instance.CurrentProfile().AddStat(Profile.StatVariable.STAT_GAME_END, 1);
+        SaveData.instance.CurrentProfile().AddStat((int)Profile.Stat.ASSAULT_COUNT, 1);
         if (win)
-            SaveData.instance.CurrentProfile().AddStat(Profile.StatVariable.STAT_GAME_WIN, 1);
+            SaveData.instance.CurrentProfile().AddStat((int)Profile.Stat.ASSAULT_VICTORY_COUNT, 1);
         ShowBoosterMgr(false);
         AudioMgr.instance.StopAllLoops();
         if (win)

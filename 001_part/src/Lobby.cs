@@ -322,8 +322,8 @@ public class Lobby : MonoBehaviour
 			profile.selectedBooster[slot] = (Profile.Booster)booster_index;
 			boosterSlot[slot].SetIcon(booster_index, BoosterIconAdjust.BoosterPlacement.LOBBY);
 		} else {
-			profile.selectedBooster[slot] = Profile.Booster.NONE;
-			boosterSlot[slot].SetIcon((int)Profile.Booster.NONE, BoosterIconAdjust.BoosterPlacement.LOBBY);
+			profile.selectedBooster[slot] = Profile.Booster.COUNT;
+			boosterSlot[slot].SetIcon((int)Profile.Booster.COUNT, BoosterIconAdjust.BoosterPlacement.LOBBY);
 			}
 
 		// The chosen booster changes what the other slots may offer, so they are marked to
@@ -570,7 +570,7 @@ public class Lobby : MonoBehaviour
 		
 		for (int i = 0; i < profile.selectedBooster.Length; i++)
 		{
-			if (profile.selectedBooster[i] != Profile.Booster.NONE)
+			if (profile.selectedBooster[i] != Profile.Booster.COUNT)
 			{
 				GlobalObj.instance.SendKontagentEvent("game_start", profile.selectedBooster[i].ToString(), payments);
 				sentCount++;

@@ -36,9 +36,9 @@ public class NewProjectileAvailable : HudTutorial
         PrincessTalk();
         // The full four-line dialogue plays only the first time; the flag is saved before the text
         // so it is not replayed on later visits.
-        if (!profile.GetTutorial(Profile.Tutorial.NEW_PROJECTILE_TUTORIAL))
+        if (!profile.GetTutorial(Profile.Tutorial.NEW_PROJECTILE))
         {
-            SaveData.instance.CurrentProfile().OnTutorial(Profile.Tutorial.NEW_PROJECTILE_TUTORIAL, true);
+            SaveData.instance.CurrentProfile().OnTutorial(Profile.Tutorial.NEW_PROJECTILE, true);
             yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_01"))) as Coroutine);
             PrincessTalk();
             yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_02"))) as Coroutine);

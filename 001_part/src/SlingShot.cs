@@ -302,9 +302,9 @@ public class SlingShot : MonoBehaviour {
     public virtual void ForceFocusSlignshot()
     {
         float depth = Fortress.instance.GetPos().y;
-        // A negative maxSlingshotRangeOverride means no override, and the profile's RANGE upgrade
+        // A negative maxSlingshotRangeOverride means no override, and the profile's SLINGSHOT_RANGE_MULT upgrade
         // is used instead.
-        var hspeed = SceneDefs.instance.maxSlingshotRangeOverride < 0 ? Profile.GetData(Profile.Improvement.RANGE) : SceneDefs.instance.maxSlingshotRangeOverride;
+        var hspeed = SceneDefs.instance.maxSlingshotRangeOverride < 0 ? Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT) : SceneDefs.instance.maxSlingshotRangeOverride;
         // Uses the full-pull factor, 6 * 1 = 6, so the one-shot focus always frames the maximum
         // range rather than the current pull.
         float computedLength = 6 * ComputeLaunchFactor(fMaxSlingshotLength);
@@ -395,12 +395,12 @@ public class SlingShot : MonoBehaviour {
                 // actually fire.
                 float computedLength = ComputeLaunchFactor(maxSwingAmplitude);
                 float computedMaxLength = 6 * computedLength;
-                float speed = computedMaxLength * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.RANGE);
+                float speed = computedMaxLength * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT);
                 speed = Rock.ProcessLaunchSpeed(speed, pNewRock == null ? rockType : pNewRock.rockType);
                 Vector3 velo = new Vector3(vSwingAxis.x * -1, vSwingAxis.y, 0).normalized;
                 velo *= speed;
                 float coordtime = 0;
-                float maxCoordTime = Mathf.Lerp(minDrawTime, maxDrawTime, computedLength) * Profile.GetData(Profile.Improvement.DRAW);
+                float maxCoordTime = Mathf.Lerp(minDrawTime, maxDrawTime, computedLength) * Profile.GetData(Profile.Improvement.TRACE_LENGTH_MULT);
                 float timeDelta = maxCoordTime / autoFocusSampleCount;
                 int i;
                 Vector3 dummy = Vector3.zero;
@@ -568,7 +568,7 @@ public class SlingShot : MonoBehaviour {
             if (userData)
             {
               float useT = 6 * ComputeLaunchFactor(maxSwingAmplitude);
-              float speed = useT * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.RANGE);
+              float speed = useT * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT);
               speed = Rock.ProcessLaunchSpeed(speed, pNewRock == null ? rockType : pNewRock.rockType);
               userData.Launch(new Vector3(vSwingAxis.x, vSwingAxis.y, 0).normalized * speed);
               // pNewRockBody is used here without a check. It is assigned from the same rock in
@@ -578,7 +578,7 @@ public class SlingShot : MonoBehaviour {
               pNewRockBody = null;
 
               Profile.Stat rockStat = Rock.rockTypeStat[(int)userData.rockType];
-              if (rockStat != Profile.Stat.ROCK_TYPE_COUNT)
+              if (rockStat != Profile.Stat.COUNT)
                   SaveData.instance.CurrentProfile().AddStat((int)rockStat, 1);
               SaveData.instance.AddRockTotalStat(1);
 
@@ -591,10 +591,10 @@ public class SlingShot : MonoBehaviour {
                   // Harmless rocks add half heat, 0.125 with the default perRockHeat.
                   if (userData.Harmless()) heat *= 0.5f;
                   // Heat first cools by the time since the last shot times cooldownFactor, scaled
-                  // by the HEAT_REDUCTION upgrade. The shot's heat is then added and the result
+                  // by the GUNNER_OVERHEAT upgrade. The shot's heat is then added and the result
                   // clamped to 0..1. With the defaults (0.25 per rock, cooldown 0.25/s), four
                   // rocks fired at once reach 1.0, and heat drops by 0.25 for each second idle.
-                  currentHeat = Mathf.Clamp01(currentHeat - (time - lastRockTime) * cooldownFactor * Profile.GetData(Profile.Improvement.HEAT_REDUCTION) + heat);
+                  currentHeat = Mathf.Clamp01(currentHeat - (time - lastRockTime) * cooldownFactor * Profile.GetData(Profile.Improvement.GUNNER_OVERHEAT) + heat);
                   lastRockTime = time;
                   
                   if (currentHeat > overHeat)
@@ -850,7 +850,7 @@ public class SlingShot : MonoBehaviour {
     public virtual float ComputeLaunchFactor(float amp)
     {
         // At full length v is 1, so the factor is 1 and the launch speed is 6 * fRockLaunchSpeed *
-        // RANGE. With the default 6.0 and RANGE = 1 that is 36. A pull longer than
+        // SLINGSHOT_RANGE_MULT. With the default 6.0 and SLINGSHOT_RANGE_MULT = 1 that is 36. A pull longer than
         // fMaxSlingshotLength would give a factor above 1, but the drag code clamps the pull
         // before it gets here.
         float v = amp / fMaxSlingshotLength;
@@ -888,16 +888,16 @@ public class SlingShot : MonoBehaviour {
             {
                 float useT = ComputeLaunchFactor(mag);
                 float computedMaxLength = 6 * (useT);
-                float speed = computedMaxLength * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.RANGE);
+                float speed = computedMaxLength * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT);
                 speed = Rock.ProcessLaunchSpeed(speed, pNewRock == null ? rockType : pNewRock.rockType);
                 Vector3 velo = new Vector3(comp.x * -1, comp.y, 0).normalized;
                 velo *= speed; // velocity on components
                 float coordtime = 0;
                 // The preview duration is lerped from minDrawTime (at a zero pull factor) to
                 // maxDrawTime (at full pull). With the defaults a weak pull previews 3 s and a
-                // full pull 0.75 s, then it is scaled by the DRAW upgrade.
+                // full pull 0.75 s, then it is scaled by the TRACE_LENGTH_MULT upgrade.
                 float maxCoordTime = 
-                    Mathf.Lerp(minDrawTime, maxDrawTime, useT) * Profile.GetData(Profile.Improvement.DRAW);
+                    Mathf.Lerp(minDrawTime, maxDrawTime, useT) * Profile.GetData(Profile.Improvement.TRACE_LENGTH_MULT);
                 float timeDelta = maxCoordTime / drawSampleCount;
 
                 int i = 0;

@@ -460,6 +460,11 @@ public class Profile
         SetProperty((int)Property.COINS, coinCount);
     }
 
+    public int GetCoins()
+    {
+        return (int)property[(int)Property.COINS];
+    }
+
     //------------------------------------------------------------
     public bool Pay(int price)
     {

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BoosterIconAdjust : MonoBehaviour
+{
+	[System.Serializable]
+	public enum BoosterPlacement
+	{
+		LOBBY
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Button : MonoBehaviour
+{
+	public string buttonTag = string.Empty;
+	public int buttonType;
+}

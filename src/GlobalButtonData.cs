@@ -1,0 +1,6 @@
+[System.Serializable]
+public class GlobalButtonData
+{
+	public DropDownButtonData[] buttonData;
+	public int pressedButton = -1;
+}
