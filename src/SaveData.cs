@@ -11,6 +11,8 @@ public class SaveData : MonoBehaviour
 
 	public static string currentProfileKey = "currentProfile";
 
+	private const BindingFlags allFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
 	public Profile[] profile;
 	public int currentProfile = 0;
 
@@ -197,7 +199,7 @@ public class SaveData : MonoBehaviour
 		else
 		{
 			sb.Append('{');
-			foreach (FieldInfo f in Fields(o.GetType()))
+			foreach (FieldInfo f in o.GetType().GetFields(allFields))
 			{
 				sb.Append(f.Name).Append(':');
 				Write(sb, f.GetValue(o));
@@ -240,7 +242,7 @@ public class SaveData : MonoBehaviour
 			while (s[pos] != '}')
 			{
 				int colon = s.IndexOf(':', pos);
-				FieldInfo f = type.GetField(s.Substring(pos, colon - pos), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				FieldInfo f = type.GetField(s.Substring(pos, colon - pos), allFields);
 				pos = colon + 1;
 				if (f != null)
 					f.SetValue(o, Read(s, ref pos, f.FieldType, f.GetValue(o)));
@@ -273,15 +275,6 @@ public class SaveData : MonoBehaviour
 			else if (s[pos] == ']' || s[pos] == '}')
 				depth--;
 			pos++;
-		}
-	}
-
-	private static IEnumerable<FieldInfo> Fields(Type type)
-	{
-		foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-		{
-			if (!f.IsNotSerialized)
-				yield return f;
 		}
 	}
 }
