@@ -68,18 +68,28 @@ public class ButtonExMgr : MonoBehaviour
 		}
 	}
 
+	// The nearest collider under the pointer, seen through the HUD camera first and then the main
+	// camera; anything in front of a button (a tutorial's filter) blocks it.
 	ButtonEx GetButtonAtInput()
 	{
-		Camera cam = GlobalObj.instance && GlobalObj.instance.currentHudCam ? GlobalObj.instance.currentHudCam : Camera.main;
-		if (!cam)
-			return null;
+		Camera hudCam = GlobalObj.instance ? GlobalObj.instance.currentHudCam : null;
+		Camera[] cams = { hudCam, Camera.main };
 		RaycastHit hit = default(RaycastHit);
-		if (!Physics.Raycast(cam.ScreenPointToRay(GetInputPos()), out hit, Mathf.Infinity))
+		for (int i = 0; i < cams.Length; i++)
+		{
+			if (!cams[i] || !Physics.Raycast(cams[i].ScreenPointToRay(GetInputPos()), out hit, Mathf.Infinity))
+				continue;
+			ButtonEx button = hit.transform.GetComponent(typeof(ButtonEx)) as ButtonEx;
+			if (button && Owns(button) && button.buttonActive)
+				return button;
 			return null;
-		ButtonEx button = hit.transform.GetComponent(typeof(ButtonEx)) as ButtonEx;
-		if (button && button.buttonMgr == this && button.buttonActive)
-			return button;
+		}
 		return null;
+	}
+
+	protected virtual bool Owns(ButtonEx button)
+	{
+		return button.buttonMgr == this;
 	}
 
 	// The handling every press shares: an inactive button is refused, an accepted press plays the

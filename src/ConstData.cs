@@ -37,6 +37,8 @@ public class ConstData : MonoBehaviour
 		public StarStaticData[] starData;
 		public InGameTheme theme;
 		public bool offerRate;
+		// the boosters the lobby may not select for this level; null allows all
+		public Profile.Booster[] disabledBoosters;
 	}
 
 	[Serializable]
@@ -52,6 +54,7 @@ public class ConstData : MonoBehaviour
 	{
 		public int reward;
 		public InGameTheme theme;
+		public Profile.Booster[] disabledBoosters;
 	}
 
 	[Serializable]
@@ -176,7 +179,8 @@ public class ConstData : MonoBehaviour
 		new ChallengeStaticData { reward = 300, theme = InGameTheme.DUSK },
 		new ChallengeStaticData { reward = 400, theme = InGameTheme.FOG },
 		new ChallengeStaticData { reward = 500, theme = InGameTheme.NIGHT },
-		new ChallengeStaticData { reward = 750, theme = InGameTheme.RANDOM }
+		// the last challenge is fought without door repairs
+		new ChallengeStaticData { reward = 750, theme = InGameTheme.RANDOM, disabledBoosters = new Profile.Booster[] { Profile.Booster.FORTRESS_REPAIR_BOOSTER } }
 	};
 
 	public EndlessAssaultStaticData[] endlessAssaultData =

@@ -137,7 +137,10 @@ public enum PauseReason
 [System.Serializable]
 public enum ShopMode
 {
-	BOOSTER_MODE
+	BOOSTER_MODE,
+	IMPROVEMENT_MODE,
+	PROJECTILE_MODE,
+	GOLD_MODE
 }
 
 [System.Serializable]

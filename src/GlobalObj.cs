@@ -68,6 +68,8 @@ public partial class GlobalObj : MonoBehaviour
 	public bool victoryDropDownShown;
 	public int consecutiveDefeats;
 	public Shop shop;
+	public ButtonEx shopShortcut;
+	public int shopReminderDefeats = 3;
 
 	// HUD
 	public HudCamera hudCamera;
@@ -470,10 +472,14 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 16");
 	}
 
+	// The boosters the current level or challenge does not allow; null allows all.
 	public virtual Profile.Booster[] GetDisableBoosters()
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		if (IsChallenge())
+			return ConstData.instance.challengeData[currentChallenge].disabledBoosters;
+		if (!IsEndlessAssault() && currentStageIndex >= 0 && currentLevelIndex >= 0)
+			return ConstData.instance.GetAssaultData(currentStageIndex, currentLevelIndex).disabledBoosters;
+		return null;
 	}
 
 	public virtual void StartMenuPlanksHide()
@@ -520,8 +526,9 @@ public partial class GlobalObj : MonoBehaviour
 
 	public virtual void HideDropDown()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		dropDownMenuState = DropDownMenuState.DISABLED;
+		if (dropDown)
+			dropDown.SetActive(false);
 	}
 
 	public virtual void InitDialog(string text, DialogButtonConfig conf)
@@ -634,20 +641,31 @@ public partial class GlobalObj : MonoBehaviour
 
 	public virtual void ShowTitleBar(bool b)
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		menuPlankData.ShowTitle(b);
 	}
 
 	public virtual void ShowBriefingPlanks()
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		SetHudMode(HudMode.BRIEFING);
 	}
 
+	// "Loading" under the HUD root fades in while the lobby fades out, and goes once the lobby is gone.
 	public virtual void FadeinLoading()
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		Transform loading = hudRoot ? hudRoot.Find("Loading") : null;
+		if (loading)
+			StartCoroutine(DoFadeLoading(loading.gameObject));
+	}
+
+	public virtual IEnumerator DoFadeLoading(GameObject loading)
+	{
+		loading.SetActive(true);
+		iTween.ColorTo(loading, new Hashtable { { "a", 1f }, { "time", 0.33f }, { "ignoretimescale", true } });
+		while (Lobby.instance)
+			yield return null;
+		iTween.ColorTo(loading, new Hashtable { { "a", 0f }, { "time", 0.33f }, { "ignoretimescale", true } });
+		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
+		loading.SetActive(false);
 	}
 
 	public virtual void DestroyLobby()
@@ -656,63 +674,120 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 4");
 	}
 
+	// From the select screens, where the HUD may be off.
 	public virtual void OnShowShop(ShopType type)
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		if (currentHudCam)
+			SetHudRootActive(true);
+		OnShopHit(type);
 	}
 
 	public virtual void OnShopHit(ShopType type)
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		OnShopHit(type, ShopMode.BOOSTER_MODE);
 	}
 
+	// One shop at a time, under the HUD root; the shortcut is locked while it is open. The first
+	// time the player can pay for something, the shop tutorial explains it.
 	public virtual void OnShopHit(ShopType type, ShopMode mode)
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		if (shop != null)
+			return;
+		GameObject go = new GameObject("Shop");
+		if (hudRoot)
+		{
+			go.layer = hudRoot.gameObject.layer;
+			go.transform.parent = hudRoot;
+		}
+		shop = go.AddComponent(typeof(Shop)) as Shop;
+		shop.Init(type, mode);
+		if (shopShortcut)
+			shopShortcut.buttonActive = false;
+		if (Shop.ShowShopTut())
+		{
+			OnShopTut();
+			if (hudTut)
+			{
+				hudTut.Initialize(false);
+				hudTut.OnTutorial();
+			}
+		}
 	}
 
+	// The shop scales out in real time and goes; a lobby shop hands back to the lobby.
 	public virtual IEnumerator OnCloseShop()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		Shop closing = shop;
+		if (closing == null)
+			yield break;
+		shop = null;
+		iTween.ScaleTo(closing.gameObject, new Hashtable { { "x", 0f }, { "y", 0f }, { "z", 0f }, { "time", 0.25f }, { "ignoretimescale", true } });
+		yield return StartCoroutine(Util.WaitForRealTime(0.25f));
+		Destroy(closing.gameObject);
+		UnlockShopShortcut();
+		RestoreLockCoins();
+		if (closing.shopType == ShopType.LOBBY_SHOP && Lobby.instance != null)
+			Lobby.instance.OnBackFromShop();
 	}
 
+	// Every shopReminderDefeats-th defeat in a row.
 	public virtual bool ShowShopReminder()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		return consecutiveDefeats > 0 && consecutiveDefeats % shopReminderDefeats == 0;
 	}
 
+	// The shop shortcut: a HUD button under the shortcut root showing the player's coins; its tag
+	// tells HudButtonMgr which shop it opens.
 	public virtual void InitializeShopShortcut(string tag)
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		InitializeHudButtonMgr();
+		if (shopShortcut == null)
+		{
+			Transform root = shopShortcutRoot ? shopShortcutRoot : hudRoot;
+			GameObject go = new GameObject("ShopShortcut");
+			go.layer = root.gameObject.layer;
+			go.transform.parent = root;
+			go.transform.localPosition = Vector3.zero;
+			go.AddComponent(typeof(BoxCollider));
+			shopShortcut = go.AddComponent(typeof(ButtonEx)) as ButtonEx;
+			GameObject coins = new GameObject("Coins");
+			coins.layer = go.layer;
+			coins.transform.parent = go.transform;
+			coins.transform.localPosition = new Vector3(0f, -0.8f, 0f);
+			coins.AddComponent(typeof(TextMesh));
+		}
+		shopShortcut.buttonTag = tag;
+		shopShortcut.SetButtonMgr(hudButtonMgr);
+		UnlockShopShortcut();
+		RestoreLockCoins();
 	}
 
 	public virtual void ShowShopShortcut(bool b)
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		if (b)
+			SetHudMode(HudMode.SHOP_SHORTCUT);
+		if (shopShortcut)
+			shopShortcut.gameObject.SetActive(b);
 	}
 
 	public virtual void DestroyShopShortcut()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		if (shopShortcut)
+			Destroy(shopShortcut.gameObject);
+		shopShortcut = null;
 	}
 
 	public virtual void UnlockShopShortcut()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		if (shopShortcut)
+			shopShortcut.buttonActive = true;
 	}
 
+	// The shortcut shows the coins the profile holds now.
 	public virtual void RestoreLockCoins()
 	{
-		// Job 7: shop
-		throw new System.NotImplementedException("job 7");
+		TextMesh coins = shopShortcut ? shopShortcut.GetComponentInChildren(typeof(TextMesh)) as TextMesh : null;
+		if (coins)
+			coins.text = SaveData.instance.CurrentProfile().GetCoins().ToString();
 	}
 }

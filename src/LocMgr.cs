@@ -29,7 +29,16 @@ public class LocMgr : MonoBehaviour
 		{"#NEW_PROJECTILE_TUT_01", "A new projectile is ready for your slingshot!"},
 		{"#NEW_PROJECTILE_TUT_02", "It comes into the basket now and then instead of a rock."},
 		{"#NEW_PROJECTILE_TUT_03", "Each one hits the vikings in its own way."},
-		{"#NEW_PROJECTILE_TUT_04", "Upgrade it in the shop to get it more often."}
+		{"#NEW_PROJECTILE_TUT_04", "Upgrade it in the shop to get it more often."},
+		{"#SHOP_CLOSE", "Close"},
+		{"#SHOP_BOOSTER_MODE", "Boosters"},
+		{"#SHOP_IMPROVEMENT_MODE", "Upgrades"},
+		{"#SHOP_PROJECTILE_MODE", "Projectiles"},
+		{"#SHOP_GOLD_MODE", "Gold"},
+		{"#SHOP_MAX", "max"},
+		{"#SHOP_BOUGHT", "Bought {0}."},
+		{"#SHOP_NO_COINS", "Not enough coins for {0}."},
+		{"#SHOP_IAP_FAILED", "{0}: {1}"}
 	};
 
 	public static string GetText(string key)

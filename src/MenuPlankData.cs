@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 // The plank menus of the HUD (settings, pause, level end...) and the mode they show.
 [System.Serializable]
@@ -27,6 +28,11 @@ public class MenuPlankData
 
 	public MenuPlankMode menuPlankMode = MenuPlankMode.PLANK_SETTINGS;
 	public GameObject planksDownPrefab;
+	// The level's title bar over the planks; tutorials scroll it up out of view.
+	public Transform title;
+	public float titleScrollOffset = 4f;
+	Vector3 titlePos;
+	bool titlePosKept;
 
 	public virtual void SetupMenuPlanks(MenuPlankMode mode)
 	{
@@ -52,9 +58,29 @@ public class MenuPlankData
 		throw new System.NotImplementedException("job 10");
 	}
 
+	// In real time, so it also scrolls while the game is paused.
 	public virtual void ScrollOutTitle()
 	{
-		// Job 11: tutorial overlays and hand
-		throw new System.NotImplementedException("job 11");
+		if (!title)
+			return;
+		KeepTitlePos();
+		iTween.MoveTo(title.gameObject, new Hashtable { { "y", titlePos.y + titleScrollOffset }, { "islocal", true }, { "time", 0.3f }, { "ignoretimescale", true } });
+	}
+
+	public virtual void ShowTitle(bool b)
+	{
+		if (!title)
+			return;
+		KeepTitlePos();
+		iTween.Stop(title.gameObject);
+		title.localPosition = titlePos;
+		title.gameObject.SetActive(b);
+	}
+
+	void KeepTitlePos()
+	{
+		if (!titlePosKept)
+			titlePos = title.localPosition;
+		titlePosKept = true;
 	}
 }

@@ -1,6 +1,9 @@
 using UnityEngine;
+using System.Text;
 
-// The text mesh inside a bounding box, with the size it must fit in.
+// The text mesh inside a bounding box. A line holds size / characterSize characters (13.5 / 0.2 is
+// 67); the text is wrapped at spaces into at most multiLineCount lines (0 counts as one), and
+// the characters shrink until it fits.
 [System.Serializable]
 public class ShopTextData
 {
@@ -21,7 +24,35 @@ public class ShopTextData
 
 	public virtual void SetText(string text)
 	{
-		if (main)
-			main.text = text;
+		if (!main)
+			return;
+		int maxLines = Mathf.Max(1, multiLineCount);
+		float charSize = fontSize;
+		string wrapped = Wrap(text, size / charSize);
+		while (wrapped.Split('\n').Length > maxLines && charSize > fontSize * 0.25f)
+		{
+			charSize *= 0.9f;
+			wrapped = Wrap(text, size / charSize);
+		}
+		main.text = wrapped;
+		main.characterSize = charSize;
+	}
+
+	static string Wrap(string text, float lineLength)
+	{
+		StringBuilder sb = new StringBuilder();
+		int lineStart = 0;
+		foreach (string word in text.Split(' '))
+		{
+			if (sb.Length > lineStart && sb.Length - lineStart + 1 + word.Length > lineLength)
+			{
+				sb.Append('\n');
+				lineStart = sb.Length;
+			}
+			else if (sb.Length > lineStart)
+				sb.Append(' ');
+			sb.Append(word);
+		}
+		return sb.ToString();
 	}
 }
