@@ -45,6 +45,8 @@ public class ConstData : MonoBehaviour
 		public LevelStaticData[] levelData;
 		public LockState lockState;
 		public int minStars;
+		// the stage's assault scene
+		public string sceneName;
 	}
 
 	[Serializable]
@@ -129,6 +131,7 @@ public class ConstData : MonoBehaviour
 	{
 		new StageStaticData
 		{
+			sceneName = "SpringAssault",
 			lockState = LockState.UNLOCKED,
 			minStars = 0,
 			levelData = new LevelStaticData[]

@@ -430,20 +430,20 @@ public partial class GlobalObj : MonoBehaviour
 
 	public virtual void InitializeEndlessAssaultMode()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		endlessAssaultDay = 0;
+		currentChallenge = -1;
 	}
 
+	// Endless assaults play on the first stage's assault scene.
 	public virtual void LoadEndlessFirstAssault()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		Application.LoadLevel(ConstData.instance.stageData[0].sceneName);
 	}
 
+	// Loads the current stage's assault scene; challenges, which have no stage, play on the first.
 	public virtual void RestartLevel()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		Application.LoadLevel(ConstData.instance.stageData[Mathf.Max(currentStageIndex, 0)].sceneName);
 	}
 
 	public virtual void OnLoadNextLevel()

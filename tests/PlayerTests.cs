@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class PlayerTests
+{
+	[Fact]
+	public void LevelOpensTheAssaultWithItsLobbyAndQuitSavesThroughGlobalObj()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		List<string> log = new List<string>();
+		Host.Boot(dir);
+		Engine.onLog += log.Add;
+		try
+		{
+			Assert.True(Host.Start("level", "3"));
+			Assert.Equal(ConstData.instance.stageData[0].sceneName, Application.loadedLevelName);
+			Assert.IsType<SpringScene>(SceneDefs.instance);
+			Assert.NotNull(Lobby.instance);
+			Assert.Equal(3, GlobalObj.instance.currentLevelIndex);
+			Assert.True(Host.Run("wait 0.5 # comment"));
+			Assert.DoesNotContain("OnApplicationQuit", log);
+
+			Assert.False(Host.Run("quit"));
+			Assert.Contains("OnApplicationQuit", log);
+			Assert.True(File.Exists(Path.Combine(dir, CustomPlayerPrefs.fileName)));
+		}
+		finally
+		{
+			Engine.onLog -= log.Add;
+			Directory.Delete(dir, true);
+		}
+	}
+
+	[Fact]
+	public void TapPressesTheBackButtonThroughTheHudCamera()
+	{
+		Host.Boot(null);
+		Assert.True(Host.Start("menu"));
+		GlobalObj.instance.ShowBackButton(true);
+		Assert.True(Host.Run("tap Nowhere"));
+		Assert.Equal("", GlobalObj.instance.currentLevel);
+
+		Assert.True(Host.Run("tap Back"));
+		Assert.Equal("StageSelect", GlobalObj.instance.currentLevel);
+	}
+}
