@@ -14,6 +14,9 @@ public static class Host
 	// what the first scene holds.
 	public static void Boot(string dataDir)
 	{
+		// A new run: the last run's billing listeners end with it, as when the app ends.
+		if (IAP.instance)
+			IAP.instance.Destroy();
 		Engine.Reset();
 		Engine.dataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "player-" + Path.GetRandomFileName());
 		Engine.sceneLoader = Scenes.Load;
