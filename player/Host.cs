@@ -198,7 +198,7 @@ public static class Host
 		{
 			Console.WriteLine("  " + c.GetType().Name);
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (!f.IsNotSerialized && !f.IsDefined(typeof(HideInInspector)))
+				if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsDefined(typeof(HideInInspector)))
 					Console.WriteLine("    " + f.Name + " = " + Show(f.GetValue(c), true));
 		}
 	}
