@@ -1,5 +1,5 @@
-// The host's part Unity plays: boots the first scene, starts a scene, and runs the player's
-// commands (see DESIGN.md, "The start: player/"). Tests drive the game through it.
+// The part Unity plays as the game's host: boots the first scene, starts a scene and runs the
+// player's commands (README, "Build, test, start"). Tests drive the game through it.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -24,8 +24,8 @@ public static class Host
 		global::Boot.FirstScene();
 	}
 
-	// menu | level N | endless | challenge N: GlobalObj's own methods pick the mode and level; the
-	// scene loads at the end of the frame run here.
+	// menu | level N | endless | challenge N: GlobalObj's own methods pick the mode and level. The
+	// scene loads (Awake) at the end of the frame run here; its Start comes with the next frame.
 	public static bool Start(string scene, params string[] args)
 	{
 		GlobalObj g = GlobalObj.instance;
