@@ -16,6 +16,7 @@ public static partial class Boot
 	// The prefab hooks run in prefab mode.
 	static partial void BuildHud(GlobalObj global);
 	static partial void BuildUiPrefabs(GlobalObj global);
+	static partial void BuildUiHud(GlobalObj global);
 	static partial void BuildAssaultPrefabs();
 
 	public static void FirstScene()
@@ -47,6 +48,7 @@ public static partial class Boot
 			rtt.SetActive(false);
 			Hud(g);
 			BuildHud(g);
+			BuildUiHud(g);
 		});
 		IAP.instance.Init();
 	}

@@ -9,7 +9,7 @@ public class Shop : ButtonExMgr
 {
 	public ShopType shopType;
 	public ShopMode shopMode;
-	public Vector3 position = new Vector3(0f, 4f, -2f);
+	public Vector3 position = new Vector3(0f, 3.5f, -0.5f);
 	public float itemSpacing = 1.2f;
 	public float textSize = 12f;
 	public float textFontSize = 0.3f;

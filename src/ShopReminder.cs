@@ -1,4 +1,11 @@
+using System.Collections;
+
+// Points at the shop after defeats in a row.
 [System.Serializable]
 public class ShopReminder : HudTutorial
 {
+	public override IEnumerator DoTutorial()
+	{
+		return DoLines(Profile.Tutorial.SHOP, "#SHOP_REMINDER_01");
+	}
 }

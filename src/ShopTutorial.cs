@@ -1,4 +1,11 @@
+using System.Collections;
+
+// Explains the shop the first time it opens with coins enough to buy.
 [System.Serializable]
 public class ShopTutorial : HudTutorial
 {
+	public override IEnumerator DoTutorial()
+	{
+		return DoLines(Profile.Tutorial.SHOP, "#SHOP_TUT_01", "#SHOP_TUT_02");
+	}
 }

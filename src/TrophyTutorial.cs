@@ -1,4 +1,11 @@
+using System.Collections;
+
+// Explains trophies when the first one is won.
 [System.Serializable]
 public class TrophyTutorial : HudTutorial
 {
+	public override IEnumerator DoTutorial()
+	{
+		return DoLines(Profile.Tutorial.TROPHY_TUTORIAL, "#TROPHY_TUT_01", "#TROPHY_TUT_02");
+	}
 }
