@@ -847,7 +847,7 @@ public class Profile
                             count++;
                         }
 
-                        if (revealedAssaults > sD.currentLevel)
+                        if (++revealedAssaults > sD.currentLevel)
                         {
                             return count;
                         }
@@ -1067,9 +1067,9 @@ public class Profile
             default:break;
         }
 
-        // Only levels at or after the stage's currentLevel report UNLOCKED; earlier ones report
+        // Only levels up to the stage's currentLevel report UNLOCKED; later ones report
         // WON_STARS_LOCKED.
-        return ((stageData[stageIndex].currentLevel > levelIndex) ? ConstData.LockState.WON_STARS_LOCKED : ConstData.LockState.UNLOCKED);
+        return ((stageData[stageIndex].currentLevel < levelIndex) ? ConstData.LockState.WON_STARS_LOCKED : ConstData.LockState.UNLOCKED);
     }
 
     public void InitChallengeData()
@@ -1093,7 +1093,7 @@ public class Profile
         // count to zero.
         if (challengeAttempt == null || challengeAttempt.Length != challenge.Length)
         {
-            challengeAttempt = new int[ConstData.instance.challengeData.Length];
+            challengeAttempt = new int[challenge.Length];
             for (int i = 0; i < challengeAttempt.Length; ++i)
             {
                 challengeAttempt[i] = 0;
@@ -1321,7 +1321,7 @@ public class Profile
                 {
                     if (sD.levelData[j].state >= PlayState.LEVEL_WON)
                     {
-                        return ConstData.instance.StageAssault2AbsoluteIndex(i, (int)sD.currentLevel);
+                        return ConstData.instance.StageAssault2AbsoluteIndex(i, j);
                     }
                 }
             }
