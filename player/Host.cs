@@ -1,5 +1,5 @@
-// The host's part Unity plays: boots the first scene, starts a scene, and runs the player's
-// commands (see DESIGN.md, "The start: player/"). Tests drive the game through it.
+// The part Unity plays as the game's host: boots the first scene, starts a scene and runs the
+// player's commands (README, "Build, test, start"). Tests drive the game through it.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -14,6 +14,9 @@ public static class Host
 	// what the first scene holds.
 	public static void Boot(string dataDir)
 	{
+		// A new run: the last run's billing listeners end with it, as when the app ends.
+		if (IAP.instance)
+			IAP.instance.Destroy();
 		Engine.Reset();
 		Engine.dataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "player-" + Path.GetRandomFileName());
 		Engine.sceneLoader = Scenes.Load;
@@ -21,8 +24,8 @@ public static class Host
 		global::Boot.FirstScene();
 	}
 
-	// menu | level N | endless | challenge N: GlobalObj's own methods pick the mode and level; the
-	// scene loads at the end of the frame run here.
+	// menu | level N | endless | challenge N: GlobalObj's own methods pick the mode and level. The
+	// scene loads (Awake) at the end of the frame run here; its Start comes with the next frame.
 	public static bool Start(string scene, params string[] args)
 	{
 		GlobalObj g = GlobalObj.instance;
@@ -195,7 +198,7 @@ public static class Host
 		{
 			Console.WriteLine("  " + c.GetType().Name);
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-				if (!f.IsNotSerialized && !f.IsDefined(typeof(HideInInspector)))
+				if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsDefined(typeof(HideInInspector)))
 					Console.WriteLine("    " + f.Name + " = " + Show(f.GetValue(c), true));
 		}
 	}
