@@ -142,6 +142,7 @@ public partial class GlobalObj : MonoBehaviour
 	{
 		lastResume = Time.realtimeSinceStartup;
 		KontagentInit();
+		UnityAdsMgr.instance.Initialize();
 	}
 
 	public virtual void Update()
