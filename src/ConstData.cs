@@ -39,6 +39,9 @@ public class ConstData : MonoBehaviour
 		public bool offerRate;
 		// the boosters the lobby may not select for this level; null allows all
 		public Profile.Booster[] disabledBoosters;
+		// what the level's first win gives
+		public Profile.Booster rewardBooster = Profile.Booster.COUNT;
+		public Profile.Projectile rewardProjectile = Profile.Projectile.COUNT;
 	}
 
 	[Serializable]
@@ -139,23 +142,23 @@ public class ConstData : MonoBehaviour
 			minStars = 0,
 			levelData = new LevelStaticData[]
 			{
-				Level(InGameTheme.SUNNY, 5, 15, 30, false),
+				Reward(Level(InGameTheme.SUNNY, 5, 15, 30, false), Profile.Booster.DOUBLE_ARROW_BOOSTER, Profile.Projectile.COUNT),
 				Level(InGameTheme.SUNNY, 5, 16, 32, false),
-				Level(InGameTheme.SUNNY, 5, 17, 34, false),
+				Reward(Level(InGameTheme.SUNNY, 5, 17, 34, false), Profile.Booster.COUNT, Profile.Projectile.EXPLOSIVE),
 				Level(InGameTheme.SUNNY, 5, 18, 36, false),
 				Level(InGameTheme.SUNNY, 5, 19, 38, true),
-				Level(InGameTheme.SUNNY, 5, 20, 40, false),
+				Reward(Level(InGameTheme.SUNNY, 5, 20, 40, false), Profile.Booster.FIRE_ARROW_BOOSTER, Profile.Projectile.COUNT),
 				Level(InGameTheme.SUNNY, 5, 21, 42, false),
 				Level(InGameTheme.SUNNY, 5, 22, 44, false),
-				Level(InGameTheme.CLOUDY, 5, 23, 46, false),
+				Reward(Level(InGameTheme.CLOUDY, 5, 23, 46, false), Profile.Booster.COUNT, Profile.Projectile.PIG),
 				Level(InGameTheme.CLOUDY, 5, 24, 48, false),
 				Level(InGameTheme.CLOUDY, 5, 25, 50, false),
 				Level(InGameTheme.CLOUDY, 5, 26, 52, true),
-				Level(InGameTheme.CLOUDY, 5, 27, 54, false),
+				Reward(Level(InGameTheme.CLOUDY, 5, 27, 54, false), Profile.Booster.AIRSTRIKE_BOOSTER, Profile.Projectile.COUNT),
 				Level(InGameTheme.CLOUDY, 5, 28, 56, false),
 				Level(InGameTheme.DUSK, 5, 29, 58, false),
 				Level(InGameTheme.DUSK, 5, 30, 60, false),
-				Level(InGameTheme.DUSK, 5, 31, 62, false),
+				Reward(Level(InGameTheme.DUSK, 5, 31, 62, false), Profile.Booster.COUNT, Profile.Projectile.CRUSHER),
 				Level(InGameTheme.DUSK, 5, 32, 64, false),
 				Level(InGameTheme.DUSK, 5, 33, 66, false),
 				Level(InGameTheme.RAIN, 5, 34, 68, false),
@@ -343,6 +346,13 @@ public class ConstData : MonoBehaviour
 		gold.multiplier = multiplier;
 		gold.consumable = consumable;
 		return gold;
+	}
+
+	private static LevelStaticData Reward(LevelStaticData level, Profile.Booster booster, Profile.Projectile projectile)
+	{
+		level.rewardBooster = booster;
+		level.rewardProjectile = projectile;
+		return level;
 	}
 
 	private static LevelStaticData Level(InGameTheme theme, int star1, int star2, int star3, bool offerRate)

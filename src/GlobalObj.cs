@@ -473,6 +473,38 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 16");
 	}
 
+	// A level's first win gives its reward: a booster, which the booster tutorial shows, or a new
+	// projectile, whose tutorial then leads on to the next level.
+	public virtual void OnLevelReward()
+	{
+		ConstData.LevelStaticData level = ConstData.instance.GetAssaultData(currentStageIndex, currentLevelIndex);
+		Profile profile = SaveData.instance.CurrentProfile();
+		if (level.rewardBooster != Profile.Booster.COUNT)
+		{
+			profile.AddBooster((int)level.rewardBooster);
+			StartCoroutine(DoBoosterReward(level.rewardBooster));
+		}
+		if (level.rewardProjectile != Profile.Projectile.COUNT && !profile.HasProjectile((int)level.rewardProjectile))
+		{
+			profile.SetProjectileLevel((int)level.rewardProjectile, 1);
+			NewProjectileAvailable tut = OnNewProjectileAvailable();
+			tut.Initialize(false);
+			tut.OnTutorial();
+		}
+	}
+
+	// The won booster's icon shows over the planks while the tutorial talks about it.
+	public virtual IEnumerator DoBoosterReward(Profile.Booster booster)
+	{
+		LobbyBoosterButton icon = new GameObject("BoosterReward").AddComponent(typeof(LobbyBoosterButton)) as LobbyBoosterButton;
+		icon.Init(hudRoot, (int)booster, 0, null, string.Empty, BoosterIconAdjust.BoosterPlacement.LOBBY);
+		icon.transform.localPosition = new Vector3(0f, 1f, -0.5f);
+		BoosterTutorial tut = OnBoosterTutorial();
+		tut.Initialize(false);
+		yield return StartCoroutine(tut.OnBoosterReward(icon.gameObject));
+		Destroy(icon.gameObject);
+	}
+
 	// The boosters the current level or challenge does not allow; null allows all.
 	public virtual Profile.Booster[] GetDisableBoosters()
 	{
@@ -519,10 +551,14 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 8");
 	}
 
+	// The drop-down in mode at once; the caller plays its animation.
 	public virtual void DropDownShow(MenuPlankData.MenuPlankMode mode)
 	{
-		// Job 11: tutorial overlays and hand
-		throw new System.NotImplementedException("job 11");
+		menuPlankData.SetupMenuPlanks(mode);
+		SetHudMode(HudMode.MENU_DROP_DOWN);
+		if (dropDown)
+			dropDown.SetActive(true);
+		dropDownMenuState = DropDownMenuState.SHOWN;
 	}
 
 	public virtual void HideDropDown()
@@ -705,14 +741,7 @@ public partial class GlobalObj : MonoBehaviour
 		if (shopShortcut)
 			shopShortcut.buttonActive = false;
 		if (Shop.ShowShopTut())
-		{
 			OnShopTut();
-			if (hudTut)
-			{
-				hudTut.Initialize(false);
-				hudTut.OnTutorial();
-			}
-		}
 	}
 
 	// The shop scales out in real time and goes; a lobby shop hands back to the lobby.

@@ -164,6 +164,21 @@ public class HudTutorial : ButtonExMgr
 		go.SetActive(false);
 	}
 
+	// The tutorials GlobalObj's factories make without starting them play at once.
+	protected virtual bool StartsItself()
+	{
+		return false;
+	}
+
+	public override void Start()
+	{
+		if (StartsItself())
+		{
+			Initialize(false);
+			OnTutorial();
+		}
+	}
+
 	public override void Update()
 	{
 		UpdateButtons(Time.deltaTime);
@@ -181,15 +196,12 @@ public class HudTutorial : ButtonExMgr
 			GlobalObj.instance.OnHudTutEnd();
 	}
 
-	// A plain tutorial, seen once: the title scrolls out, the filter dims, the princess walks in and
-	// says the lines, OK closes it.
+	// A plain tutorial, seen once: the title scrolls out, the princess says the lines, OK closes it.
 	public virtual IEnumerator DoLines(Profile.Tutorial tutorial, params string[] keys)
 	{
 		SaveData.instance.CurrentProfile().OnTutorial(tutorial, false);
 		GlobalObj.instance.menuPlankData.ScrollOutTitle();
-		filterCol.enabled = true;
-		iTween.ColorTo(filter.gameObject, new Hashtable { { "a", filterInitAlpha }, { "time", 0.33f }, { "ignoretimescale", true } });
-		InitPrincess();
+		OverlayIn();
 		yield return StartCoroutine(Util.WaitForRealTime(0.4f));
 		for (int i = 0; i < keys.Length; i++)
 		{
@@ -198,8 +210,22 @@ public class HudTutorial : ButtonExMgr
 		}
 		ShowOkButton();
 		yield return StartCoroutine(WaitForOkButton());
-		HideText();
 		HideOkButton();
+		yield return StartCoroutine(OverlayOut());
+	}
+
+	// The filter dims and blocks touches behind it; the princess walks in.
+	protected virtual void OverlayIn()
+	{
+		filterCol.enabled = true;
+		iTween.ColorTo(filter.gameObject, new Hashtable { { "a", filterInitAlpha }, { "time", 0.33f }, { "ignoretimescale", true } });
+		InitPrincess();
+	}
+
+	// The line goes, the princess walks out and the filter clears; then the overlay is destroyed.
+	protected virtual IEnumerator OverlayOut()
+	{
+		HideText();
 		iTween.MoveTo(princess.gameObject, new Hashtable { { "x", princessInitPos.x + 16f }, { "time", 0.4f }, { "ignoretimescale", true } });
 		filterCol.enabled = false;
 		iTween.ColorTo(filter.gameObject, new Hashtable { { "a", 0f }, { "time", 0.33f }, { "ignoretimescale", true } });

@@ -47,10 +47,20 @@ public class LobbyBoosterButtonMgr : FanSpreadButtonMgr
 		dirty = true;
 	}
 
+	// The first lobby with a booster in a slot shows, once no other tutorial is up, where boosters
+	// are picked.
 	public override void UpdateButtons(float delta)
 	{
 		if (dirty && !spreadOut)
 			SetupBoosterButton();
+		Profile profile = SaveData.instance.CurrentProfile();
+		if (((LobbyBoosterButton)rootButton).booster != Profile.Booster.COUNT && !profile.GetTutorial(Profile.Tutorial.BOOSTER_LOBBY) && GlobalObj.instance.hudTut == null)
+		{
+			profile.OnTutorial(Profile.Tutorial.BOOSTER_LOBBY, false);
+			BoosterTutorial tut = GlobalObj.instance.OnBoosterTutorial();
+			tut.Initialize(false);
+			tut.StartCoroutine(tut.OnBoosterLobbyReward(rootButton.gameObject));
+		}
 		base.UpdateButtons(delta);
 	}
 

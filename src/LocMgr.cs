@@ -19,6 +19,7 @@ public class LocMgr : MonoBehaviour
 		{"#OK", "OK"},
 		{"#RATE_YES", "Yes"},
 		{"#RATE_LATER", "Later"},
+		{"#RATE_TEXT", "Enjoying the defence? Please rate the game!"},
 		{"#AD_OPT_IN", "Watch a short video and get a bonus for this assault?"},
 		{"#BONUS_BOOSTER_BOOSTER", "Your boosters last longer in this assault!"},
 		{"#BONUS_DOUBLE_COINS", "Every coin counts double in this assault!"},

@@ -4,6 +4,11 @@ using System.Collections;
 [System.Serializable]
 public class ShopReminder : HudTutorial
 {
+	protected override bool StartsItself()
+	{
+		return true;
+	}
+
 	public override IEnumerator DoTutorial()
 	{
 		return DoLines(Profile.Tutorial.SHOP, "#SHOP_REMINDER_01");

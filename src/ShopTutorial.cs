@@ -4,6 +4,11 @@ using System.Collections;
 [System.Serializable]
 public class ShopTutorial : HudTutorial
 {
+	protected override bool StartsItself()
+	{
+		return true;
+	}
+
 	public override IEnumerator DoTutorial()
 	{
 		return DoLines(Profile.Tutorial.SHOP, "#SHOP_TUT_01", "#SHOP_TUT_02");

@@ -4,6 +4,11 @@ using System.Collections;
 [System.Serializable]
 public class TrophyTutorial : HudTutorial
 {
+	protected override bool StartsItself()
+	{
+		return true;
+	}
+
 	public override IEnumerator DoTutorial()
 	{
 		return DoLines(Profile.Tutorial.TROPHY_TUTORIAL, "#TROPHY_TUT_01", "#TROPHY_TUT_02");

@@ -12,6 +12,8 @@ public class LobbyTests
 		KontagentBinding.Reset();
 		Profile profile = SaveData.instance.CurrentProfile();
 		profile.SetLevel((int)Profile.Improvement.BOOSTER_SLOT_COUNT, slotLevel);
+		profile.OnTutorial(Profile.Tutorial.BOOSTER_LOBBY, false);
+		profile.OnTutorial(Profile.Tutorial.SHOP, false);
 		foreach (Profile.Booster b in owned)
 			profile.AddBooster((int)b);
 		return profile;
@@ -47,7 +49,6 @@ public class LobbyTests
 	{
 		Profile profile = Boot(0);
 		profile.AddCoins(1000);
-		profile.OnTutorial(Profile.Tutorial.SHOP, false);
 		Host.Start("level", "0");
 		Host.Run("wait 2");
 		Assert.Equal(Profile.Booster.COUNT, Slot(0).booster);
@@ -96,7 +97,6 @@ public class LobbyTests
 	{
 		Profile profile = Boot(1, Profile.Booster.DOUBLE_ARROW_BOOSTER, Profile.Booster.TRIPLE_ARROW_BOOSTER,
 			Profile.Booster.AIRSTRIKE_BOOSTER, Profile.Booster.FORTRESS_REPAIR_BOOSTER);
-		profile.OnTutorial(Profile.Tutorial.SHOP, false);
 		Host.Start("challenge", "4");
 		Host.Run("wait 2");
 		LobbyBoosterButtonMgr fan0 = Slot(0).GetComponent<LobbyBoosterButtonMgr>(), fan1 = Slot(1).GetComponent<LobbyBoosterButtonMgr>();
