@@ -29,6 +29,31 @@ public class Fortress : MonoBehaviour
 		doorHP = Profile.GetFortressHP();
 	}
 
+	// Auto-repair, and the invasion once the door is down.
+	public virtual void Update()
+	{
+		if (invaded)
+			return;
+		float maxHP = Profile.GetFortressHP();
+		if (doorHP > 0f && doorHP < maxHP && Profile.AutorepairEnabled())
+			doorHP = Mathf.Min(maxHP, doorHP + Profile.RepairRate() * Time.deltaTime);
+		if (doorHP <= 0f && canBeInvaded)
+		{
+			invaded = true;
+			SaveData.instance.CurrentProfile().AddStat((int)Profile.Stat.INVASION_COUNT, 1);
+			Debug.Log("Fortress invaded");
+			GlobalObj.instance.StartCoroutine("DoInvade");
+		}
+	}
+
+	public virtual void OnDoorHit(float value)
+	{
+		if (invaded)
+			return;
+		doorHP = Mathf.Max(0f, doorHP - value);
+		SaveData.instance.CurrentProfile().AddStat((int)Profile.Stat.FORTRESS_DAMAGE, (int)value);
+	}
+
 	public virtual Vector3 GetPos()
 	{
 		return transform.position;

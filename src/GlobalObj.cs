@@ -650,10 +650,15 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 4");
 	}
 
+	// The briefing is over: the lobby goes and the assault begins.
 	public virtual void DestroyLobby()
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		Lobby l = lobby ? lobby : Lobby.instance;
+		if (l)
+			Destroy(l.gameObject);
+		lobby = null;
+		if (SceneDefs.instance)
+			SceneDefs.instance.BeginAssault();
 	}
 
 	public virtual void OnShowShop(ShopType type)

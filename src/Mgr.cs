@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class Mgr : MonoBehaviour
 {
 	public GameObject[] itemPrefab = new GameObject[0];
-	List<GameObject> items = new List<GameObject>();
+	public List<GameObject> items = new List<GameObject>();
 
 	// Spawns a copy of prefab type and returns its script, or null when there is no such prefab.
 	public virtual Component ActivateItem(int type)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public partial class SpringScene : TutorialScene
@@ -8,6 +9,71 @@ public partial class SpringScene : TutorialScene
 	public static int[] springCamouflage = { 0, 1 };
 	[System.NonSerialized]
 	public static int[] springDayCamouflage = { 2, 3 };
+
+	// The script of each level of the stage, by level index.
+	[System.NonSerialized]
+	public static string[] levelScript =
+	{
+		"SpawnWaves1", "SpawnWaves2", "SpawnWaves3", "LaunchMatch_Tuto_Intro", "SpawnWaves4",
+		"LaunchMatch_Tuto_RepUsage", "SpawnWaves5", "LaunchMatch_Tuto_Bow", "SpawnWaves6",
+		"LaunchMatch_Tuto_BowUp", "SpawnWaves7", "LaunchMatch_Tuto_EscalateWaves", "SpawnWaves8",
+		"LaunchMatch_Tuto_RaceMiniBoss", "wg", "CamouflageHuntersLevel", "LaunchMatch_Tuto_RaceMiniBossStrength",
+		"GoldRushWave", "ClubRushLevel", "LaunchMatch_Tuto_RaceMiniBossOrigin", "WindGuardWave",
+		"SilverCarrierLevel", "GoalObstacleLevel", "WindSequenceWave", "WaveMixLevel", "BerserkerArrowWave",
+		"StandardRocksLevel", "CatapultObstacleWave", "WindSequenceLevel", "TrenchSiegeWave", "ww",
+		"VehicleAssaultWave", "WaitAndSetupScenario"
+	};
+
+	public override void BeginAssault()
+	{
+		base.BeginAssault();
+		int level = GlobalObj.instance.currentLevelIndex;
+		if (level < 0 || level >= levelScript.Length)
+			return;
+		Debug.Log("Level " + (level + 1) + ": " + levelScript[level]);
+		StartCoroutine(LevelScript(levelScript[level]));
+	}
+
+	public virtual IEnumerator LevelScript(string script)
+	{
+		switch (script)
+		{
+		case "SpawnWaves1": return new SpawnWaves1(this).GetEnumerator();
+		case "SpawnWaves2": return new SpawnWaves2(this).GetEnumerator();
+		case "SpawnWaves3": return new SpawnWaves3(this).GetEnumerator();
+		case "SpawnWaves4": return new SpawnWaves4(this).GetEnumerator();
+		case "SpawnWaves5": return new SpawnWaves5(this).GetEnumerator();
+		case "SpawnWaves6": return new SpawnWaves6(this).GetEnumerator();
+		case "SpawnWaves7": return new SpawnWaves7(this).GetEnumerator();
+		case "SpawnWaves8": return new SpawnWaves8(this).GetEnumerator();
+		case "wg": return new wg(this).GetEnumerator();
+		case "GoldRushWave": return new GoldRushWave(this).GetEnumerator();
+		case "WindGuardWave": return new WindGuardWave(this).GetEnumerator();
+		case "WindSequenceWave": return new WindSequenceWave(this).GetEnumerator();
+		case "BerserkerArrowWave": return new BerserkerArrowWave(this).GetEnumerator();
+		case "CatapultObstacleWave": return new CatapultObstacleWave(this).GetEnumerator();
+		case "TrenchSiegeWave": return new TrenchSiegeWave(this).GetEnumerator();
+		case "VehicleAssaultWave": return new VehicleAssaultWave(this).GetEnumerator();
+		case "ww": return new ww(this).GetEnumerator();
+		case "LaunchMatch_Tuto_Intro": return LaunchMatch_Tuto_Intro();
+		case "LaunchMatch_Tuto_RepUsage": return LaunchMatch_Tuto_RepUsage();
+		case "LaunchMatch_Tuto_Bow": return LaunchMatch_Tuto_Bow();
+		case "LaunchMatch_Tuto_BowUp": return LaunchMatch_Tuto_BowUp();
+		case "LaunchMatch_Tuto_EscalateWaves": return LaunchMatch_Tuto_EscalateWaves();
+		case "LaunchMatch_Tuto_RaceMiniBoss": return LaunchMatch_Tuto_RaceMiniBoss();
+		case "LaunchMatch_Tuto_RaceMiniBossStrength": return LaunchMatch_Tuto_RaceMiniBossStrength();
+		case "LaunchMatch_Tuto_RaceMiniBossOrigin": return LaunchMatch_Tuto_RaceMiniBossOrigin();
+		case "GoalObstacleLevel": return GoalObstacleLevel(this);
+		case "CamouflageHuntersLevel": return CamouflageHuntersLevel(this);
+		case "WindSequenceLevel": return WindSequenceLevel(this);
+		case "ClubRushLevel": return ClubRushLevel(this);
+		case "SilverCarrierLevel": return SilverCarrierLevel(this);
+		case "WaveMixLevel": return WaveMixLevel(this);
+		case "StandardRocksLevel": return StandardRocksLevel(this);
+		case "WaitAndSetupScenario": return WaitAndSetupScenario();
+		}
+		return null;
+	}
 
 	[System.Serializable]
 	internal sealed partial class wg : Boo.Lang.GenericGenerator<YieldInstruction>

@@ -37,15 +37,28 @@ public class WaveSpawner : MonoBehaviour
 			this.f12 = f12;
 		}
 
+		// The counts of the eight warrior kinds, in WaveSpawner.warriorPrefab order.
+		public virtual int[] Counts()
+		{
+			return new int[] { pool, inWave, easyBreakWave, c3, c4, c5, c6, c7 };
+		}
+
+		// The time the wave takes to come out: f10 first, then one warrior every f11 seconds.
 		public virtual float TimeEstimation()
 		{
-			// Job 1: spring stage assault
-			throw new System.NotImplementedException("job 1");
+			int count = 0;
+			int[] counts = Counts();
+			for (int i = 0; i < counts.Length; i++)
+				count += counts[i];
+			return f10 + count * f11;
 		}
 	}
 
 	[System.NonSerialized]
 	public static WaveSpawner instance;
+
+	// Viking prefab of each warrior kind counted in WaveData.
+	public int[] warriorPrefab = { 0, 8, 9, 10, 13, 5, 6, 1 };
 
 	public virtual void Awake()
 	{
@@ -58,9 +71,24 @@ public class WaveSpawner : MonoBehaviour
 			instance = null;
 	}
 
+	// The kinds come one after the other; the first warrior carries the wave's pick object and
+	// a setHitValue of 0 or more replaces the warriors' hit value.
 	public virtual void SpawnWarriorWave(WaveData wd)
 	{
-		// Job 1: spring stage assault
-		throw new System.NotImplementedException("job 1");
+		int[] counts = wd.Counts();
+		System.Collections.Generic.List<VikingSpawnPoint.PrefabSetupData> data = new System.Collections.Generic.List<VikingSpawnPoint.PrefabSetupData>();
+		float delay = wd.f10;
+		for (int i = 0; i < counts.Length; i++)
+			if (counts[i] > 0)
+			{
+				VikingSpawnPoint.PrefabSetupData d = new VikingSpawnPoint.PrefabSetupData(warriorPrefab[i], counts[i], counts[i] * wd.f11, delay, false);
+				d.hitValue = wd.setHitValue;
+				if (data.Count == 0)
+					d.reward = wd.pickObjPropType;
+				data.Add(d);
+				delay += counts[i] * wd.f11;
+			}
+		VikingSpawnPoint.instance.SetupPrefabsEx(data.ToArray());
+		SceneDefs.instance.OnWaveSpawned();
 	}
 }
