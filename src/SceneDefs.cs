@@ -78,7 +78,7 @@ public class SceneDefs : MonoBehaviour
 		GlobalObj.instance.levelCoins = 0;
 		GlobalObj.instance.mgrUpdate = true;
 		assaultState = AssaultState.RUN;
-		DefRockSetup();
+		DefRockSetup(false);
 		VikingSpawnPoint spawnPoint = VikingSpawnPoint.instance;
 		for (int i = 0; i < spawnPoint.sceneVehicles.Length; i++)
 			spawnPoint.SpawnVehicle(spawnPoint.sceneVehicles[i]);

@@ -290,7 +290,9 @@ public class VikingSpawnPoint : MonoBehaviour
 			data[i].vehicle = vehicle;
 			data[i].camouflage = camouflageEnabled != 0 ? camouflageCount : 0;
 			schedule.Add(data[i]);
-			text += " " + data[i].count + " " + (data[i].byType ? data[i].vikingType.ToString() : "#" + data[i].prefabIndex) + " in " + data[i].duration + " s +" + data[i].delay + (data[i].camouflage > 0 ? " camouflaged" : "") + ";";
+			GameObject[] prefabs = vehicle ? vehiclePrefab : VikingPrefabs();
+			int index = data[i].byType ? FindPrefab(prefabs, data[i].vikingType) : data[i].prefabIndex;
+			text += " " + data[i].count + " " + (index >= 0 && index < prefabs.Length ? ((Viking)prefabs[index].GetComponent(typeof(Viking))).type.ToString() : "#" + index) + " in " + data[i].duration + " s +" + data[i].delay + (data[i].camouflage > 0 ? " camouflaged" : "") + ";";
 		}
 		Debug.Log(text);
 	}
