@@ -32,7 +32,7 @@ public static partial class Boot
 			else if (t.Contains("LARGE") || v.type == VikingSpawnPoint.VikingType.GIANT || v.type == VikingSpawnPoint.VikingType.STRONG_WARRIOR || v.type == VikingSpawnPoint.VikingType.ELITE)
 			{
 				v.speed = 2f;
-				v.hitValue = 4f;
+				v.hitValue = 2.5f;
 				v.points = 25;
 			}
 		}
@@ -45,7 +45,7 @@ public static partial class Boot
 			v.type = i == 10 ? VikingSpawnPoint.VikingType.CATAPULT : VikingSpawnPoint.VikingType.RAM_02;
 			v.vehicle = true;
 			v.speed = 1.5f;
-			v.hitValue = 6f;
+			v.hitValue = 4f;
 			v.points = 50;
 		}
 		string[] camouflage = { "Bush", "Rock", "Hay", "Flowers" };

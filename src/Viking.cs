@@ -8,7 +8,7 @@ public class Viking : MonoBehaviour
 	public VikingSpawnPoint.VikingType type = VikingSpawnPoint.VikingType.REGULAR_WARRIOR;
 	public bool vehicle;
 	public float speed = 3f;
-	public float hitValue = 2f;
+	public float hitValue = 1f;
 	public float hitInterval = 1f;
 	public int points = 10;
 	public PickObjMgr.PickObjectPropType reward = PickObjMgr.PickObjectPropType.PICK_OBJ_NONE;

@@ -116,9 +116,10 @@ public class AssaultTests
 	// Every attacker and carrier on the field takes a rock.
 	static void KillAll()
 	{
-		foreach (GameObject item in SceneDefs.instance.GetMgr(MgrType.VIKING).items)
-			if (item)
-				((Viking)item.GetComponent(typeof(Viking))).Kill();
+		List<GameObject> items = SceneDefs.instance.GetMgr(MgrType.VIKING).items;
+		for (int i = 0; i < items.Count; i++)
+			if (items[i])
+				((Viking)items[i].GetComponent(typeof(Viking))).Kill();
 		foreach (Viking vehicle in VikingSpawnPoint.instance.vehicles)
 			if (vehicle)
 				vehicle.Kill();
