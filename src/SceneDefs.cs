@@ -404,10 +404,11 @@ public class SceneDefs : MonoBehaviour
 		throw new System.NotImplementedException("job 8");
 	}
 
-	// The level ends: the script and the spawns stop.
+	// The level ends: the script, the wind and the spawns stop.
 	public virtual void OnStopAmbient()
 	{
 		StopAllCoroutines();
+		windTime = 0f;
 		VikingSpawnPoint.instance.StopSpawns();
 	}
 
