@@ -131,7 +131,8 @@ public class VikingSpawnPoint : MonoBehaviour
 
 	public virtual void Update()
 	{
-		leftBorderTime -= Time.deltaTime;
+		if (leftBorderTime > 0f)
+			leftBorderTime -= Time.deltaTime;
 		for (int i = 0; i < schedule.Count; i++)
 		{
 			PrefabSetupData data = schedule[i];

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [System.Serializable]
 public class WaveSpawner : MonoBehaviour
@@ -76,7 +77,7 @@ public class WaveSpawner : MonoBehaviour
 	public virtual void SpawnWarriorWave(WaveData wd)
 	{
 		int[] counts = wd.Counts();
-		System.Collections.Generic.List<VikingSpawnPoint.PrefabSetupData> data = new System.Collections.Generic.List<VikingSpawnPoint.PrefabSetupData>();
+		List<VikingSpawnPoint.PrefabSetupData> data = new List<VikingSpawnPoint.PrefabSetupData>();
 		float delay = wd.f10;
 		for (int i = 0; i < counts.Length; i++)
 			if (counts[i] > 0)
