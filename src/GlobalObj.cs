@@ -705,10 +705,15 @@ public partial class GlobalObj : MonoBehaviour
 		loading.SetActive(false);
 	}
 
+	// The briefing is over: the lobby goes and the assault begins.
 	public virtual void DestroyLobby()
 	{
-		// Job 4: booster lobby
-		throw new System.NotImplementedException("job 4");
+		Lobby l = lobby ? lobby : Lobby.instance;
+		if (l)
+			Destroy(l.gameObject);
+		lobby = null;
+		if (SceneDefs.instance)
+			SceneDefs.instance.BeginAssault();
 	}
 
 	// From the select screens, where the HUD may be off.
