@@ -473,6 +473,12 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 16");
 	}
 
+	// Coins collected count the 2x gold's multiplier, and double again with the ad's bonus.
+	public virtual int GetCoinMultiplier()
+	{
+		return SaveData.instance.GetGoldMultiplier() * (UnityAdsMgr.instance.DoubleCoins() ? 2 : 1);
+	}
+
 	// A level's first win gives its reward: a booster, which the booster tutorial shows, or a new
 	// projectile, whose tutorial then leads on to the next level.
 	public virtual void OnLevelReward()

@@ -103,7 +103,7 @@ public class Viking : MonoBehaviour
 					SceneDefs.instance.boxRewardCount[(int)r]++;
 			}
 		GlobalObj.instance.levelPoints += points;
-		GlobalObj.instance.levelCoins += coins;
+		GlobalObj.instance.levelCoins += coins * GlobalObj.instance.GetCoinMultiplier();
 		SceneDefs.instance.OnVikingKilled(type);
 		Destroy(gameObject);
 	}

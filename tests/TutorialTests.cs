@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class TutorialTests
+{
+	// Level 3's first win gives the EXPLOSIVE projectile: its tutorial has four lines the first
+	// time and one after; OK closes it and the next level loads.
+	[Fact]
+	public void NewProjectileTutorialPlaysFourLinesFirstAndOneAfter()
+	{
+		List<string> log = new List<string>();
+		Engine.onLog += log.Add;
+		try
+		{
+			Host.Boot(null);
+			for (int run = 0; run < 2; run++)
+			{
+				log.Clear();
+				SaveData.instance.CurrentProfile().SetProjectileLevel((int)Profile.Projectile.EXPLOSIVE, 0);
+				Host.Start("level", "2");
+				GlobalObj.instance.OnLevelReward();
+				Host.Run("wait 20");
+				Assert.Equal(run == 0 ? 4 : 1, log.FindAll(l => l.StartsWith("NewProjectileAvailable: ")).Count);
+				Assert.True(SaveData.instance.CurrentProfile().HasProjectile((int)Profile.Projectile.EXPLOSIVE));
+			}
+		}
+		finally
+		{
+			Engine.onLog -= log.Add;
+		}
+	}
+
+	// Highlights join the rotation from Init and leave it when destroyed; the rotation flashes one
+	// other than the last after a delay within highlightDelay; a full rotation takes no more.
+	[Fact]
+	public void HighlightsFlashInTurnAndLeaveTheRotation()
+	{
+		Host.Boot(null);
+		Host.Start("level", "0");
+		Host.Run("wait 2");
+		GlobalObj g = GlobalObj.instance;
+		Assert.Equal(1, g.highlighterCount);
+		HighlightMesh slot = g.HighlightGO(GameObject.Find("Slot0"));
+		HighlightMesh shortcut = g.HighlightGO(GameObject.Find("ShopShortcut"));
+		Assert.Equal(new[] { 1, 2 }, new[] { g.FindHighlightMesh(slot), g.FindHighlightMesh(shortcut) });
+		Assert.Same(slot.transform.parent, GameObject.Find("Slot0").transform);
+
+		int flashes = 0, last = -1;
+		for (int frame = 0; frame < 30 * 20; frame++)
+		{
+			int current = g.currentHighlightMesh;
+			Engine.Frame();
+			if (g.highlighters[current].flashing && g.currentHighlightMesh != current)
+			{
+				Assert.NotEqual(last, current);
+				Assert.InRange(g.highlighterTime, g.highlightDelay.x, g.highlightDelay.y);
+				last = current;
+				flashes++;
+			}
+		}
+		Assert.InRange(flashes, 4, 10);
+
+		g.ForceHighlight(slot);
+		Assert.True(slot.flashing);
+		Object.Destroy(slot.gameObject);
+		Engine.Frame();
+		Assert.Equal(2, g.highlighterCount);
+		Assert.Equal(1, g.FindHighlightMesh(shortcut));
+		Assert.NotEqual(-1, g.currentHighlightMesh);
+
+		for (int i = g.highlighterCount; i < g.highlighters.Length; i++)
+			g.HighlightGO(GameObject.Find("Slot0"));
+		Assert.Equal(0, g.AddHighlightMesh(shortcut));
+		Assert.Equal(g.highlighters.Length, g.highlighterCount);
+	}
+}
