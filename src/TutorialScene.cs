@@ -1,7 +1,7 @@
 using System.Collections;
 
 // The spring stage's base: on the profile's first assault the hand shows how to work the
-// slingshot until the first rock flies.
+// slingshot until the first rock flies or the assault ends.
 [System.Serializable]
 public class TutorialScene : SceneDefs
 {
@@ -17,9 +17,10 @@ public class TutorialScene : SceneDefs
 		Profile profile = SaveData.instance.CurrentProfile();
 		int rocks = profile.GetStat((int)Profile.Stat.ROCK_TOTAL);
 		GlobalObj.instance.SpawnHand();
-		while (profile.GetStat((int)Profile.Stat.ROCK_TOTAL) == rocks)
+		while (profile.GetStat((int)Profile.Stat.ROCK_TOTAL) == rocks && assaultState != AssaultState.END)
 			yield return null;
-		profile.OnTutorial(Profile.Tutorial.SLINGSHOT, false);
+		if (profile.GetStat((int)Profile.Stat.ROCK_TOTAL) != rocks)
+			profile.OnTutorial(Profile.Tutorial.SLINGSHOT, false);
 		GlobalObj.instance.HideHand();
 	}
 }
