@@ -785,7 +785,7 @@ public partial class GlobalObj : MonoBehaviour
 		if (shopShortcut == null)
 		{
 			Transform root = shopShortcutRoot ? shopShortcutRoot : hudRoot;
-			GameObject go = new GameObject("ShopShortcut");
+			GameObject go = new GameObject("ShopShortcutButton");
 			go.layer = root.gameObject.layer;
 			go.transform.parent = root;
 			go.transform.localPosition = Vector3.zero;

@@ -110,7 +110,7 @@ public class AdsTests
 		Host.Start("level", "0");
 		Host.Run("wait 2");
 		Profile profile = SaveData.instance.CurrentProfile();
-		Host.Run("tap ShopShortcut");
+		Host.Run("tap ShopShortcutButton");
 		Host.Run("tap Shop_GOLD_MODE");
 		Host.Run("tap Shop_gold_01");
 		Host.Run("wait 0.5");

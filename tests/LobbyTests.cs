@@ -53,7 +53,7 @@ public class LobbyTests
 		Host.Run("wait 2");
 		Assert.Equal(Profile.Booster.COUNT, Slot(0).booster);
 
-		Host.Run("tap ShopShortcut");
+		Host.Run("tap ShopShortcutButton");
 		Host.Run("wait 1");
 		Assert.True(GlobalObj.instance.GetShopActive());
 		Assert.False(Lobby.instance.lobbyActive);

@@ -43,7 +43,7 @@ public class TutorialTests
 		GlobalObj g = GlobalObj.instance;
 		Assert.Equal(1, g.highlighterCount);
 		HighlightMesh slot = g.HighlightGO(GameObject.Find("Slot0"));
-		HighlightMesh shortcut = g.HighlightGO(GameObject.Find("ShopShortcut"));
+		HighlightMesh shortcut = g.HighlightGO(GameObject.Find("ShopShortcutButton"));
 		Assert.Equal(new[] { 1, 2 }, new[] { g.FindHighlightMesh(slot), g.FindHighlightMesh(shortcut) });
 		Assert.Same(slot.transform.parent, GameObject.Find("Slot0").transform);
 
