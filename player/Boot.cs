@@ -10,6 +10,8 @@ public static partial class Boot
 	public static readonly Vector3 hudOrigin = new Vector3(0f, 1000f, 0f);
 	// Indexed like the managers' items: Rock.RockType, and the spawn point's prefab indices.
 	public static GameObject[] rockPrefabs, vikingPrefabs;
+	// The font the scene's texts are drawn with.
+	public static readonly Font gameFont = new Font("GameFont");
 
 	// Hooks for the jobs' own placeholders (one owner each): the HUD (branch hud), the tutorial,
 	// dialog and shop prefabs (branch ui), the enemy, vehicle and carrier prefabs (branch assault).
@@ -143,6 +145,12 @@ public static partial class Boot
 		g.layer = layer;
 		g.transform.parent = parent;
 		g.transform.localPosition = pos;
+		// a text mesh is drawn by a mesh renderer, in the scene's font
+		TextMesh text = g.GetComponent(typeof(TextMesh)) as TextMesh;
+		if (text && !g.renderer)
+			g.AddComponent(typeof(MeshRenderer));
+		if (text)
+			text.font = gameFont;
 		if (g.renderer)
 			g.renderer.material = new Material(Shader.Find("Diffuse"));
 		return g;

@@ -139,19 +139,19 @@ public partial class GlobalObj : MonoBehaviour
 	public virtual void Start()
 	{
 		lastResume = Time.realtimeSinceStartup;
+		bgMusicPlaying = UtilPlugin.IsMusicPlaying();
 		KontagentInit();
 	}
 
 	public virtual void Update()
 	{
 		Time.timeScale = timeSpeed;
-		if (menuPlankData != null && menuPlankData.menuPlankMode == MenuPlankData.MenuPlankMode.PLANK_SETTINGS &&
-			dropDownMenuState == DropDownMenuState.SHOWN)
-			UpdateWaitForSettingsButton(Time.deltaTime);
+		UpdateDropDownMenu();
+		UpdateInGameHud();
 		UpdateHudButtonMgr();
 		UpdateHighlightMeshMgr();
-		if (hudButtonMgr && !backButtonDisabled && Input.GetKeyDown(KeyCode.Escape))
-			hudButtonMgr.OnBackPressed();
+		if (!backButtonDisabled && Input.GetKeyDown(KeyCode.Escape))
+			OnBackKey();
 	}
 
 	public virtual void OnApplicationQuit()
@@ -398,34 +398,237 @@ public partial class GlobalObj : MonoBehaviour
 		OnLevelEnd(false);
 	}
 
+	// plank menus: the buttons of the settings, profile, pause and level end planks
+	public string[] settingsButtonNames = { "Profile", "Hand", "Credits", "Achievements", "Leaderboards", "Restore", "Audio", "Disclaimer" };
+	public string[] profileButtonNames = { "Stats" };
+	// waitForBlinkButton indexes these.
+	public string[] pausedButtonNames = { "Menu", "Next", "Restart", "Resume" };
+	public GlobalButtonData pausedButtonData = new GlobalButtonData();
+	public GameObject[] levelStars = new GameObject[3];
+	public float starDelay = 0.5f;
+	public float endlessDayDelay = 5f;
+	float lastPlankTime;
+
+	// in-game HUD: counters, the door's bar, the warning while the door is hit
+	public float inGameHudFadeTime = 0.5f;
+	public TextMesh counter;
+	public GameObject radialCounter;
+	public Transform hpTrans;
+	public Transform hpFill;
+	public float hpBarWidth = 4f;
+	public float warningHoldTime = 2f;
+	float lastDoorHP = -1f;
+	float lastDoorHitTime = -100f;
+
+	// The assault begins: the in-game HUD fades in, with its pause button, and the game pauses
+	// itself when the application comes back from the background.
+	public virtual void OnAssaultStart()
+	{
+		pauseReason = PauseReason.COUNT;
+		SetPauseMode(PauseButtonMode.PAUSE_PAUSE);
+		SetHudMode(HudMode.IN_GAME);
+		InitWarning();
+		lastDoorHP = -1f;
+		autoPauseEnabled = true;
+	}
+
+	// The counter, the door's bar and the warning banner follow the level while the HUD shows.
+	public virtual void UpdateInGameHud()
+	{
+		if (!inGameRoot || !inGameRoot.gameObject.activeInHierarchy)
+			return;
+		int count = coinCounterEnabled ? levelCoins.Get() : levelPoints.Get();
+		if (counter)
+		{
+			if (count > 0 && !counter.gameObject.activeSelf)
+				EnableCounter(true);
+			counter.text = count.ToString();
+		}
+		if (!Fortress.instance)
+			return;
+		float hp = Fortress.instance.GetDoorHP();
+		if (hpFill)
+			hpFill.localScale = new Vector3(Mathf.Clamp01(hp / Profile.GetFortressHP()), 1f, 1f);
+		if (lastDoorHP >= 0f && hp < lastDoorHP)
+		{
+			lastDoorHitTime = Time.time;
+			ShowWarning();
+		}
+		else if (Time.time - lastDoorHitTime > warningHoldTime)
+			HideWarning();
+		lastDoorHP = hp;
+	}
+
+	// The plank menu that is down takes the pointer; time is real, as the game may be paused.
+	public virtual void UpdateDropDownMenu()
+	{
+		float delta = Time.realtimeSinceStartup - lastPlankTime;
+		lastPlankTime = Time.realtimeSinceStartup;
+		if (dropDownMenuState != DropDownMenuState.SHOWN)
+			return;
+		switch (menuPlankData.menuPlankMode)
+		{
+			case MenuPlankData.MenuPlankMode.PLANK_SETTINGS:
+				UpdateWaitForSettingsButton(delta);
+				break;
+			case MenuPlankData.MenuPlankMode.PLANK_PROFILE:
+				UpdateWaitForProfileButton(delta);
+				break;
+			case MenuPlankData.MenuPlankMode.PLANK_CREDITS:
+			case MenuPlankData.MenuPlankMode.PLANK_STATS:
+			case MenuPlankData.MenuPlankMode.PLANK_SHOP:
+				break;
+			default:
+				UpdateWaitForPausedButton(delta);
+				break;
+		}
+	}
+
+	public virtual void UpdateWaitForProfileButton(float delta)
+	{
+		if (UpdateButtons(delta, profileButtonData, 1 << (menuButtonLayer & 31)) != 0)
+			return;
+		DisableButtons(profileButtonData.buttonData);
+		menuPlankData.SetupMenuPlanks(MenuPlankData.MenuPlankMode.PLANK_STATS);
+		StartMenuPlanksHide();
+		MainMenu.instance.OnProfileStats();
+	}
+
+	// The pause and level end buttons; the one waitForBlinkButton names blinks once
+	// waitForBlinkTime has passed.
+	public virtual void UpdateWaitForPausedButton(float delta)
+	{
+		DropDownButtonData[] buttons = pausedButtonData.buttonData;
+		if (waitForBlinkTime > 0f)
+		{
+			waitForBlinkTime -= delta;
+			if (waitForBlinkTime <= 0f && waitForBlinkButton >= 0 && waitForBlinkButton < buttons.Length && buttons[waitForBlinkButton] != null)
+				buttons[waitForBlinkButton].blinking = true;
+		}
+		int hit = UpdateButtons(delta, pausedButtonData, 1 << (menuButtonLayer & 31));
+		if (hit < 0)
+			return;
+		DisableButtons(buttons);
+		dropDownMenuState = DropDownMenuState.DISABLED;
+		switch (hit)
+		{
+			case 0:
+				StartCoroutine(OnMenuHit());
+				break;
+			case 1:
+				OnNextLevelHit();
+				break;
+			case 2:
+				StartCoroutine(OnRestartHit());
+				break;
+			case 3:
+				OnResumeHit();
+				break;
+		}
+	}
+
+	// The device's back key: the back button where it shows, the plank menu's way back, resume
+	// from the pause planks, else a pause by the pause button's rules.
+	public virtual void OnBackKey()
+	{
+		InitializeHudButtonMgr();
+		if (hudButtonMgr.OnBackPressed() || shop != null)
+			return;
+		MenuPlankData.MenuPlankMode mode = menuPlankData.menuPlankMode;
+		if (dropDownMenuState == DropDownMenuState.SHOWN)
+		{
+			if (mode == MenuPlankData.MenuPlankMode.PLANK_PAUSE || mode == MenuPlankData.MenuPlankMode.PLANK_CHALLENGE_PAUSE ||
+				mode == MenuPlankData.MenuPlankMode.PLANK_ENDLESS_ASSAULT_PAUSE)
+			{
+				dropDownMenuState = DropDownMenuState.DISABLED;
+				OnResumeHit();
+			}
+			else
+				OnMenuReturnHit();
+		}
+		else if (mode == MenuPlankData.MenuPlankMode.PLANK_CREDITS || mode == MenuPlankData.MenuPlankMode.PLANK_STATS)
+			OnMenuReturnHit();
+		else if (pauseReason == PauseReason.COUNT)
+			OnPauseHit();
+	}
+
+	// The winner planks' stars come in one by one, each one punching the star counter.
 	public virtual IEnumerator DoAnimateStars()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		InitializeStarCount();
+		ShowStarCount(true);
+		for (int i = 0; i < levelStars.Length; i++)
+			if (levelStars[i])
+				levelStars[i].SetActive(false);
+		for (int i = 0; i < levelStars.Length; i++)
+		{
+			if (!CheckGoal(i))
+				continue;
+			yield return StartCoroutine(Util.WaitForRealTime(starDelay));
+			if (levelStars[i])
+				levelStars[i].SetActive(true);
+			PunchStarCount();
+		}
 	}
 
+	// A goal of a won level: a star the scene manages (an object to destroy) when it set one up,
+	// otherwise the share of the door's hit points left, in percent, at least the star's count.
 	public virtual bool CheckGoal(int goal)
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		if (Fortress.instance == null || Fortress.instance.IsInvaded() || currentStageIndex < 0 || currentLevelIndex < 0)
+			return false;
+		ConstData.StarStaticData star = ConstData.instance.GetAssaultData(currentStageIndex, currentLevelIndex).starData[goal];
+		return Fortress.instance.GetDoorHP() * 100f >= star.count * Profile.GetFortressHP();
 	}
 
+	// Records the challenge as won; true the first time only, when its reward is due.
 	public virtual bool OnChallengeSucceeded()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		Profile profile = SaveData.instance.CurrentProfile();
+		profile.InitChallengeData();
+		if (profile.challenge[currentChallenge] == Profile.PlayState.LEVEL_WON)
+			return false;
+		profile.challenge[currentChallenge] = Profile.PlayState.LEVEL_WON;
+		return true;
 	}
 
+	// A day won: its coins are the day's, the points add up over the days. The next day's assault
+	// follows after a pause the pause button, in skip mode, cuts short.
 	public virtual void OnEndlessAssaultDayEnd()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		SendKontagentEaEvent("game_end", "day_complete", levelPoints.Get().ToString());
+		endlessAssaultDay++;
+		levelCoins = 0;
+		inGameRoot.gameObject.SetActive(true);
+		SetPauseMode(PauseButtonMode.PAUSE_SKIP);
+		StartCoroutine(DoEndlessNextDay());
 	}
 
+	public virtual IEnumerator DoEndlessNextDay()
+	{
+		float end = Time.realtimeSinceStartup + endlessDayDelay;
+		while (Time.realtimeSinceStartup < end && pauseButtonMode == PauseButtonMode.PAUSE_SKIP)
+			yield return null;
+		if (!IsEndlessAssault())
+			yield break;
+		SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
+		onLevelEndScreen = false;
+		pauseReason = PauseReason.COUNT;
+		LoadEndlessAssault();
+	}
+
+	// The endless assault's scene, for the current day; the run's points carry over.
+	public virtual void LoadEndlessAssault()
+	{
+		Application.LoadLevel(ConstData.instance.stageData[0].sceneName);
+	}
+
+	// The best day reached is kept in the profile.
 	public virtual void OnEndlessAssaultEnd()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		Profile profile = SaveData.instance.CurrentProfile();
+		if (endlessAssaultDay + 1 > profile.GetProperty((int)Profile.Property.BEST_EA_DAY))
+			profile.SetProperty((int)Profile.Property.BEST_EA_DAY, endlessAssaultDay + 1);
 	}
 
 	public virtual void InitializeEndlessAssaultMode()
@@ -446,28 +649,59 @@ public partial class GlobalObj : MonoBehaviour
 		Application.LoadLevel(ConstData.instance.stageData[Mathf.Max(currentStageIndex, 0)].sceneName);
 	}
 
+	// The next level of the stage, or its level select after the last one; a challenge goes back
+	// to the challenge select.
 	public virtual void OnLoadNextLevel()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		pauseReason = PauseReason.COUNT;
+		timeSpeed = 1f;
+		bakTimeSpeed = 1f;
+		if (IsChallenge())
+		{
+			LoadChallengeSelect();
+			return;
+		}
+		if (currentLevelIndex + 1 < ConstData.instance.stageData[currentStageIndex].levelData.Length)
+		{
+			currentLevelIndex++;
+			RestartLevel();
+		}
+		else
+			LoadLevelSelect();
 	}
 
 	public virtual void OnLevelEndProceedToNextOne()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		OnNextLevelHit();
 	}
 
+	// The in-game HUD goes, and with it the pause button.
 	public virtual void LevelEndHideHUD()
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		StopCoroutine("DoShowInGameHudLayer");
+		SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
+		HideInGameMsg();
+		if (inGameRoot)
+			inGameRoot.gameObject.SetActive(false);
 	}
 
+	// Unlock all: every level locked by play opens; a level or stage locked for purchase stays so.
 	public virtual void EnableCheat(Cheat cheat, bool b)
 	{
-		// Job 16: view helpers and editor actions
-		throw new System.NotImplementedException("job 16");
+		if (cheat != Cheat.CHEAT_UNLOCK_ALL || !b)
+			return;
+		Profile.StageData[] stages = SaveData.instance.CurrentProfile().stageData;
+		for (int i = 0; i < stages.Length; i++)
+		{
+			if (stages[i].state == Profile.PlayState.COMING_SOON_LOCKED)
+				stages[i].state = Profile.PlayState.LEVEL_UNLOCKED;
+			for (int j = 0; j < stages[i].levelData.Length; j++)
+				if (stages[i].levelData[j].state == Profile.PlayState.COMING_SOON_LOCKED)
+					stages[i].levelData[j].state = Profile.PlayState.LEVEL_UNLOCKED;
+			if ((int)stages[i].currentLevel < stages[i].levelData.Length - 1)
+				stages[i].currentLevel = stages[i].levelData.Length - 1;
+		}
+		OnSave();
 	}
 
 	public virtual Profile.Booster[] GetDisableBoosters()
@@ -476,40 +710,139 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 4");
 	}
 
+	// The planks go up while MainMenu shows a page of its own; the menu stays in its mode.
 	public virtual void StartMenuPlanksHide()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		StartDropDownHide(false);
 	}
 
 	public virtual void StartDropDownShow(MenuPlankData.MenuPlankMode mode)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		StopCoroutine("DoDropDownHide");
+		StopCoroutine("DoDropDownShow");
+		StartCoroutine(DoDropDownShow(mode, 0f, false, false));
 	}
 
+	// b: the planks knock as they go.
 	public virtual void StartDropDownHide(bool b)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		StopCoroutine("DoDropDownShow");
+		StopCoroutine("DoDropDownHide");
+		StartCoroutine(DoDropDownHide(b, OnPlanksHidden.NONE, false));
 	}
 
 	public virtual void StartPausedDropDownShow(MenuPlankData.MenuPlankMode mode)
 	{
-		// Job 8: pause, resume and HUD buttons
-		throw new System.NotImplementedException("job 8");
+		StartPausedDropDownShow(mode, 0f, false, false);
 	}
 
-	public virtual void StartPausedDropDownShow(MenuPlankData.MenuPlankMode mode, float delay, bool b1, bool b2)
+	// The pause and level end planks come down after delay; pause also stops the game's time and
+	// shortcut keeps the shop shortcut beside them. A won level's results are recorded at once.
+	public virtual void StartPausedDropDownShow(MenuPlankData.MenuPlankMode mode, float delay, bool pause, bool shortcut)
 	{
-		// Job 9: level end and navigation
-		throw new System.NotImplementedException("job 9");
+		if (mode == MenuPlankData.MenuPlankMode.PLANK_WINNER)
+			OnLevelWon();
+		StopCoroutine("DoDropDownHide");
+		StopCoroutine("DoDropDownShow");
+		StartCoroutine(DoDropDownShow(mode, delay, pause, shortcut));
 	}
 
+	public virtual IEnumerator DoDropDownShow(MenuPlankData.MenuPlankMode mode, float delay, bool pause, bool shortcut)
+	{
+		dropDownMenuState = DropDownMenuState.DISABLED;
+		if (delay > 0)
+			yield return StartCoroutine(Util.WaitForRealTime(delay));
+		if (pause && timeSpeed > 0)
+		{
+			bakTimeSpeed = timeSpeed;
+			timeSpeed = 0f;
+		}
+		menuPlankData.SetupMenuPlanks(mode);
+		SetHudMode(HudMode.MENU_DROP_DOWN);
+		if (shortcut)
+			SetHudLayer(HudLayer.SHOP_SHORTCUT, true);
+		menuPlankData.PlayPlanksSound();
+		if (mode == MenuPlankData.MenuPlankMode.PLANK_WINNER)
+			StartCoroutine(DoAnimateStars());
+		else if (mode == MenuPlankData.MenuPlankMode.PLANK_LOSER_REWARD || mode == MenuPlankData.MenuPlankMode.PLANK_CHALLENGE_FAIL ||
+			mode == MenuPlankData.MenuPlankMode.PLANK_ENDLESS_ASSAULT_END)
+			StartCoroutine(PlayDefeat());
+		yield return StartCoroutine(PlayDropDown("ShowMenu"));
+		dropDownMenuState = DropDownMenuState.SHOWN;
+		if (mode == MenuPlankData.MenuPlankMode.PLANK_LOSER_REWARD)
+			CheckShopReminder();
+	}
+
+	// Plays the drop-down's animation and waits for it in real time.
+	public virtual IEnumerator PlayDropDown(string anim)
+	{
+		float length = 0f;
+		if (dropDown)
+		{
+			dropDown.SetActive(true);
+			if (dropDown.animation && dropDown.animation[anim] != null)
+			{
+				dropDown.animation.Play(anim);
+				length = dropDown.animation[anim].length;
+			}
+		}
+		yield return StartCoroutine(Util.WaitForRealTime(length));
+	}
+
+	// The level's results in the profile: won, the stars of its goals, the best score, and the
+	// next level open.
+	public virtual void OnLevelWon()
+	{
+		Profile profile = SaveData.instance.CurrentProfile();
+		Profile.StageData stage = profile.stageData[currentStageIndex];
+		Profile.LevelData level = stage.levelData[currentLevelIndex];
+		int boosters = 0;
+		for (int i = 0; i < profile.selectedBooster.Length; i++)
+			if (profile.selectedBooster[i] != Profile.Booster.COUNT)
+				boosters++;
+		profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters);
+		for (int i = 0; i < level.stars.Length; i++)
+			if (CheckGoal(i))
+				level.stars[i] = true;
+		level.bestScore = Mathf.Max(level.bestScore, levelPoints.Get());
+		if ((int)stage.currentLevel <= currentLevelIndex)
+			stage.OnNextLevel();
+	}
+
+	// b: the planks knock as they go. What follows runs once they are up; leaving the level (restart,
+	// menu) takes them away at once, as the scene changes.
 	public virtual void StartPausedDropDownHide(bool b, OnPlanksHidden onHidden)
 	{
-		// Job 8: pause, resume and HUD buttons
-		throw new System.NotImplementedException("job 8");
+		StopCoroutine("DoDropDownShow");
+		StopCoroutine("DoDropDownHide");
+		StartCoroutine(DoDropDownHide(b, onHidden, true));
+	}
+
+	public virtual IEnumerator DoDropDownHide(bool b, OnPlanksHidden onHidden, bool paused)
+	{
+		dropDownMenuState = DropDownMenuState.DISABLED;
+		waitForBlinkTime = 0f;
+		StopCoroutine("DoAnimateStars");
+		if (b)
+			menuPlankData.PlayPlanksSound();
+		if (!paused || onHidden == OnPlanksHidden.WAIT_FOR_PAUSE || onHidden == OnPlanksHidden.LOAD_NEXT_LEVEL)
+			yield return StartCoroutine(PlayDropDown("HideMenu"));
+		SetHudLayer(HudLayer.MENU_PLANKS, false);
+		SetHudLayer(HudLayer.DROP_DOWN, false);
+		if (!paused)
+			yield break;
+		switch (onHidden)
+		{
+			case OnPlanksHidden.WAIT_FOR_PAUSE:
+				OnResumeComplete();
+				break;
+			case OnPlanksHidden.LOAD_NEXT_LEVEL:
+				OnLoadNextLevel();
+				break;
+			default:
+				DestroyShopShortcut();
+				break;
+		}
 	}
 
 	public virtual void DropDownShow(MenuPlankData.MenuPlankMode mode)
@@ -550,8 +883,9 @@ public partial class GlobalObj : MonoBehaviour
 
 	public virtual void HideInGameMsg()
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		GameObject msg = hudMsgGO[(int)HUD_Message.INGAME_MSG];
+		if (msg)
+			msg.SetActive(false);
 	}
 
 	public virtual void ShowInGameMsg(string text, bool b, Color color, bool b2)
@@ -578,46 +912,88 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 2");
 	}
 
+	// The counter of the level's coins (its points when coinCounterEnabled is off).
 	public virtual void EnableCounter(bool b)
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		if (counter)
+			counter.gameObject.SetActive(b);
 	}
 
+	// The radial counter of a booster's time left.
 	public virtual void EnableRadialCounter(bool b)
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		if (radialCounter)
+			radialCounter.SetActive(b);
 	}
 
 	public virtual void DisablePowerUps()
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		for (int i = 0; i < inGameCurrentPowerUpRoot.childCount; i++)
+			inGameCurrentPowerUpRoot.GetChild(i).gameObject.SetActive(false);
 	}
 
 	public virtual void ShowInGameHudLayer()
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		ShowInGameHudLayer(inGameHudFadeTime);
 	}
 
+	// The in-game HUD fades in over time, in real time. Meanwhile the pause button keeps its mode
+	// but is disabled, so a hit waits until it is enabled again, and that waits for a pause to end.
 	public virtual void ShowInGameHudLayer(float time)
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		StopCoroutine("DoShowInGameHudLayer");
+		StartCoroutine(DoShowInGameHudLayer(time));
 	}
 
+	public virtual IEnumerator DoShowInGameHudLayer(float time)
+	{
+		if (pauseButtonMode == PauseButtonMode.PAUSE_PAUSE)
+			SetPauseMode(PauseButtonMode.PAUSE_PAUSE_DISABLED);
+		else if (pauseButtonMode == PauseButtonMode.PAUSE_SKIP)
+			SetPauseMode(PauseButtonMode.PAUSE_SKIP_DISABLED);
+		inGameRoot.gameObject.SetActive(true);
+		float from = inGameHudLayerAlpha;
+		float start = Time.realtimeSinceStartup;
+		while (Time.realtimeSinceStartup - start < time)
+		{
+			SetInGameHudAlpha(Mathf.Lerp(from, 1f, (Time.realtimeSinceStartup - start) / time));
+			yield return null;
+		}
+		SetInGameHudAlpha(1f);
+		while (pauseReason != PauseReason.COUNT)
+			yield return null;
+		if (pauseButtonMode == PauseButtonMode.PAUSE_PAUSE_DISABLED)
+			SetPauseMode(PauseButtonMode.PAUSE_PAUSE);
+		else if (pauseButtonMode == PauseButtonMode.PAUSE_SKIP_DISABLED)
+			SetPauseMode(PauseButtonMode.PAUSE_SKIP);
+	}
+
+	public virtual void SetInGameHudAlpha(float alpha)
+	{
+		inGameHudLayerAlpha = alpha;
+		foreach (Component c in inGameRoot.GetComponentsInChildren(typeof(Renderer), true))
+		{
+			Material m = ((Renderer)c).material;
+			Color color = m.color;
+			color.a = alpha;
+			m.color = color;
+		}
+	}
+
+	// The door's bar is as long as its hit points, hpBarWidth for those of a new profile.
 	public virtual void SetupDoorHpWidth()
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		if (!hpTrans)
+			return;
+		Vector3 scale = hpTrans.localScale;
+		scale.x = hpBarWidth * Profile.GetFortressHP() / ConstData.instance.improvement[(int)Profile.Improvement.FORTRESS_HP].data[0].value;
+		hpTrans.localScale = scale;
 	}
 
 	public virtual void ShowHP_Bar(bool b)
 	{
-		// Job 13: HUD modes, star counter, warning banner
-		throw new System.NotImplementedException("job 13");
+		if (hpTrans)
+			hpTrans.gameObject.SetActive(b);
 	}
 
 	public virtual float GetHpTransRightPos()

@@ -11,7 +11,11 @@ public class InputMgr : MonoBehaviour
 	public bool handlersEnabled = true;
 	public bool attackEnabled = true;
 	public float focusAABoxTime = 1f;
-	public bool hudTouchReleased;
+	// The HUD's touch is the pointer: this is true in the frame it is lifted.
+	public bool hudTouchReleased
+	{
+		get { return Input.GetMouseButtonUp(0); }
+	}
 
 	public virtual void Awake()
 	{

@@ -1,14 +1,25 @@
 using UnityEngine;
 
+// The menu scene's screen: its Settings button opens the settings planks; the credits, the
+// disclaimer and the profile's stats show here while the planks are up.
 [System.Serializable]
 public class MainMenu : MonoBehaviour
 {
 	[System.NonSerialized]
 	public static MainMenu instance;
 
+	public string[] buttonNames = { "Settings" };
+	public GlobalButtonData buttonData = new GlobalButtonData();
+	public GameObject credits;
+	public GameObject disclaimer;
+	public GameObject stats;
+
+	// No HUD layer shows on the menu screen, but the HUD camera draws it.
 	public virtual void Awake()
 	{
 		instance = this;
+		GlobalObj.instance.SetHudMode(HudMode.HUD_DISABLED);
+		GlobalObj.instance.SetHudRootActive(true);
 	}
 
 	public virtual void OnDestroy()
@@ -17,27 +28,51 @@ public class MainMenu : MonoBehaviour
 			instance = null;
 	}
 
+	public virtual void Start()
+	{
+		buttonData.buttonData = new DropDownButtonData[buttonNames.Length];
+		GlobalObj.instance.RecursiveInitializeCustomMenu(transform, buttonData.buttonData, buttonNames);
+	}
+
+	// The screen's buttons take the pointer only while no planks and no page of its own show.
+	public virtual void Update()
+	{
+		GlobalObj g = GlobalObj.instance;
+		if (g.menuPlanksRoot.gameObject.activeInHierarchy || credits.activeSelf || disclaimer.activeSelf || stats.activeSelf)
+			return;
+		if (g.UpdateButtons(Time.deltaTime, buttonData, 1 << (g.menuButtonLayer & 31)) == 0)
+			g.StartDropDownShow(MenuPlankData.MenuPlankMode.PLANK_SETTINGS);
+	}
+
 	public virtual void OnCredits()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		credits.SetActive(true);
 	}
 
 	public virtual void OnDisclaimer()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		disclaimer.SetActive(true);
 	}
 
+	// Credits and disclaimer both end here, as both show in credits mode.
 	public virtual void OnCreditsEnd()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		credits.SetActive(false);
+		disclaimer.SetActive(false);
+	}
+
+	public virtual void OnProfileStats()
+	{
+		Profile profile = SaveData.instance.CurrentProfile();
+		TextMesh text = stats.GetComponentInChildren(typeof(TextMesh)) as TextMesh;
+		if (text)
+			text.text = string.Format(LocMgr.GetText("#PROFILE_STATS"), profile.GetStat((int)Profile.Stat.ASSAULT_COUNT),
+				profile.GetStat((int)Profile.Stat.ASSAULT_VICTORY_COUNT), profile.GetStat((int)Profile.Stat.KILLED_TOTAL));
+		stats.SetActive(true);
 	}
 
 	public virtual void OnProfileStatsEnd()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		stats.SetActive(false);
 	}
 }

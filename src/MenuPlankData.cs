@@ -28,28 +28,69 @@ public class MenuPlankData
 	public MenuPlankMode menuPlankMode = MenuPlankMode.PLANK_SETTINGS;
 	public GameObject planksDownPrefab;
 
+	// The planks of each mode, indexed by MenuPlankMode (none for the modes MainMenu shows itself).
+	public GameObject[] modePlanks = new GameObject[(int)MenuPlankMode.PLANK_SHOP + 1];
+	public TextMesh handText;
+	public TextMesh audioText;
+
+	// Shows the planks of mode alone and makes their buttons the active set, with their texts.
 	public virtual void SetupMenuPlanks(MenuPlankMode mode)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		GlobalObj g = GlobalObj.instance;
+		menuPlankMode = mode;
+		for (int i = 0; i < modePlanks.Length; i++)
+			if (modePlanks[i])
+				modePlanks[i].SetActive(false);
+		GameObject planks = modePlanks[(int)mode];
+		GlobalButtonData data = mode == MenuPlankMode.PLANK_SETTINGS ? g.settingsButtonData : mode == MenuPlankMode.PLANK_PROFILE ? g.profileButtonData : g.pausedButtonData;
+		string[] names = mode == MenuPlankMode.PLANK_SETTINGS ? g.settingsButtonNames : mode == MenuPlankMode.PLANK_PROFILE ? g.profileButtonNames : g.pausedButtonNames;
+		data.buttonData = new DropDownButtonData[names.Length];
+		data.pressedButton = -1;
+		if (!planks)
+			return;
+		planks.SetActive(true);
+		g.RecursiveInitializeCustomMenu(planks.transform, data.buttonData, names);
+		Profile profile = SaveData.instance.CurrentProfile();
+		SetText(planks, "Reward", g.coinReward.ToString());
+		SetText(planks, "Points", g.levelPoints.Get().ToString());
+		SetText(planks, "Profile", string.Format(LocMgr.GetText("#PROFILE_INFO"), profile.GetPlayerLevel(), profile.GetCoins(), profile.ComputeStarCount()));
+		if (mode == MenuPlankMode.PLANK_SETTINGS)
+		{
+			SetRightHand(profile.IsRightHanded());
+			SetAudioEnabled(profile.AudioEnabled(), profile.MusicEnabled());
+		}
 	}
 
+	static void SetText(GameObject planks, string name, string text)
+	{
+		Transform t = planks.transform.Find(name);
+		TextMesh mesh = t ? t.GetComponent(typeof(TextMesh)) as TextMesh : null;
+		if (mesh)
+			mesh.text = text;
+	}
+
+	// The planks knock: their sound plays again.
 	public virtual void OnMenuPlanksButtonHit()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		PlayPlanksSound();
+	}
+
+	public virtual void PlayPlanksSound()
+	{
+		if (planksDownPrefab && planksDownPrefab.audio && SaveData.instance.CurrentProfile().AudioEnabled())
+			planksDownPrefab.audio.Play();
 	}
 
 	public virtual void SetRightHand(bool b)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		if (handText)
+			handText.text = LocMgr.GetText(b ? "#HAND_RIGHT" : "#HAND_LEFT");
 	}
 
 	public virtual void SetAudioEnabled(bool audio, bool music)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		if (audioText)
+			audioText.text = LocMgr.GetText(music ? "#AUDIO_ALL" : audio ? "#AUDIO_SOUND" : "#AUDIO_OFF");
 	}
 
 	public virtual void ScrollOutTitle()

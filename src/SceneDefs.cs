@@ -173,10 +173,11 @@ public class SceneDefs : MonoBehaviour
 		throw new System.NotImplementedException("job 1");
 	}
 
+	// The scene's skippable wait (the pause before the next endless day) ends at once: the pause
+	// button no longer offers the skip.
 	public virtual void OnSkipHit()
 	{
-		// Job 8: pause, resume and HUD buttons
-		throw new System.NotImplementedException("job 8");
+		GlobalObj.instance.SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
 	}
 
 	public virtual void OnStopAmbient()

@@ -1,10 +1,16 @@
 using UnityEngine;
 
+// Renders the level's sky once into a texture that the sky backdrop shows, so the sky costs
+// nothing per frame; a texture lost while the application was in the background is rendered again.
 [System.Serializable]
 public class SkyPreProcess : MonoBehaviour
 {
 	[System.NonSerialized]
 	public static SkyPreProcess instance;
+
+	public Camera skyCamera;
+	public Renderer skyRenderer;
+	public RenderTexture skyTexture;
 
 	public virtual void Awake()
 	{
@@ -17,9 +23,33 @@ public class SkyPreProcess : MonoBehaviour
 			instance = null;
 	}
 
+	public virtual void Start()
+	{
+		Process();
+	}
+
+	public virtual void Process()
+	{
+		if (!skyCamera)
+			return;
+		if (!skyTexture)
+			skyTexture = new RenderTexture(Screen.width, Screen.height, 16);
+		skyTexture.Create();
+		skyCamera.enabled = true;
+		skyCamera.targetTexture = skyTexture;
+		skyCamera.Render();
+		skyCamera.enabled = false;
+		if (skyRenderer)
+			skyRenderer.material.mainTexture = skyTexture;
+	}
+
 	public virtual void OnPause(bool paused)
 	{
-		// Job 14: app lifecycle and analytics
-		throw new System.NotImplementedException("job 14");
+		if (!skyTexture)
+			return;
+		if (paused)
+			skyTexture.Release();
+		else if (!skyTexture.IsCreated())
+			Process();
 	}
 }
