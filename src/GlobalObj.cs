@@ -292,7 +292,7 @@ public partial class GlobalObj : MonoBehaviour
 		musicAudioSource.Stop();
 		musicAudioSource.clip = Resources.Load("Music/" + name) as AudioClip;
 		musicAudioSource.loop = loop;
-		if (!musicAudioSource.clip || bgMusicPlaying || !SaveData.instance.CurrentProfile().MusicEnabled())
+		if (!musicAudioSource.clip || UtilPlugin.IsMusicPlaying() || !SaveData.instance.CurrentProfile().MusicEnabled())
 			return;
 		musicAudioSource.volume = fade > 0 ? 0f : 1f;
 		musicAudioSource.Play();
@@ -685,22 +685,16 @@ public partial class GlobalObj : MonoBehaviour
 			inGameRoot.gameObject.SetActive(false);
 	}
 
-	// Unlock all: every level locked by play opens; a level or stage locked for purchase stays so.
+	// Unlock all: every level locked by play (not reached yet) opens; a level locked for purchase
+	// stays so.
 	public virtual void EnableCheat(Cheat cheat, bool b)
 	{
 		if (cheat != Cheat.CHEAT_UNLOCK_ALL || !b)
 			return;
 		Profile.StageData[] stages = SaveData.instance.CurrentProfile().stageData;
 		for (int i = 0; i < stages.Length; i++)
-		{
-			if (stages[i].state == Profile.PlayState.COMING_SOON_LOCKED)
-				stages[i].state = Profile.PlayState.LEVEL_UNLOCKED;
-			for (int j = 0; j < stages[i].levelData.Length; j++)
-				if (stages[i].levelData[j].state == Profile.PlayState.COMING_SOON_LOCKED)
-					stages[i].levelData[j].state = Profile.PlayState.LEVEL_UNLOCKED;
 			if ((int)stages[i].currentLevel < stages[i].levelData.Length - 1)
 				stages[i].currentLevel = stages[i].levelData.Length - 1;
-		}
 		OnSave();
 	}
 

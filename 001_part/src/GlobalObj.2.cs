@@ -168,8 +168,8 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	public virtual bool GetPanoramicAspect()
 	{
 		// Prefers the aspect recorded by InputMgr at camera init and falls back to Camera.main.
-		// The result is true when the aspect is at least as close to 4:3 as to 16:9. For example,
-		// 1.5 gives differences of about 0.278 and 0.167, so it returns true.
+		// The result is true when the aspect is at least as close to 16:9 as to 4:3. For example,
+		// 1.5 gives differences of about 0.278 and 0.167, so it returns false.
 		float num = (!(InputMgr.instance)) ? global::UnityEngine.Camera.main.aspect : InputMgr.instance.currentCamInitAspect;
 		float num2 = global::System.Math.Abs(num - 1.77777779f);
 		float num3 = global::System.Math.Abs(num - 1.33333337f);

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class SettingsTests
+{
+	// The menu scene with its settings planks down.
+	static GlobalObj Settings()
+	{
+		Host.Boot(null);
+		Host.Start("menu");
+		Host.Run("tap Settings");
+		Host.Run("wait 1");
+		return GlobalObj.instance;
+	}
+
+	static string At(string name)
+	{
+		Vector3 p = GlobalObj.instance.currentHudCam.WorldToScreenPoint(GameObject.Find(name).collider.bounds.center);
+		return p.x + " " + p.y;
+	}
+
+	[Fact]
+	public void TheAudioButtonCyclesSoundAndMusicSoundOnlyAndOff()
+	{
+		GlobalObj g = Settings();
+		Profile profile = SaveData.instance.CurrentProfile();
+		Assert.Equal(DropDownMenuState.SHOWN, g.dropDownMenuState);
+		Assert.Equal("Sound and music", g.menuPlankData.audioText.text);
+		string[] labels = { "Sound only", "Sound off", "Sound and music" };
+		bool[] audio = { true, false, true }, music = { false, false, true };
+		for (int i = 0; i < 3; i++)
+		{
+			Host.Run("tap Audio");
+			Assert.Equal(audio[i], profile.AudioEnabled());
+			Assert.Equal(music[i], profile.MusicEnabled());
+			Assert.Equal(!audio[i], AudioListener.pause);
+			Assert.Equal(labels[i], g.menuPlankData.audioText.text);
+		}
+
+		Host.Run("back");
+		Host.Run("wait 1");
+		Assert.False(g.menuPlanksRoot.gameObject.activeInHierarchy);
+	}
+
+	[Fact]
+	public void AClickNeedsPressAndReleaseOnTheSameActiveButton()
+	{
+		GlobalObj g = Settings();
+		Profile profile = SaveData.instance.CurrentProfile();
+		Host.Run("press " + At("Hand"));
+		Host.Run("drag " + At("Audio"));
+		Host.Run("release");
+		Assert.True(profile.IsRightHanded());
+		Assert.True(profile.MusicEnabled());
+
+		g.settingsButtonData.buttonData[1].active = false;
+		Host.Run("tap Hand");
+		Assert.True(profile.IsRightHanded());
+		g.settingsButtonData.buttonData[1].active = true;
+		Host.Run("tap Hand");
+		Assert.False(profile.IsRightHanded());
+		Assert.Equal("Left handed", g.menuPlankData.handText.text);
+	}
+
+	[Fact]
+	public void ASelectedOrBlinkingButtonPulsesAndTheOthersFadeOut()
+	{
+		GlobalObj g = Settings();
+		DropDownButtonData credits = g.settingsButtonData.buttonData[2], hand = g.settingsButtonData.buttonData[1];
+		credits.blinking = true;
+		Host.Run("press " + At("Hand"));
+		Host.Run("wait 0.2");
+		// both pulse within 0.375 and 0.875, drawn with _Blend
+		Assert.InRange(hand.onFactor, 0.375f, 0.875f);
+		Assert.InRange(credits.onFactor, 0.375f, 0.875f);
+		Assert.True(hand.obj.renderer.enabled);
+		Assert.Equal(Color.white * hand.onFactor, hand.obj.renderer.material.GetColor("_Blend"));
+
+		// away from it, the press fades at buttonCoolDownSpeed and the renderer goes at 0
+		Host.Run("drag 0 0");
+		float before = hand.onFactor;
+		Host.Run("wait 0.1");
+		Assert.Equal(before - 0.1f * g.buttonCoolDownSpeed, hand.onFactor, 2);
+		Host.Run("wait 1");
+		Assert.Equal(0f, hand.onFactor);
+		Assert.False(hand.obj.renderer.enabled);
+		Assert.True(credits.onFactor > 0f);
+	}
+
+	[Fact]
+	public void TheSettingsButtonsLeadToTheirPagesAndBack()
+	{
+		GlobalObj g = Settings();
+		List<string> log = new List<string>();
+		Engine.onLog += log.Add;
+		try
+		{
+			Host.Run("tap Achievements");
+			Host.Run("tap Leaderboards");
+			Assert.Equal(new[] { "Leaderboard: the platform achievement UI would open", "Leaderboard: the platform leaderboard UI would open" },
+				log.FindAll(l => l.StartsWith("Leaderboard")));
+		}
+		finally
+		{
+			Engine.onLog -= log.Add;
+		}
+
+		Host.Run("tap Profile");
+		Host.Run("wait 1");
+		Assert.Equal(MenuPlankData.MenuPlankMode.PLANK_PROFILE, g.menuPlankData.menuPlankMode);
+		Assert.Equal("Level 1\nCoins 0\nStars 0", GameObject.Find("ProfilePlanks/Profile").GetComponent<TextMesh>().text);
+		Host.Run("tap Stats");
+		Host.Run("wait 1");
+		Assert.True(MainMenu.instance.stats.activeSelf);
+		Assert.False(g.menuPlanksRoot.gameObject.activeInHierarchy);
+		Host.Run("back");
+		Host.Run("wait 1");
+		Assert.False(MainMenu.instance.stats.activeSelf);
+		Assert.True(GameObject.Find("ProfilePlanks") != null);
+		Host.Run("back");
+		Host.Run("wait 1");
+		Assert.Equal(MenuPlankData.MenuPlankMode.PLANK_SETTINGS, g.menuPlankData.menuPlankMode);
+
+		foreach (string page in new[] { "Credits", "Disclaimer" })
+		{
+			Host.Run("tap " + page);
+			Host.Run("wait 1");
+			Assert.True(GameObject.Find(page + "Page") != null);
+			Host.Run("back");
+			Host.Run("wait 1");
+			Assert.Null(GameObject.Find(page + "Page"));
+			Assert.Equal(DropDownMenuState.SHOWN, g.dropDownMenuState);
+		}
+	}
+}
