@@ -577,6 +577,9 @@ public partial class GlobalObj : MonoBehaviour
 	{
 		if (Fortress.instance == null || Fortress.instance.IsInvaded() || currentStageIndex < 0 || currentLevelIndex < 0)
 			return false;
+		SceneDefs scene = SceneDefs.instance;
+		if (scene && scene.starManagementData != null && goal < scene.starManagementData.Length && scene.starManagementData[goal] != null)
+			return scene.starManagementData[goal].achieved;
 		ConstData.StarStaticData star = ConstData.instance.GetAssaultData(currentStageIndex, currentLevelIndex).starData[goal];
 		return Fortress.instance.GetDoorHP() * 100f >= star.count * Profile.GetFortressHP();
 	}
@@ -1029,6 +1032,7 @@ public partial class GlobalObj : MonoBehaviour
 		lobby = null;
 		if (SceneDefs.instance)
 			SceneDefs.instance.BeginAssault();
+		OnAssaultStart();
 	}
 
 	public virtual void OnShowShop(ShopType type)

@@ -74,7 +74,9 @@ public class SceneDefs : MonoBehaviour
 	// Called when the lobby is gone: the level's counters start over and the script begins.
 	public virtual void BeginAssault()
 	{
-		GlobalObj.instance.levelPoints = 0;
+		// an endless run's points add up over its days
+		if (GlobalObj.instance.endlessAssaultDay <= 0)
+			GlobalObj.instance.levelPoints = 0;
 		GlobalObj.instance.levelCoins = 0;
 		GlobalObj.instance.mgrUpdate = true;
 		assaultState = AssaultState.RUN;

@@ -4,12 +4,13 @@ using Xunit;
 [Collection("engine")]
 public class HudTests
 {
-	// A level whose assault has begun, its in-game HUD faded in.
-	static GlobalObj Assault(string scene = "level", params string[] args)
+	// A level whose lobby is done (as its Start ends it): the assault has begun, its HUD faded in.
+	public static GlobalObj Assault(string scene = "level", params string[] args)
 	{
 		Host.Boot(null);
 		Host.Start(scene, args.Length > 0 || scene != "level" ? args : new[] { "0" });
-		GlobalObj.instance.OnAssaultStart();
+		Host.Run("wait 1");
+		GlobalObj.instance.DestroyLobby();
 		Host.Run("wait 1");
 		return GlobalObj.instance;
 	}
