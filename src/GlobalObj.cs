@@ -766,6 +766,7 @@ public partial class GlobalObj : MonoBehaviour
 			StartCoroutine(PlayDefeat());
 		yield return StartCoroutine(PlayDropDown("ShowMenu"));
 		dropDownMenuState = DropDownMenuState.SHOWN;
+		Debug.Log("Planks down: " + mode);
 		if (mode == MenuPlankData.MenuPlankMode.PLANK_LOSER_REWARD)
 			CheckShopReminder();
 	}
@@ -804,6 +805,7 @@ public partial class GlobalObj : MonoBehaviour
 		level.bestScore = Mathf.Max(level.bestScore, levelPoints.Get());
 		if ((int)stage.currentLevel <= currentLevelIndex)
 			stage.OnNextLevel();
+		Debug.Log("Level won: " + level.GetStarCount() + " stars");
 	}
 
 	// b: the planks knock as they go. What follows runs once they are up; leaving the level (restart,
@@ -826,6 +828,7 @@ public partial class GlobalObj : MonoBehaviour
 			yield return StartCoroutine(PlayDropDown("HideMenu"));
 		SetHudLayer(HudLayer.MENU_PLANKS, false);
 		SetHudLayer(HudLayer.DROP_DOWN, false);
+		Debug.Log("Planks up: " + menuPlankData.menuPlankMode);
 		if (!paused)
 			yield break;
 		switch (onHidden)
