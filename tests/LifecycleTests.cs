@@ -17,11 +17,11 @@ public class LifecycleTests
 	{
 		GlobalObj g = Level("level", "0");
 		float start = g.lastResume;
+		Host.Run("wait 2");
 		// the device's player plays: the game's music waits
 		g.SetMusic("Victory_01", true);
 		g.bgMusicPlaying = true;
 		g.StopMusic();
-		Host.Run("wait 2");
 		float paused = Time.realtimeSinceStartup;
 		Host.Run("pause");
 		Assert.False(KontagentBinding.sessionRunning);
