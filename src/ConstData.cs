@@ -205,6 +205,13 @@ public class ConstData : MonoBehaviour
 
 	public bool forceCJKFont = false;
 
+	// Editor action: screen texts take their CJK font overrides (LanguageFontOverrideData).
+	[ContextMenu("Force CJK Font")]
+	public virtual void ForceCJKFont()
+	{
+		forceCJKFont = true;
+	}
+
 	private uint crc;
 
 	public virtual void Awake()
