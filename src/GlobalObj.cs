@@ -620,9 +620,12 @@ public partial class GlobalObj : MonoBehaviour
 		LoadEndlessAssault();
 	}
 
-	// The endless assault's scene, for the current day; the run's points carry over.
+	// The endless assault's scene for the current day, which plays the first stage's levels in
+	// turn; the run's points carry over.
 	public virtual void LoadEndlessAssault()
 	{
+		currentStageIndex = 0;
+		currentLevelIndex = endlessAssaultDay % ConstData.instance.stageData[0].levelData.Length;
 		Application.LoadLevel(ConstData.instance.stageData[0].sceneName);
 	}
 
@@ -643,7 +646,7 @@ public partial class GlobalObj : MonoBehaviour
 	// Endless assaults play on the first stage's assault scene.
 	public virtual void LoadEndlessFirstAssault()
 	{
-		Application.LoadLevel(ConstData.instance.stageData[0].sceneName);
+		LoadEndlessAssault();
 	}
 
 	// Loads the current stage's assault scene; challenges, which have no stage, play on the first.
