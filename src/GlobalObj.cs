@@ -599,7 +599,6 @@ public partial class GlobalObj : MonoBehaviour
 	// follows after a pause the pause button, in skip mode, cuts short.
 	public virtual void OnEndlessAssaultDayEnd()
 	{
-		SendKontagentEaEvent("game_end", "day_complete", levelPoints.Get().ToString());
 		endlessAssaultDay++;
 		levelCoins = 0;
 		inGameRoot.gameObject.SetActive(true);
