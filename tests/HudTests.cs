@@ -15,8 +15,9 @@ public class HudTests
 		return GlobalObj.instance;
 	}
 
-	static bool Shown(GlobalObj g, MenuPlankData.MenuPlankMode mode)
+	public static bool Shown(MenuPlankData.MenuPlankMode mode)
 	{
+		GlobalObj g = GlobalObj.instance;
 		return g.dropDownMenuState == DropDownMenuState.SHOWN && g.menuPlankData.menuPlankMode == mode
 			&& g.menuPlankData.modePlanks[(int)mode].activeInHierarchy;
 	}
@@ -30,7 +31,7 @@ public class HudTests
 		Assert.Equal(0f, g.timeSpeed);
 		Host.Run("wait 1");
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(Shown(g, MenuPlankData.MenuPlankMode.PLANK_PAUSE));
+		Assert.True(Shown(MenuPlankData.MenuPlankMode.PLANK_PAUSE));
 		Assert.False(g.inGameRoot.gameObject.activeInHierarchy);
 
 		Host.Run("tap Resume");
@@ -55,7 +56,7 @@ public class HudTests
 		Assert.Equal(0f, g.timeSpeed);
 		Assert.False(g.pauseRequested);
 		Host.Run("wait 1");
-		Assert.True(Shown(g, MenuPlankData.MenuPlankMode.PLANK_PAUSE));
+		Assert.True(Shown(MenuPlankData.MenuPlankMode.PLANK_PAUSE));
 
 		// the back key resumes from the planks, and pauses again in the assault
 		Host.Run("back");
