@@ -74,7 +74,9 @@ public class SceneDefs : MonoBehaviour
 	// Called when the lobby is gone: the level's counters start over and the script begins.
 	public virtual void BeginAssault()
 	{
-		GlobalObj.instance.levelPoints = 0;
+		// an endless run's points add up over its days
+		if (GlobalObj.instance.endlessAssaultDay <= 0)
+			GlobalObj.instance.levelPoints = 0;
 		GlobalObj.instance.levelCoins = 0;
 		GlobalObj.instance.mgrUpdate = true;
 		assaultState = AssaultState.RUN;
@@ -398,10 +400,11 @@ public class SceneDefs : MonoBehaviour
 			yield return StartCoroutine(WaitForSpawnEndAndThreatLEqual(0f));
 	}
 
+	// The scene's skippable wait (the pause before the next endless day) ends at once: the pause
+	// button no longer offers the skip.
 	public virtual void OnSkipHit()
 	{
-		// Job 8: pause, resume and HUD buttons
-		throw new System.NotImplementedException("job 8");
+		GlobalObj.instance.SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
 	}
 
 	// The level ends: the script, the wind and the spawns stop.
