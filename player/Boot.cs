@@ -17,6 +17,8 @@ public static partial class Boot
 	static partial void BuildHud(GlobalObj global);
 	static partial void BuildUiPrefabs(GlobalObj global);
 	static partial void BuildAssaultPrefabs();
+	// The slingshot's HUD and the dialog prefabs (branch sling), after the first scene is built.
+	static partial void BuildSling(GlobalObj global);
 
 	public static void FirstScene()
 	{
@@ -49,6 +51,7 @@ public static partial class Boot
 			BuildHud(g);
 		});
 		IAP.instance.Init();
+		BuildSling(GlobalObj.instance);
 	}
 
 	static void Hud(GlobalObj g)

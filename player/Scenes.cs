@@ -10,6 +10,8 @@ public static partial class Scenes
 	static partial void BuildAssaultWorld(GameObject sceneRoot);
 	static partial void BuildLobby(Lobby lobby);
 	static partial void BuildAssaultHud(GameObject sceneRoot);
+	// The slingshot's and the repair alert's scene content (branch sling).
+	static partial void BuildSling(GameObject sceneRoot);
 
 	public static void Load(string name)
 	{
@@ -40,8 +42,9 @@ public static partial class Scenes
 		fortress.fortressWallMinX = 12f;
 		fortress.fortressWallMaxX = 14f;
 
-		GameObject sling = Boot.Add("Slingshot", null, new Vector3(17f, 5f, 0f), 0);
-		Boot.Add("SlingshotCenter", sling.transform, Vector3.zero, 0);
+		// on the rampart, above the wall, facing the field on its left
+		GameObject sling = Boot.Add("Slingshot", null, new Vector3(17f, 10f, 0f), 0);
+		Boot.Add("SlingshotCenter", sling.transform, Vector3.zero, 0).transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 		Boot.Add("Basket", sling.transform, Vector3.zero, g.handlesLayer, typeof(MeshRenderer), typeof(SphereCollider), typeof(SlingShot));
 		MultiAudioSource charge = (MultiAudioSource)Boot.Add("SlingShotChargeMgr", null, Vector3.zero, 0, typeof(AudioSource), typeof(MultiAudioSource)).GetComponent(typeof(MultiAudioSource));
 		Boot.Quiet(charge.audio, null);
@@ -70,6 +73,7 @@ public static partial class Scenes
 		Boot.Add("Start_Text", tap, new Vector3(0f, -1f, 0f), menu, typeof(TextMesh));
 		BuildLobby((Lobby)lobby.GetComponent(typeof(Lobby)));
 		BuildAssaultWorld(root);
+		BuildSling(root);
 	}
 
 	static Mgr Manager(string name, GameObject root, GameObject[] items)

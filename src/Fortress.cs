@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 [System.Serializable]
 public class Fortress : MonoBehaviour
@@ -12,6 +13,7 @@ public class Fortress : MonoBehaviour
 	public bool canBeInvaded = true;
 	public float doorHP;
 	public bool invaded;
+	bool reloading;
 
 	public virtual void Awake()
 	{
@@ -74,9 +76,27 @@ public class Fortress : MonoBehaviour
 		doorHP = Profile.GetFortressHP();
 	}
 
+	// The slingshot may take a new rock: once its swing is over, its rock has left and its loading
+	// time has passed, it loads the rock it was set to, and the level's list sets the one after
+	// (one reload at a time).
 	public virtual void OnSlingshotReadyToReload()
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		if (!reloading && !invaded && SlingShot.instance)
+			StartCoroutine(DoReload(SlingShot.instance));
+	}
+
+	public virtual IEnumerator DoReload(SlingShot sling)
+	{
+		reloading = true;
+		while (sling && (sling.slingshotState == SlingshotState.RELEASED || sling.pNewRockBody))
+			yield return null;
+		if (sling)
+			yield return new WaitForSeconds(sling.fLoadingTime);
+		reloading = false;
+		if (sling && sling.CanBeReloaded())
+		{
+			sling.SpawnRock();
+			SceneDefs.instance.NextRockType();
+		}
 	}
 }

@@ -92,6 +92,9 @@ public partial class GlobalObj : MonoBehaviour
 	// Index 27 is the warning banner.
 	public GameObject[] hudMsgGO = new GameObject[28];
 	public WarningState warningState = WarningState.WARNING_OFF;
+	public float inGameMsgFadeTime = 0.5f;
+	public float inGameMsgPunchScale = 1.5f;
+	string inGameMsgText = string.Empty;
 	public int warningSequenceNumber;
 
 	// highlights
@@ -554,28 +557,45 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 13");
 	}
 
-	public virtual void ShowInGameMsg(string text, bool b, Color color, bool b2)
+	// The in-game message: shown at once or fading in, punched (it pops bigger and shrinks back)
+	// when asked, and read for a second plus a tenth for each word.
+	public virtual void ShowInGameMsg(string text, bool punch, Color color, bool fadeIn)
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		GameObject msg = hudMsgGO[(int)HUD_Message.INGAME_MSG];
+		msg.SetActive(true);
+		iTween.Stop(msg);
+		inGameMsgText = text;
+		TextMesh mesh = msg.GetComponent(typeof(TextMesh)) as TextMesh;
+		if (mesh)
+			mesh.text = text;
+		msg.transform.localScale = Vector3.one;
+		msg.renderer.enabled = true;
+		color.a = fadeIn ? 0f : 1f;
+		msg.renderer.material.color = color;
+		if (fadeIn)
+			iTween.ColorTo(msg, iTween.Hash("a", 1f, "time", inGameMsgFadeTime));
+		if (punch)
+			PunchInGameMsg();
+		Debug.Log("In-game message: " + text);
 	}
 
 	public virtual void PunchInGameMsg()
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		GameObject msg = hudMsgGO[(int)HUD_Message.INGAME_MSG];
+		msg.transform.localScale = Vector3.one * inGameMsgPunchScale;
+		iTween.ScaleTo(msg, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "time", inGameMsgFadeTime));
 	}
 
 	public virtual float GetInGameTextReadTime()
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		return 1f + 0.1f * inGameMsgText.Split(' ').Length;
 	}
 
+	// Returns the fade's time.
 	public virtual float MsgFadeOut(HUD_Message msg)
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		iTween.ColorTo(hudMsgGO[(int)msg], iTween.Hash("a", 0f, "time", inGameMsgFadeTime));
+		return inGameMsgFadeTime;
 	}
 
 	public virtual void EnableCounter(bool b)

@@ -99,6 +99,7 @@ public class SaveData : MonoBehaviour
 	public virtual void AddRockTotalStat(int n)
 	{
 		CurrentProfile().AddStat((int)Profile.Stat.ROCK_TOTAL, n);
+		Debug.Log("Rocks launched: " + CurrentProfile().GetStat((int)Profile.Stat.ROCK_TOTAL));
 	}
 
 	public virtual void OnPurchaseComplete(int id, bool save)

@@ -417,15 +417,19 @@ public class SceneDefs : MonoBehaviour
 		OnStopAmbient();
 	}
 
+	// The soldiers talk on the scene's audio source until StopSpeech.
 	public virtual void StartSpeech(SoundType type)
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		if (!audio || !AudioMgr.instance)
+			return;
+		audio.clip = AudioMgr.instance.clips[(int)type];
+		audio.loop = true;
+		audio.Play();
 	}
 
 	public virtual void StopSpeech()
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		if (audio)
+			audio.Stop();
 	}
 }

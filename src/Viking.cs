@@ -70,7 +70,6 @@ public class Viking : MonoBehaviour
 
 	// A rock reached it: camouflage and shield take a hit each, then it dies with its points,
 	// kill stats and reward.
-	[ContextMenu("Kill")]
 	public virtual void Kill()
 	{
 		if (dead)
