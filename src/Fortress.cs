@@ -74,6 +74,7 @@ public class Fortress : MonoBehaviour
 	public virtual void OnFortressRepair()
 	{
 		doorHP = Profile.GetFortressHP();
+		Debug.Log("Fortress door repaired: " + doorHP + " HP");
 	}
 
 	// The slingshot may take a new rock: once its swing is over, its rock has left and its loading

@@ -86,6 +86,9 @@ public partial class GlobalObj : MonoBehaviour
 	public float inGameHudLayerAlpha;
 	public GameObject dialog;
 	public bool dialogAbort;
+	// the dialog ShowDialog opens without a prefab of its own, and its growing time
+	public GameObject dialogPrefab;
+	public float dialogTime = 0.25f;
 	public GameObject starCountPrefab;
 	public StarCount starCount;
 	public HudButtonMgr hudButtonMgr;
@@ -527,28 +530,83 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 7");
 	}
 
+	// The dialog's text and buttons: Accept for SHOW_ACCEPT, Accept and Cancel for SHOW_BOTH,
+	// none for SHOW_NONE. Without an open dialog the default one opens in the HUD's middle.
 	public virtual void InitDialog(string text, DialogButtonConfig conf)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		if (!dialog)
+			OpenDialog(dialogPrefab, currentHudCam.transform.position + currentHudCam.transform.forward * 1.5f, hudHandleLayer);
+		Transform trans = dialog.transform;
+		Transform textTrans = trans.Find("Dialog");
+		if (textTrans && text != string.Empty)
+			new ShopTextData(textTrans, 15f, 0.4f, 2).SetText(text);
+		Transform accept = trans.Find("Accept");
+		Transform cancel = trans.Find("Cancel");
+		if (accept)
+			accept.gameObject.SetActive(conf != DialogButtonConfig.SHOW_NONE);
+		if (cancel)
+			cancel.gameObject.SetActive(conf == DialogButtonConfig.SHOW_BOTH);
 	}
 
 	public virtual void ShowDialog(string text, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig conf)
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		Vector3 pos = currentHudCam.transform.position + currentHudCam.transform.forward * 1.5f;
+		StartCoroutine(ShowDialog(text, pos, onSelect, onSelectData, conf, g_DefDialogPos, hudHandleLayer, null));
 	}
 
+	// The dialog (prefab, or the default one) grows out of pos to dialogPos in the HUD, on layer,
+	// in real time. Accept calls onSelect(1, onSelectData), Cancel onSelect(0, onSelectData), once
+	// the dialog is gone; another dialog or dialogAbort takes it away without a call.
 	public virtual IEnumerator ShowDialog(string text, Vector3 pos, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig conf, Vector3 dialogPos, int layer, GameObject prefab)
 	{
-		// Job 3: fortress repair alert
-		throw new System.NotImplementedException("job 3");
+		GameObject mine = OpenDialog(prefab ? prefab : dialogPrefab, pos, layer);
+		InitDialog(text, conf);
+		Vector3 target = hudRoot.TransformPoint(dialogPos);
+		target.z = pos.z;
+		mine.transform.localScale = Vector3.zero;
+		iTween.MoveTo(mine, iTween.Hash("x", target.x, "y", target.y, "z", target.z, "time", dialogTime, "ignoretimescale", true));
+		iTween.ScaleTo(mine, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "time", dialogTime, "ignoretimescale", true));
+		Transform pressed = null;
+		int selected = -1;
+		while (selected < 0 && dialog == mine && !dialogAbort)
+		{
+			yield return null;
+			RaycastHit hit = default(RaycastHit);
+			Transform under = Physics.Raycast(currentHudCam.ScreenPointToRay(GetInputPos()), out hit, Mathf.Infinity, 1 << layer) ? hit.transform : null;
+			if (GetInputDown())
+				pressed = under;
+			else if (GetInputUp() && pressed && pressed == under)
+				selected = pressed.name == "Accept" ? 1 : pressed.name == "Cancel" ? 0 : -1;
+		}
+		if (dialog == mine)
+		{
+			Debug.Log("Dialog " + mine.name + (selected == 1 ? ": Accept" : selected == 0 ? ": Cancel" : " closed"));
+			Destroy(mine);
+			dialog = null;
+			dialogAbort = false;
+		}
+		if (selected >= 0 && onSelect != null)
+			onSelect(selected, onSelectData);
+	}
+
+	// A new dialog takes the place of the open one.
+	public virtual GameObject OpenDialog(GameObject prefab, Vector3 pos, int layer)
+	{
+		if (dialog)
+			Destroy(dialog);
+		dialogAbort = false;
+		dialog = (GameObject)Instantiate(prefab, pos, Quaternion.identity);
+		dialog.transform.parent = hudRoot;
+		foreach (Transform t in dialog.GetComponentsInChildren(typeof(Transform), true))
+			t.gameObject.layer = layer;
+		Debug.Log("Dialog " + dialog.name + " opens");
+		return dialog;
 	}
 
 	public virtual IEnumerator WaitForDialog()
 	{
-		// Job 10: settings menu
-		throw new System.NotImplementedException("job 10");
+		while (dialog)
+			yield return null;
 	}
 
 	public virtual void HideInGameMsg()
@@ -640,16 +698,18 @@ public partial class GlobalObj : MonoBehaviour
 		throw new System.NotImplementedException("job 13");
 	}
 
+	// The right end of the door's HP bar (centred on its place) in the in-game HUD.
 	public virtual float GetHpTransRightPos()
 	{
-		// Job 3: fortress repair alert
-		throw new System.NotImplementedException("job 3");
+		Transform hp = inGameRoot.Find("HP_Bar");
+		return hp ? hp.localPosition.x + hp.localScale.x * 0.5f : 0f;
 	}
 
 	public virtual void SetHpTransRightPos(float x)
 	{
-		// Job 3: fortress repair alert
-		throw new System.NotImplementedException("job 3");
+		Transform hp = inGameRoot.Find("HP_Bar");
+		if (hp)
+			hp.localPosition = new Vector3(x - hp.localScale.x * 0.5f, hp.localPosition.y, hp.localPosition.z);
 	}
 
 	public virtual void ShowTitleBar(bool b)

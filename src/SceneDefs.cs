@@ -57,6 +57,7 @@ public class SceneDefs : MonoBehaviour
 	// Box rewards won in this assault that are not coins, indexed by Box.Reward.
 	public int[] boxRewardCount = new int[10];
 	public int threat;
+	public FortressRepairAlert fortressRepairAlert;
 	AssaultState lastAssaultState = AssaultState.RUN;
 	bool levelEndSent;
 
@@ -79,6 +80,11 @@ public class SceneDefs : MonoBehaviour
 		GlobalObj.instance.mgrUpdate = true;
 		assaultState = AssaultState.RUN;
 		DefRockSetup(false);
+		if (fortressRepairAlert)
+		{
+			fortressRepairAlert.Init();
+			fortressRepairAlert.SetEnabled(true);
+		}
 		VikingSpawnPoint spawnPoint = VikingSpawnPoint.instance;
 		for (int i = 0; i < spawnPoint.sceneVehicles.Length; i++)
 			spawnPoint.SpawnVehicle(spawnPoint.sceneVehicles[i]);
@@ -404,10 +410,12 @@ public class SceneDefs : MonoBehaviour
 		throw new System.NotImplementedException("job 8");
 	}
 
-	// The level ends: the script, the wind and the spawns stop.
+	// The level ends: the script, the wind, the spawns and the repair alert stop.
 	public virtual void OnStopAmbient()
 	{
 		StopAllCoroutines();
+		if (fortressRepairAlert)
+			fortressRepairAlert.SetEnabled(false);
 		windTime = 0f;
 		VikingSpawnPoint.instance.StopSpawns();
 	}
