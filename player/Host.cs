@@ -193,7 +193,7 @@ public static class Host
 			Error("no object '" + name + "'");
 			return;
 		}
-		Console.WriteLine(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " layer " + go.layer + " at " + go.transform.position);
+		Console.WriteLine(go.name + (go.activeInHierarchy ? "" : " (inactive)") + " layer " + go.layer + " at " + go.transform.position + " scale " + go.transform.localScale);
 		foreach (Component c in go.GetComponents(typeof(Component)))
 		{
 			Console.WriteLine("  " + c.GetType().Name);

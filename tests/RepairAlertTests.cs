@@ -150,6 +150,7 @@ public class RepairAlertTests
 
 	static string Text(string child)
 	{
-		return GlobalObj.instance.dialog.transform.Find(child).GetComponentInChildren<TextMesh>().text;
+		// as fitted in its box: lines joined
+		return GlobalObj.instance.dialog.transform.Find(child).GetComponentInChildren<TextMesh>().text.Replace('\n', ' ');
 	}
 }
