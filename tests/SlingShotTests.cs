@@ -144,7 +144,8 @@ public class SlingShotTests
 		Press(sling.trans.position);
 		Drag(sling.trans.position + new Vector3(3f, -1f, 0f));
 		Host.Run("release");
-		Engine.Run(0.5f);
+		for (int i = 0; i < 60 && sling.slingshotState != SlingshotState.LOADED; i++)
+			Engine.Frame();
 		return rock;
 	}
 
