@@ -89,15 +89,16 @@ public partial class GlobalObj : MonoBehaviour
 	// the dialog ShowDialog opens without a prefab of its own, and its growing time
 	public GameObject dialogPrefab;
 	public float dialogTime = 0.25f;
+	// the in-game message's fade time and punch
+	public float inGameMsgFadeTime = 0.5f;
+	public float inGameMsgPunchScale = 1.5f;
+	string inGameMsgText = string.Empty;
 	public GameObject starCountPrefab;
 	public StarCount starCount;
 	public HudButtonMgr hudButtonMgr;
 	// Index 27 is the warning banner.
 	public GameObject[] hudMsgGO = new GameObject[28];
 	public WarningState warningState = WarningState.WARNING_OFF;
-	public float inGameMsgFadeTime = 0.5f;
-	public float inGameMsgPunchScale = 1.5f;
-	string inGameMsgText = string.Empty;
 	public int warningSequenceNumber;
 
 	// highlights
