@@ -20,6 +20,8 @@ public static partial class Boot
 	static partial void BuildUiPrefabs(GlobalObj global);
 	static partial void BuildUiHud(GlobalObj global);
 	static partial void BuildAssaultPrefabs();
+	// The slingshot's HUD and the dialog prefabs (branch sling), after the first scene is built.
+	static partial void BuildSling(GlobalObj global);
 
 	public static void FirstScene()
 	{
@@ -53,6 +55,7 @@ public static partial class Boot
 			BuildUiHud(g);
 		});
 		IAP.instance.Init();
+		BuildSling(GlobalObj.instance);
 	}
 
 	static void Hud(GlobalObj g)

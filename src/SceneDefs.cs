@@ -57,6 +57,7 @@ public class SceneDefs : MonoBehaviour
 	// Box rewards won in this assault that are not coins, indexed by Box.Reward.
 	public int[] boxRewardCount = new int[10];
 	public int threat;
+	public FortressRepairAlert fortressRepairAlert;
 	AssaultState lastAssaultState = AssaultState.RUN;
 	bool levelEndSent;
 
@@ -81,6 +82,11 @@ public class SceneDefs : MonoBehaviour
 		GlobalObj.instance.mgrUpdate = true;
 		assaultState = AssaultState.RUN;
 		DefRockSetup(false);
+		if (fortressRepairAlert)
+		{
+			fortressRepairAlert.Init();
+			fortressRepairAlert.SetEnabled(true);
+		}
 		VikingSpawnPoint spawnPoint = VikingSpawnPoint.instance;
 		for (int i = 0; i < spawnPoint.sceneVehicles.Length; i++)
 			spawnPoint.SpawnVehicle(spawnPoint.sceneVehicles[i]);
@@ -407,10 +413,12 @@ public class SceneDefs : MonoBehaviour
 		GlobalObj.instance.SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
 	}
 
-	// The level ends: the script, the wind and the spawns stop.
+	// The level ends: the script, the wind, the spawns and the repair alert stop.
 	public virtual void OnStopAmbient()
 	{
 		StopAllCoroutines();
+		if (fortressRepairAlert)
+			fortressRepairAlert.SetEnabled(false);
 		windTime = 0f;
 		VikingSpawnPoint.instance.StopSpawns();
 	}
@@ -420,15 +428,19 @@ public class SceneDefs : MonoBehaviour
 		OnStopAmbient();
 	}
 
+	// The soldiers talk on the scene's audio source until StopSpeech.
 	public virtual void StartSpeech(SoundType type)
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		if (!audio || !AudioMgr.instance)
+			return;
+		audio.clip = AudioMgr.instance.clips[(int)type];
+		audio.loop = true;
+		audio.Play();
 	}
 
 	public virtual void StopSpeech()
 	{
-		// Job 2: slingshot
-		throw new System.NotImplementedException("job 2");
+		if (audio)
+			audio.Stop();
 	}
 }
