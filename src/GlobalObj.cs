@@ -842,7 +842,7 @@ public partial class GlobalObj : MonoBehaviour
 	}
 
 	// The level's results in the profile: won, the stars of its goals, the best score, and the
-	// next level open.
+	// next level open; a first win gives the level's reward.
 	public virtual void OnLevelWon()
 	{
 		Profile profile = SaveData.instance.CurrentProfile();
@@ -852,7 +852,7 @@ public partial class GlobalObj : MonoBehaviour
 		for (int i = 0; i < profile.selectedBooster.Length; i++)
 			if (profile.selectedBooster[i] != Profile.Booster.COUNT)
 				boosters++;
-		profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters);
+		bool first = profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters);
 		for (int i = 0; i < level.stars.Length; i++)
 			if (CheckGoal(i))
 				level.stars[i] = true;
@@ -860,6 +860,8 @@ public partial class GlobalObj : MonoBehaviour
 		if ((int)stage.currentLevel <= currentLevelIndex)
 			stage.OnNextLevel();
 		Debug.Log("Level won: " + level.GetStarCount() + " stars");
+		if (first)
+			OnLevelReward();
 	}
 
 	// b: the planks knock as they go. What follows runs once they are up; leaving the level (restart,

@@ -36,6 +36,10 @@ public class ShopTextData
 		}
 		main.text = wrapped;
 		main.characterSize = charSize;
+		// the language's own font, where one overrides this text's
+		LanguageFontOverrideData fonts = Object.FindObjectOfType(typeof(LanguageFontOverrideData)) as LanguageFontOverrideData;
+		if (fonts && main.font && main.renderer)
+			fonts.OverrideFont(main);
 	}
 
 	static string Wrap(string text, float lineLength)

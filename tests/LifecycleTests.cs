@@ -121,4 +121,24 @@ public class LifecycleTests
 		Assert.Equal(0, SaveData.instance.CurrentProfile().GetCoins());
 		Assert.Equal(ConstData.LockState.WON_STARS_LOCKED, SaveData.instance.CurrentProfile().GetLevelLockState(0, 5));
 	}
+
+	[Fact]
+	public void WithTheCjkFontForcedALobbyTextTakesTheOverrideFontSizeSpacingAndTexture()
+	{
+		float size = 0f;
+		for (int i = 0; i < 2; i++)
+		{
+			Level("level", "0");
+			if (i == 1)
+				Host.Run("menu Force CJK Font");
+			Host.Run("wait 1");
+			TextMesh text = GameObject.Find("SelectBoosters").GetComponent<TextMesh>();
+			Assert.Equal(i == 1 ? "GameFont_CJK" : "GameFont", text.font.name);
+			Assert.Equal(i == 1 ? 1.2f : 1f, text.lineSpacing);
+			Assert.Equal(i == 1, text.renderer.material.mainTexture != null);
+			if (i == 1)
+				Assert.Equal(size * 0.8f, text.characterSize, 4);
+			size = text.characterSize;
+		}
+	}
 }

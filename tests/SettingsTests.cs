@@ -134,4 +134,21 @@ public class SettingsTests
 			Assert.Equal(DropDownMenuState.SHOWN, g.dropDownMenuState);
 		}
 	}
+
+	[Fact]
+	public void RestoreShowsTheConnectingDialogThenTheResultUntilAccepted()
+	{
+		GlobalObj g = Settings();
+		Host.Run("tap Restore");
+		TextMesh text = g.dialog.transform.Find("Dialog").GetComponent<TextMesh>();
+		Assert.Equal("Connecting...", text.text);
+		Assert.False(g.dialog.transform.Find("Accept").gameObject.activeSelf);
+		Host.Run("wait 1");
+		Assert.Equal(IAP.RestoreState.RESTORE_OK, IAP.restoreState);
+		Assert.Equal("Your purchases have been restored.", g.dialog.transform.Find("Dialog").GetComponent<TextMesh>().text);
+		Host.Run("tap Accept");
+		Host.Run("wait 1");
+		Assert.Null(g.dialog);
+		Assert.Equal(DropDownMenuState.SHOWN, g.dropDownMenuState);
+	}
 }
