@@ -1130,15 +1130,13 @@ public partial class GlobalObj : MonoBehaviour
 	// The right end of the door's HP bar (centred on its place) in the in-game HUD.
 	public virtual float GetHpTransRightPos()
 	{
-		Transform hp = inGameRoot.Find("HP_Bar");
-		return hp ? hp.localPosition.x + hp.localScale.x * 0.5f : 0f;
+		return hpTrans ? hpTrans.localPosition.x + hpTrans.localScale.x * 0.5f : 0f;
 	}
 
 	public virtual void SetHpTransRightPos(float x)
 	{
-		Transform hp = inGameRoot.Find("HP_Bar");
-		if (hp)
-			hp.localPosition = new Vector3(x - hp.localScale.x * 0.5f, hp.localPosition.y, hp.localPosition.z);
+		if (hpTrans)
+			hpTrans.localPosition = new Vector3(x - hpTrans.localScale.x * 0.5f, hpTrans.localPosition.y, hpTrans.localPosition.z);
 	}
 
 	public virtual void ShowTitleBar(bool b)
