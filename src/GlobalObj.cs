@@ -852,7 +852,8 @@ public partial class GlobalObj : MonoBehaviour
 		for (int i = 0; i < profile.selectedBooster.Length; i++)
 			if (profile.selectedBooster[i] != Profile.Booster.COUNT)
 				boosters++;
-		profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters);
+		if (profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters))
+			OnLevelReward();
 		for (int i = 0; i < level.stars.Length; i++)
 			if (CheckGoal(i))
 				level.stars[i] = true;

@@ -5,8 +5,8 @@ using Xunit;
 [Collection("engine")]
 public class TutorialTests
 {
-	// Level 3's first win gives the EXPLOSIVE projectile: its tutorial has four lines the first
-	// time and one after; OK closes it and the next level loads.
+	// The first wins of levels 3 and 9 give a projectile each: the tutorial has four lines the
+	// first time and one after; OK closes it and the next level loads.
 	[Fact]
 	public void NewProjectileTutorialPlaysFourLinesFirstAndOneAfter()
 	{
@@ -15,15 +15,22 @@ public class TutorialTests
 		try
 		{
 			Host.Boot(null);
+			int[] levels = { 2, 8 };
 			for (int run = 0; run < 2; run++)
 			{
 				log.Clear();
-				SaveData.instance.CurrentProfile().SetProjectileLevel((int)Profile.Projectile.EXPLOSIVE, 0);
-				Host.Start("level", "2");
-				GlobalObj.instance.OnLevelReward();
+				Host.Start("level", levels[run].ToString());
+				Host.Run("wait 2");
+				Host.Run("tap Start");
+				Host.Run("wait 2");
+				GlobalObj.instance.OnLevelEnd(true);
 				Host.Run("wait 20");
 				Assert.Equal(run == 0 ? 4 : 1, log.FindAll(l => l.StartsWith("NewProjectileAvailable: ")).Count);
-				Assert.True(SaveData.instance.CurrentProfile().HasProjectile((int)Profile.Projectile.EXPLOSIVE));
+				Assert.True(SaveData.instance.CurrentProfile().HasProjectile((int)ConstData.instance.GetAssaultData(0, levels[run]).rewardProjectile));
+				Host.Run("tap OkButton");
+				Host.Run("wait 2");
+				Assert.Null(GlobalObj.instance.hudTut);
+				Assert.Equal(levels[run] + 1, GlobalObj.instance.currentLevelIndex);
 			}
 		}
 		finally
@@ -43,7 +50,7 @@ public class TutorialTests
 		GlobalObj g = GlobalObj.instance;
 		Assert.Equal(1, g.highlighterCount);
 		HighlightMesh slot = g.HighlightGO(GameObject.Find("Slot0"));
-		HighlightMesh shortcut = g.HighlightGO(GameObject.Find("ShopShortcutButton"));
+		HighlightMesh shortcut = g.HighlightGO(GameObject.Find("ShopShortcut"));
 		Assert.Equal(new[] { 1, 2 }, new[] { g.FindHighlightMesh(slot), g.FindHighlightMesh(shortcut) });
 		Assert.Same(slot.transform.parent, GameObject.Find("Slot0").transform);
 
