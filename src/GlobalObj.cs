@@ -852,7 +852,8 @@ public partial class GlobalObj : MonoBehaviour
 		for (int i = 0; i < profile.selectedBooster.Length; i++)
 			if (profile.selectedBooster[i] != Profile.Booster.COUNT)
 				boosters++;
-		bool first = profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters);
+		if (profile.OnLevelWon(currentStageIndex, currentLevelIndex, boosters))
+			OnLevelReward();
 		for (int i = 0; i < level.stars.Length; i++)
 			if (CheckGoal(i))
 				level.stars[i] = true;
@@ -860,8 +861,6 @@ public partial class GlobalObj : MonoBehaviour
 		if ((int)stage.currentLevel <= currentLevelIndex)
 			stage.OnNextLevel();
 		Debug.Log("Level won: " + level.GetStarCount() + " stars");
-		if (first)
-			OnLevelReward();
 	}
 
 	// b: the planks knock as they go. What follows runs once they are up; leaving the level (restart,
@@ -1132,15 +1131,13 @@ public partial class GlobalObj : MonoBehaviour
 	// The right end of the door's HP bar (centred on its place) in the in-game HUD.
 	public virtual float GetHpTransRightPos()
 	{
-		Transform hp = inGameRoot.Find("HP_Bar");
-		return hp ? hp.localPosition.x + hp.localScale.x * 0.5f : 0f;
+		return hpTrans ? hpTrans.localPosition.x + hpTrans.localScale.x * 0.5f : 0f;
 	}
 
 	public virtual void SetHpTransRightPos(float x)
 	{
-		Transform hp = inGameRoot.Find("HP_Bar");
-		if (hp)
-			hp.localPosition = new Vector3(x - hp.localScale.x * 0.5f, hp.localPosition.y, hp.localPosition.z);
+		if (hpTrans)
+			hpTrans.localPosition = new Vector3(x - hpTrans.localScale.x * 0.5f, hpTrans.localPosition.y, hpTrans.localPosition.z);
 	}
 
 	public virtual void ShowTitleBar(bool b)
