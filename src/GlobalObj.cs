@@ -710,6 +710,7 @@ public partial class GlobalObj : MonoBehaviour
 		for (int i = 0; i < stages.Length; i++)
 			if ((int)stages[i].currentLevel < stages[i].levelData.Length - 1)
 				stages[i].currentLevel = stages[i].levelData.Length - 1;
+		Debug.Log("Cheat " + cheat + ": every level reached");
 		OnSave();
 	}
 

@@ -64,7 +64,7 @@ public class MainMenu : MonoBehaviour
 	public virtual void OnProfileStats()
 	{
 		Profile profile = SaveData.instance.CurrentProfile();
-		TextMesh text = stats.GetComponentInChildren(typeof(TextMesh)) as TextMesh;
+		TextMesh text = stats.GetComponent(typeof(TextMesh)) as TextMesh;
 		if (text)
 			text.text = string.Format(LocMgr.GetText("#PROFILE_STATS"), profile.GetStat((int)Profile.Stat.ASSAULT_COUNT),
 				profile.GetStat((int)Profile.Stat.ASSAULT_VICTORY_COUNT), profile.GetStat((int)Profile.Stat.KILLED_TOTAL));

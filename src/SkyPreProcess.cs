@@ -1,7 +1,8 @@
 using UnityEngine;
 
-// Renders the level's sky once into a texture that the sky backdrop shows, so the sky costs
-// nothing per frame; a texture lost while the application was in the background is rendered again.
+// Renders the level's sky (its theme's) once into a texture that the sky backdrop shows, so the
+// sky costs nothing per frame; a texture lost while the application was in the background is
+// rendered again.
 [System.Serializable]
 public class SkyPreProcess : MonoBehaviour
 {
@@ -41,6 +42,7 @@ public class SkyPreProcess : MonoBehaviour
 		skyCamera.enabled = false;
 		if (skyRenderer)
 			skyRenderer.material.mainTexture = skyTexture;
+		Debug.Log("Sky rendered: " + GlobalObj.instance.GetCurrentInGameTheme() + (GlobalObj.instance.GetPanoramicAspect() ? ", panoramic" : ""));
 	}
 
 	public virtual void OnPause(bool paused)

@@ -114,6 +114,7 @@ public class SettingsTests
 		Host.Run("tap Stats");
 		Host.Run("wait 1");
 		Assert.True(MainMenu.instance.stats.activeSelf);
+		Assert.Equal("Assaults 0\nVictories 0\nVikings killed 0", MainMenu.instance.stats.GetComponent<TextMesh>().text);
 		Assert.False(g.menuPlanksRoot.gameObject.activeInHierarchy);
 		Host.Run("back");
 		Host.Run("wait 1");
