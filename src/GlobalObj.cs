@@ -1176,6 +1176,13 @@ public partial class GlobalObj : MonoBehaviour
 		if (l)
 			Destroy(l.gameObject);
 		lobby = null;
+		// Back from the lobby leaves for the select screen that OnBack picked.
+		if (backPushed)
+		{
+			backPushed = false;
+			Application.LoadLevel(currentLevel);
+			return;
+		}
 		if (SceneDefs.instance)
 			SceneDefs.instance.BeginAssault();
 		OnAssaultStart();

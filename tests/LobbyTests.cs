@@ -74,6 +74,12 @@ public class LobbyTests
 		Assert.False(GlobalObj.instance.GetShopActive());
 		Assert.True(Lobby.instance.lobbyActive);
 		Assert.Equal(Profile.Booster.AIRSTRIKE_BOOSTER, Slot(0).booster);
+
+		// back in the lobby leaves for the level select instead of starting the assault
+		Host.Run("back");
+		Host.Run("wait 2");
+		Assert.Equal("LevelSelect1", Application.loadedLevelName);
+		Assert.Equal(0, KontagentBinding.customEvents.Count(e => e.name == "game_play"));
 	}
 
 	// The BOOSTER_SLOT_COUNT upgrade picks the anchors: one in the middle, the two outer ones, all three.
