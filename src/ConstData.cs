@@ -60,6 +60,8 @@ public class ConstData : MonoBehaviour
 		public int reward;
 		public InGameTheme theme;
 		public Profile.Booster[] disabledBoosters;
+		// The stage level whose script the challenge plays.
+		public int level;
 	}
 
 	[Serializable]
@@ -181,12 +183,12 @@ public class ConstData : MonoBehaviour
 
 	public ChallengeStaticData[] challengeData =
 	{
-		new ChallengeStaticData { reward = 200, theme = InGameTheme.SUNNY },
-		new ChallengeStaticData { reward = 300, theme = InGameTheme.DUSK },
-		new ChallengeStaticData { reward = 400, theme = InGameTheme.FOG },
-		new ChallengeStaticData { reward = 500, theme = InGameTheme.NIGHT },
+		new ChallengeStaticData { reward = 200, level = 10, theme = InGameTheme.SUNNY },
+		new ChallengeStaticData { reward = 300, level = 17, theme = InGameTheme.DUSK },
+		new ChallengeStaticData { reward = 400, level = 22, theme = InGameTheme.FOG },
+		new ChallengeStaticData { reward = 500, level = 29, theme = InGameTheme.NIGHT },
 		// the last challenge is fought without door repairs
-		new ChallengeStaticData { reward = 750, theme = InGameTheme.RANDOM, disabledBoosters = new Profile.Booster[] { Profile.Booster.FORTRESS_REPAIR_BOOSTER } }
+		new ChallengeStaticData { reward = 750, level = 31, theme = InGameTheme.RANDOM, disabledBoosters = new Profile.Booster[] { Profile.Booster.FORTRESS_REPAIR_BOOSTER } }
 	};
 
 	public EndlessAssaultStaticData[] endlessAssaultData =

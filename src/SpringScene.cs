@@ -27,7 +27,8 @@ public partial class SpringScene : TutorialScene
 	public override void BeginAssault()
 	{
 		base.BeginAssault();
-		int level = GlobalObj.instance.currentLevelIndex;
+		GlobalObj g = GlobalObj.instance;
+		int level = g.IsChallenge() ? ConstData.instance.challengeData[g.currentChallenge].level : g.currentLevelIndex;
 		if (level < 0 || level >= levelScript.Length)
 			return;
 		Debug.Log("Level " + (level + 1) + ": " + levelScript[level]);

@@ -97,6 +97,15 @@ public class AssaultTests
 		foreach (string name in SpringScene.levelScript)
 			scripts.Add(scene.LevelScript(name).GetType());
 		Assert.Equal(33, scripts.Count);
+
+		// a challenge plays the script of the level its data names
+		List<string> log = new List<string>();
+		Engine.onLog += log.Add;
+		Host.Boot(null);
+		Host.Start("challenge", "0");
+		Begin();
+		Engine.onLog -= log.Add;
+		Assert.Contains("Level 11: SpawnWaves7", log);
 	}
 
 	static void Open(int level)
@@ -106,11 +115,18 @@ public class AssaultTests
 		Engine.Run(1f);
 	}
 
-	// The lobby's Start ends in DestroyLobby; its buttons are another job's.
+	// The lobby's Start begins the assault once the lobby has faded out.
 	static void Begin(int level)
 	{
 		Open(level);
-		GlobalObj.instance.DestroyLobby();
+		Begin();
+	}
+
+	static void Begin()
+	{
+		Host.Run("wait 2");
+		Host.Run("tap Start");
+		Host.Run("wait 2");
 	}
 
 	// Every attacker and carrier on the field takes a rock.
