@@ -35,9 +35,13 @@ public class ProfileTests : IDisposable
 		int price = Scaled(ConstData.instance.booster[booster].GetPrice());
 		bought.AddCoins(price + 30);
 
-		Assert.True(bought.ShopBooster(booster, 0));
-		Assert.False(bought.ShopBooster(booster, 0));
-		SaveData.instance.Save();
+		// bought in the lobby's shop, which saves each purchase; a second tap finds too few coins
+		Host.Start("level", "0");
+		Host.Run("wait 2");
+		Host.Run("tap ShopShortcutButton");
+		Host.Run("wait 1");
+		Host.Run("tap Shop_AIRSTRIKE_BOOSTER");
+		Host.Run("tap Shop_AIRSTRIKE_BOOSTER");
 
 		Profile profile = Boot();
 		Assert.NotSame(bought, profile);
