@@ -923,7 +923,7 @@ public partial class GlobalObj : MonoBehaviour
 	public virtual void InitDialog(string text, DialogButtonConfig conf)
 	{
 		if (!dialog)
-			OpenDialog(dialogPrefab, currentHudCam.transform.position + currentHudCam.transform.forward * 1.5f, hudHandleLayer);
+			OpenDialog(dialogPrefab, DefaultDialogPos(), hudHandleLayer);
 		Transform trans = dialog.transform;
 		Transform textTrans = trans.Find("Dialog");
 		if (textTrans && text != string.Empty)
@@ -938,8 +938,7 @@ public partial class GlobalObj : MonoBehaviour
 
 	public virtual void ShowDialog(string text, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig conf)
 	{
-		Vector3 pos = currentHudCam.transform.position + currentHudCam.transform.forward * 1.5f;
-		StartCoroutine(ShowDialog(text, pos, onSelect, onSelectData, conf, g_DefDialogPos, hudHandleLayer, null));
+		StartCoroutine(ShowDialog(text, DefaultDialogPos(), onSelect, onSelectData, conf, g_DefDialogPos, hudHandleLayer, null));
 	}
 
 	// The dialog (prefab, or the default one) grows out of pos to dialogPos in the HUD, on layer,
@@ -975,6 +974,12 @@ public partial class GlobalObj : MonoBehaviour
 		}
 		if (selected >= 0 && onSelect != null)
 			onSelect(selected, onSelectData);
+	}
+
+	// In the middle of the HUD, in front of its camera.
+	public virtual Vector3 DefaultDialogPos()
+	{
+		return currentHudCam.transform.position + currentHudCam.transform.forward * 1.5f;
 	}
 
 	// A new dialog takes the place of the open one.

@@ -149,8 +149,7 @@ public class VikingSpawnPoint : MonoBehaviour
 
 	public virtual void Spawn(PrefabSetupData data)
 	{
-		GameObject[] prefabs = data.vehicle ? vehiclePrefab : VikingPrefabs();
-		int index = data.byType ? FindPrefab(prefabs, data.vikingType) : data.prefabIndex;
+		int index = PrefabIndex(data);
 		if (data.windEffPrefabInd >= 0 && Mathf.Abs(SceneDefs.instance.windForce) >= windEffForce)
 			index = data.windEffPrefabInd;
 		Viking viking = data.vehicle ? SpawnRam(index, pusherCount, pusherType) : SpawnViking(index, SpawnPos());
@@ -170,6 +169,12 @@ public class VikingSpawnPoint : MonoBehaviour
 			viking.camouflage.transform.parent = viking.transform;
 			viking.camouflage.transform.localPosition = Vector3.zero;
 		}
+	}
+
+	// The setup's prefab among the vikings' or the vehicles'.
+	public virtual int PrefabIndex(PrefabSetupData data)
+	{
+		return data.byType ? FindPrefab(data.vehicle ? vehiclePrefab : VikingPrefabs(), data.vikingType) : data.prefabIndex;
 	}
 
 	public virtual GameObject[] VikingPrefabs()
@@ -292,7 +297,7 @@ public class VikingSpawnPoint : MonoBehaviour
 			data[i].camouflage = camouflageEnabled != 0 ? camouflageCount : 0;
 			schedule.Add(data[i]);
 			GameObject[] prefabs = vehicle ? vehiclePrefab : VikingPrefabs();
-			int index = data[i].byType ? FindPrefab(prefabs, data[i].vikingType) : data[i].prefabIndex;
+			int index = PrefabIndex(data[i]);
 			text += " " + data[i].count + " " + (index >= 0 && index < prefabs.Length ? ((Viking)prefabs[index].GetComponent(typeof(Viking))).type.ToString() : "#" + index) + " in " + data[i].duration + " s +" + data[i].delay + (data[i].camouflage > 0 ? " camouflaged" : "") + ";";
 		}
 		Debug.Log(text);
