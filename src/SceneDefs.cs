@@ -134,7 +134,8 @@ public class SceneDefs : MonoBehaviour
 		return managers[(int)type];
 	}
 
-	// The live enemies that still attack: foot vikings and vehicles; box carriers do not count.
+	// The enemies that still attack: live foot vikings and vehicles, and those the schedule has still
+	// to spawn; box carriers do not count.
 	public virtual int GetThreat()
 	{
 		int count = 0;
@@ -147,7 +148,7 @@ public class SceneDefs : MonoBehaviour
 					count++;
 			}
 		if (VikingSpawnPoint.instance)
-			count += VikingSpawnPoint.instance.VehicleCount();
+			count += VikingSpawnPoint.instance.VehicleCount() + VikingSpawnPoint.instance.ScheduledCount();
 		return count;
 	}
 

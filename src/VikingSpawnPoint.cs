@@ -245,6 +245,15 @@ public class VikingSpawnPoint : MonoBehaviour
 		return count;
 	}
 
+	// The enemies the schedule has still to spawn.
+	public virtual int ScheduledCount()
+	{
+		int count = 0;
+		for (int i = 0; i < schedule.Count; i++)
+			count += schedule[i].count - schedule[i].spawned;
+		return count;
+	}
+
 	public virtual int CamouflageCount()
 	{
 		int count = 0;

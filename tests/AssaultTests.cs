@@ -57,6 +57,9 @@ public class AssaultTests
 		Assert.Equal(3.0, Waited(scene.WaitForThreatLEqual(0f, 0f), 3f), 0.1);
 		VikingSpawnPoint.instance.SpawnPrefab(0);
 		Assert.Equal(4.0, Waited(scene.WaitForThreatLEqual(-1f, 0f), 4f), 0.1);
+		// an enemy the schedule has still to spawn is a threat too
+		VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[] { new VikingSpawnPoint.PrefabSetupData(0, 1, 0f, 2f, false) });
+		Assert.Equal(3.0, Waited(scene.WaitForThreatLEqual(0f, 0f), 3f), 0.1);
 	}
 
 	[Fact]
