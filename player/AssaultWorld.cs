@@ -75,9 +75,5 @@ public static partial class Scenes
 			scene.waves[i] = (Wave)Boot.Add("Wave_0" + (i + 1), sceneRoot.transform, Vector3.zero, 0, typeof(Wave)).GetComponent(typeof(Wave));
 		scene.waves[0].waveData = new WaveSpawner.WaveData(pool: 4, inWave: 6);
 		scene.waves[1].waveData = new WaveSpawner.WaveData(inWave: 8, c4: 2);
-		// this level's script waits for the vehicle its scene sends
-		int level = GlobalObj.instance.currentLevelIndex;
-		if (level >= 0 && level < SpringScene.levelScript.Length && SpringScene.levelScript[level] == "WindSequenceLevel")
-			spawn.sceneVehicles = new int[] { 12 };
 	}
 }

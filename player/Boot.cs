@@ -54,7 +54,6 @@ public static partial class Boot
 			BuildHud(g);
 			BuildUiHud(g);
 		});
-		IAP.instance.Init();
 		BuildSling(GlobalObj.instance);
 	}
 

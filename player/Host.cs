@@ -21,6 +21,7 @@ public static class Host
 		Engine.dataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "player-" + Path.GetRandomFileName());
 		Engine.sceneLoader = Scenes.Load;
 		Advertisement.nextResult = null;
+		UtilPlugin.musicPlaying = false;
 		global::Boot.FirstScene();
 	}
 
@@ -32,6 +33,9 @@ public static class Host
 		int n = 0;
 		if (args.Length > 0 && !int.TryParse(args[0], out n) || (scene == "level" || scene == "challenge") && args.Length == 0)
 			return !Error("usage: " + scene + " N");
+		string refused = scene == "level" || scene == "challenge" ? Refused(scene, n) : null;
+		if (refused != null)
+			return !Error(refused);
 		if (scene == "menu")
 			Application.LoadLevel("MainMenu");
 		else if (scene == "level")
@@ -51,6 +55,20 @@ public static class Host
 			return !Error("unknown scene '" + scene + "' (menu, level N, endless, challenge N)");
 		Engine.Frame();
 		return true;
+	}
+
+	// The select screens stand empty: a level or challenge they would not open is refused here.
+	static string Refused(string scene, int n)
+	{
+		Profile profile = SaveData.instance.CurrentProfile();
+		int count = scene == "level" ? ConstData.instance.stageData[0].levelData.Length : ConstData.instance.challengeData.Length;
+		if (n < 0 || n >= count)
+			return "usage: " + scene + " N, N from 0 to " + (count - 1);
+		if (scene == "level" && !profile.GetLevelUnlocked(0, n))
+			return "level " + n + " is locked: " + profile.GetLevelLockState(0, n);
+		if (scene == "challenge" && (profile.challenge[n] == Profile.PlayState.BUY_LOCKED || profile.challenge[n] == Profile.PlayState.COMING_SOON_LOCKED))
+			return "challenge " + n + " is locked: " + profile.challenge[n];
+		return null;
 	}
 
 	// Runs one command line; false once the application has quit.
@@ -110,6 +128,11 @@ public static class Host
 				else if (arg == "skip") Advertisement.nextResult = ShowResult.Skipped;
 				else if (arg == "fail") Advertisement.nextResult = ShowResult.Failed;
 				else return Error("usage: ad finish|skip|fail");
+				break;
+			case "music":
+				if (arg != "on" && arg != "off")
+					return Error("usage: music on|off");
+				UtilPlugin.musicPlaying = arg == "on";
 				break;
 			case "inspect":
 				Inspect(arg);

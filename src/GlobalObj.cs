@@ -150,6 +150,7 @@ public partial class GlobalObj : MonoBehaviour
 		lastResume = Time.realtimeSinceStartup;
 		bgMusicPlaying = UtilPlugin.IsMusicPlaying();
 		KontagentInit();
+		IAP.instance.Init();
 		UnityAdsMgr.instance.Initialize();
 	}
 

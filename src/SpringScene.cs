@@ -26,10 +26,14 @@ public partial class SpringScene : TutorialScene
 
 	public override void BeginAssault()
 	{
-		base.BeginAssault();
 		GlobalObj g = GlobalObj.instance;
 		int level = g.IsChallenge() ? ConstData.instance.challengeData[g.currentChallenge].level : g.currentLevelIndex;
-		if (level < 0 || level >= levelScript.Length)
+		bool scripted = level >= 0 && level < levelScript.Length;
+		// this level's script waits for the vehicle its scene sends
+		if (scripted && levelScript[level] == "WindSequenceLevel")
+			VikingSpawnPoint.instance.sceneVehicles = new int[] { 12 };
+		base.BeginAssault();
+		if (!scripted)
 			return;
 		Debug.Log("Level " + (level + 1) + ": " + levelScript[level]);
 		StartCoroutine(LevelScript(levelScript[level]));

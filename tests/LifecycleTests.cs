@@ -22,12 +22,14 @@ public class LifecycleTests
 		g.SetMusic("Victory_01", true);
 		g.bgMusicPlaying = true;
 		g.StopMusic();
-		float paused = Time.realtimeSinceStartup;
+		float paused = Time.realtimeSinceStartup, gameTime = Time.time;
 		Host.Run("pause");
 		Assert.False(KontagentBinding.sessionRunning);
 		Assert.False(FlurryAgent.Instance.sessionRunning);
 		Assert.False(SkyPreProcess.instance.skyTexture.IsCreated());
 		Host.Run("wait 5");
+		// in the background no frame runs
+		Assert.Equal(gameTime, Time.time);
 
 		float resumed = Time.realtimeSinceStartup;
 		Host.Run("resume");
@@ -95,7 +97,10 @@ public class LifecycleTests
 	[InlineData("menu", 0, ConstData.InGameTheme.SUNNY)]
 	public void TheThemeIsTheModesOwnOrPickedByIndexWhenRandom(string scene, int n, ConstData.InGameTheme theme)
 	{
-		GlobalObj g = Level(scene, scene == "menu" || scene == "endless" ? new string[0] : new[] { n.ToString() });
+		Host.Boot(null);
+		Host.Run("menu Unlock All");
+		Host.Start(scene, scene == "menu" || scene == "endless" ? new string[0] : new[] { n.ToString() });
+		GlobalObj g = GlobalObj.instance;
 		if (scene == "endless")
 			g.endlessAssaultDay = n;
 		Assert.Equal(theme, g.GetCurrentInGameTheme());

@@ -15,6 +15,10 @@ public class PlayerTests
 		Engine.onLog += log.Add;
 		try
 		{
+			// the select screens' range and locks hold; Unlock All opens the levels locked by play
+			Assert.False(Host.Start("level", "33"));
+			Assert.False(Host.Start("level", "3"));
+			Host.Run("menu Unlock All");
 			Assert.True(Host.Start("level", "3"));
 			Assert.Equal(ConstData.instance.stageData[0].sceneName, Application.loadedLevelName);
 			Assert.IsType<SpringScene>(SceneDefs.instance);

@@ -15,6 +15,7 @@ public class TutorialTests
 		try
 		{
 			Host.Boot(null);
+			Host.Run("menu Unlock All");
 			int[] levels = { 2, 8 };
 			for (int run = 0; run < 2; run++)
 			{

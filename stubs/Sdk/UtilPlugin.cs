@@ -1,5 +1,7 @@
-// Stand-in for the game's native utility plugin: no other app plays music here.
+// Stand-in for the game's native utility plugin: another app plays music when the host says so.
 public static class UtilPlugin
 {
-    public static bool IsMusicPlaying() => false;
+    public static bool musicPlaying;
+
+    public static bool IsMusicPlaying() => musicPlaying;
 }

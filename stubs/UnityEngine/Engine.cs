@@ -15,6 +15,8 @@ namespace UnityEngine
         public static string dataPath = Path.Combine(Path.GetTempPath(), "engine-data");
         public static event Action<string> onLog;
         public static bool quitRequested { get; internal set; }
+        // In the background the application runs no frames; only the real-time clock goes on.
+        public static bool applicationPaused { get; private set; }
 
         internal sealed class Invocation { internal MonoBehaviour owner; internal string name; internal double at; internal float rate; internal bool dead; }
 
@@ -49,6 +51,7 @@ namespace UnityEngine
             Application.loadedLevelName = "";
             prefabMode = false;
             quitRequested = false;
+            applicationPaused = false;
         }
         static void Kill(GameObject g)
         {
@@ -64,6 +67,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            if (applicationPaused) { Time.real += frameTime; return; }
             Time.Advance();
             Input.Advance();
             for (int i = 0; i < comps.Count; i++)
@@ -138,7 +142,7 @@ namespace UnityEngine
         public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
         public static void SetPointer(Vector3 screenPos, bool down) { Input.Set(screenPos, down); }
         public static void PressKey(KeyCode key) { Input.Press(key); }
-        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused, true); }
+        public static void ApplicationPause(bool paused) { applicationPaused = paused; Broadcast("OnApplicationPause", paused, true); }
         public static void ApplicationQuit() { Broadcast("OnApplicationQuit", null, false); }
         static void Broadcast(string message, object arg, bool hasArg)
         {
