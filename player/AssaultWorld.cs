@@ -1,4 +1,4 @@
-// The assault world's placeholders (branch assault): the enemy, carrier, vehicle and camouflage
+// The assault world's placeholders: the enemy, carrier, vehicle and camouflage
 // prefabs, and what the assault scene holds for the level scripts.
 using UnityEngine;
 

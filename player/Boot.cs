@@ -13,15 +13,13 @@ public static partial class Boot
 	// The font the scene's texts are drawn with.
 	public static readonly Font gameFont = new Font("GameFont");
 
-	// Hooks for the jobs' own placeholders (one owner each): the HUD (branch hud), the tutorial,
-	// dialog and shop prefabs (branch ui), the enemy, vehicle and carrier prefabs (branch assault).
-	// The prefab hooks run in prefab mode.
-	static partial void BuildHud(GlobalObj global);
-	static partial void BuildUiPrefabs(GlobalObj global);
-	static partial void BuildUiHud(GlobalObj global);
+	// The placeholders of each part: the HUD and its texts, the enemy, vehicle and carrier prefabs
+	// (in prefab mode).
+	static partial void BuildHud(GlobalObj g);
+	static partial void BuildUiHud(GlobalObj g);
 	static partial void BuildAssaultPrefabs();
-	// The slingshot's HUD and the dialog prefabs (branch sling), after the first scene is built.
-	static partial void BuildSling(GlobalObj global);
+	// The slingshot's HUD and the dialog prefabs, after the first scene is built.
+	static partial void BuildSling(GlobalObj g);
 
 	public static void FirstScene()
 	{
@@ -120,7 +118,6 @@ public static partial class Boot
 			vikingPrefabs = new GameObject[14];
 			for (int i = 0; i < vikingPrefabs.Length; i++)
 				vikingPrefabs[i] = Add("Viking_" + i, null, Vector3.zero, 0, typeof(MeshRenderer), typeof(BoxCollider), typeof(Animation));
-			BuildUiPrefabs(g);
 			BuildAssaultPrefabs();
 		}
 		finally { Engine.prefabMode = false; }

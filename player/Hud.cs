@@ -1,4 +1,4 @@
-// The HUD's own placeholders (branch hud): the fade, the in-game pause button, counters and door
+// The HUD's own placeholders: the fade, the in-game pause button, counters and door
 // bar, the plank menus of every mode with their buttons, the star counter's children, the font
 // override data; the main menu's screen; the level's sky.
 using UnityEngine;

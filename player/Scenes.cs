@@ -3,14 +3,13 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	// Hooks for the jobs' scene content (one owner each): the main menu's settings planks (branch
-	// hud), the assault world: enemies, spawn positions, repair dialogs (branch assault), the
-	// lobby's slots and texts (branch ui), the in-game HUD buttons (branch hud).
+	// The scene content of each part: the main menu's settings planks, the assault world (enemies,
+	// spawn positions, repair dialogs), the lobby's slots and texts, the in-game HUD buttons.
 	static partial void BuildMainMenu(GameObject root);
 	static partial void BuildAssaultWorld(GameObject sceneRoot);
 	static partial void BuildLobby(Lobby lobby);
 	static partial void BuildAssaultHud(GameObject sceneRoot);
-	// The slingshot's and the repair alert's scene content (branch sling).
+	// The slingshot's and the repair alert's scene content.
 	static partial void BuildSling(GameObject sceneRoot);
 
 	public static void Load(string name)

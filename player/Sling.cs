@@ -1,4 +1,4 @@
-// The slingshot's and the repair alert's placeholders (branch sling): the HUD's rock icons, the
+// The slingshot's and the repair alert's placeholders: the HUD's rock icons, the
 // dialog prefabs; the scene's speech source and bounds, the repair alert's dialogs.
 using UnityEngine;
 

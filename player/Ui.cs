@@ -1,4 +1,4 @@
-// Scene content of the lobby, shop and tutorials (branch ui): the lobby's wiring to GlobalObj,
+// Scene content of the lobby, shop and tutorials: the lobby's wiring to GlobalObj,
 // the HUD's title bar and loading text.
 using UnityEngine;
 
