@@ -38,7 +38,11 @@ public class MainMenu : MonoBehaviour
 	public virtual void Update()
 	{
 		GlobalObj g = GlobalObj.instance;
-		if (g.menuPlanksRoot.gameObject.activeInHierarchy || credits.activeSelf || disclaimer.activeSelf || stats.activeSelf)
+		bool covered = g.menuPlanksRoot.gameObject.activeInHierarchy || credits.activeSelf || disclaimer.activeSelf || stats.activeSelf;
+		// The plank menus pick from every button on the menu layer, these included.
+		for (int i = 0; i < buttonData.buttonData.Length; i++)
+			buttonData.buttonData[i].obj.collider.enabled = !covered;
+		if (covered)
 			return;
 		if (g.UpdateButtons(Time.deltaTime, buttonData, 1 << (g.menuButtonLayer & 31)) == 0)
 			g.StartDropDownShow(MenuPlankData.MenuPlankMode.PLANK_SETTINGS);

@@ -93,6 +93,10 @@ public class SettingsTests
 	public void TheSettingsButtonsLeadToTheirPagesAndBack()
 	{
 		GlobalObj g = Settings();
+		// the main menu's Settings button, under the planks, takes no touch
+		Host.Run("tap " + At("MainMenu/Settings"));
+		Host.Run("wait 1");
+		Assert.Equal(MenuPlankData.MenuPlankMode.PLANK_SETTINGS, g.menuPlankData.menuPlankMode);
 		List<string> log = new List<string>();
 		Engine.onLog += log.Add;
 		try
