@@ -151,6 +151,7 @@ public partial class GlobalObj : MonoBehaviour
 		bgMusicPlaying = UtilPlugin.IsMusicPlaying();
 		KontagentInit();
 		UnityAdsMgr.instance.Initialize();
+		EnableAudio(SaveData.instance.CurrentProfile().AudioEnabled());
 	}
 
 	public virtual void Update()

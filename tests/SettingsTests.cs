@@ -39,9 +39,16 @@ public class SettingsTests
 			Assert.Equal(labels[i], g.menuPlankData.audioText.text);
 		}
 
+		// "Sound off" is saved as the planks go and holds from the next start
+		Host.Run("tap Audio");
+		Host.Run("tap Audio");
 		Host.Run("back");
 		Host.Run("wait 1");
 		Assert.False(g.menuPlanksRoot.gameObject.activeInHierarchy);
+		Host.Boot(Engine.dataPath);
+		Host.Run("wait 0.1");
+		Assert.True(AudioListener.pause);
+		Assert.Equal(0f, AudioListener.volume);
 	}
 
 	[Fact]
