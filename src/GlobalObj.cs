@@ -885,6 +885,7 @@ public partial class GlobalObj : MonoBehaviour
 			yield return StartCoroutine(PlayDropDown("HideMenu"));
 		SetHudLayer(HudLayer.MENU_PLANKS, false);
 		SetHudLayer(HudLayer.DROP_DOWN, false);
+		DestroyStarCount();
 		Debug.Log("Planks up: " + menuPlankData.menuPlankMode);
 		if (!paused)
 			yield break;

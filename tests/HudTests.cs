@@ -105,5 +105,14 @@ public class HudTests
 		Host.Run("wait 0.1");
 		Assert.True(g.starCount.transform.localScale.x > 1.1f);
 		Assert.Equal("1", g.starCount.countText.text);
+
+		// the counter goes with the won level's planks; the next level's lobby shows the briefing alone
+		g.OnLevelEnd(true);
+		Host.Run("wait 2");
+		Host.Run("tap Next");
+		Host.Run("wait 1");
+		Assert.Null(g.starCount);
+		Assert.True(g.menuPlankData.title.gameObject.activeInHierarchy);
+		Assert.False(g.starCountRoot.gameObject.activeInHierarchy);
 	}
 }
