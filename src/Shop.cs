@@ -11,6 +11,9 @@ public class Shop : ButtonExMgr
 	public ShopMode shopMode;
 	public Vector3 position = new Vector3(0f, 3.5f, -0.5f);
 	public float itemSpacing = 1.2f;
+	// Items go in columns of itemRows, so that all lie inside the HUD camera's view.
+	public int itemRows = 6;
+	public float columnSpacing = 6f;
 	public float textSize = 12f;
 	public float textFontSize = 0.3f;
 	public string message = string.Empty;
@@ -49,7 +52,7 @@ public class Shop : ButtonExMgr
 		items.transform.localPosition = new Vector3(0f, -itemSpacing, 0f);
 		Profile profile = SaveData.instance.CurrentProfile();
 		for (int i = 0; i < ItemCount(); i++)
-			AddButton(items.transform, ItemName(i), i.ToString(), ItemText(profile, i), new Vector3(0f, -i * itemSpacing, 0f));
+			AddButton(items.transform, ItemName(i), i.ToString(), ItemText(profile, i), new Vector3((i / itemRows - 1) * columnSpacing, -(i % itemRows) * itemSpacing, 0f));
 	}
 
 	public override void Update()

@@ -57,6 +57,14 @@ public class LobbyTests
 		Host.Run("wait 1");
 		Assert.True(GlobalObj.instance.GetShopActive());
 		Assert.False(Lobby.instance.lobbyActive);
+		// every item of each mode lies inside the HUD camera's view, where a touch reaches it
+		Camera cam = GlobalObj.instance.currentHudCam;
+		foreach (string mode in new[] { "IMPROVEMENT_MODE", "PROJECTILE_MODE", "GOLD_MODE", "BOOSTER_MODE" })
+		{
+			Host.Run("tap Shop_" + mode);
+			foreach (Transform item in GlobalObj.instance.shop.transform.Find("Items"))
+				Assert.True(cam.pixelRect.Contains(cam.WorldToScreenPoint(item.position)), item.name);
+		}
 		Host.Run("tap Shop_AIRSTRIKE_BOOSTER");
 		Assert.Equal(600, profile.GetCoins());
 		Assert.Equal(1, profile.GetBoosterCount((int)Profile.Booster.AIRSTRIKE_BOOSTER));

@@ -34,6 +34,7 @@ public class ProfileTests : IDisposable
 		int booster = (int)B.AIRSTRIKE_BOOSTER;
 		int price = Scaled(ConstData.instance.booster[booster].GetPrice());
 		bought.AddCoins(price + 30);
+		bought.OnTutorial(Profile.Tutorial.SHOP, false);
 
 		// bought in the lobby's shop, which saves each purchase; a second tap finds too few coins
 		Host.Start("level", "0");
