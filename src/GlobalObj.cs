@@ -916,6 +916,7 @@ public partial class GlobalObj : MonoBehaviour
 	public virtual void HideDropDown()
 	{
 		dropDownMenuState = DropDownMenuState.DISABLED;
+		DestroyStarCount();
 		if (dropDown)
 			dropDown.SetActive(false);
 	}
