@@ -152,6 +152,7 @@ public partial class GlobalObj : MonoBehaviour
 		KontagentInit();
 		IAP.instance.Init();
 		UnityAdsMgr.instance.Initialize();
+		EnableAudio(SaveData.instance.CurrentProfile().AudioEnabled());
 	}
 
 	public virtual void Update()
@@ -885,6 +886,7 @@ public partial class GlobalObj : MonoBehaviour
 			yield return StartCoroutine(PlayDropDown("HideMenu"));
 		SetHudLayer(HudLayer.MENU_PLANKS, false);
 		SetHudLayer(HudLayer.DROP_DOWN, false);
+		DestroyStarCount();
 		Debug.Log("Planks up: " + menuPlankData.menuPlankMode);
 		if (!paused)
 			yield break;
@@ -915,6 +917,7 @@ public partial class GlobalObj : MonoBehaviour
 	public virtual void HideDropDown()
 	{
 		dropDownMenuState = DropDownMenuState.DISABLED;
+		DestroyStarCount();
 		if (dropDown)
 			dropDown.SetActive(false);
 	}

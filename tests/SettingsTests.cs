@@ -39,9 +39,16 @@ public class SettingsTests
 			Assert.Equal(labels[i], g.menuPlankData.audioText.text);
 		}
 
+		// "Sound off" is saved as the planks go and holds from the next start
+		Host.Run("tap Audio");
+		Host.Run("tap Audio");
 		Host.Run("back");
 		Host.Run("wait 1");
 		Assert.False(g.menuPlanksRoot.gameObject.activeInHierarchy);
+		Host.Boot(Engine.dataPath);
+		Host.Run("wait 0.1");
+		Assert.True(AudioListener.pause);
+		Assert.Equal(0f, AudioListener.volume);
 	}
 
 	[Fact]
@@ -93,6 +100,10 @@ public class SettingsTests
 	public void TheSettingsButtonsLeadToTheirPagesAndBack()
 	{
 		GlobalObj g = Settings();
+		// the main menu's Settings button, under the planks, takes no touch
+		Host.Run("tap " + At("MainMenu/Settings"));
+		Host.Run("wait 1");
+		Assert.Equal(MenuPlankData.MenuPlankMode.PLANK_SETTINGS, g.menuPlankData.menuPlankMode);
 		List<string> log = new List<string>();
 		Engine.onLog += log.Add;
 		try
