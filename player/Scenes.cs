@@ -4,10 +4,9 @@ using UnityEngine;
 public static partial class Scenes
 {
 	// The scene content of each part: the main menu's settings planks, the assault world (enemies,
-	// spawn positions, repair dialogs), the lobby's slots and texts, the in-game HUD buttons.
+	// spawn positions, repair dialogs), the in-game HUD buttons.
 	static partial void BuildMainMenu(GameObject root);
 	static partial void BuildAssaultWorld(GameObject sceneRoot);
-	static partial void BuildLobby(Lobby lobby);
 	static partial void BuildAssaultHud(GameObject sceneRoot);
 	// The slingshot's and the repair alert's scene content.
 	static partial void BuildSling(GameObject sceneRoot);
@@ -70,7 +69,6 @@ public static partial class Scenes
 		Boot.Add("Start", tap, Vector3.zero, menu, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider), typeof(ButtonEx)).GetComponent<ButtonEx>().buttonTag = "Start";
 		tap.Find("Start").GetComponent<BoxCollider>().size = new Vector3(4f, 1.5f, 1f);
 		Boot.Add("Start_Text", tap, new Vector3(0f, -1f, 0f), menu, typeof(TextMesh));
-		BuildLobby((Lobby)lobby.GetComponent(typeof(Lobby)));
 		BuildAssaultWorld(root);
 		BuildSling(root);
 	}

@@ -1,14 +1,5 @@
-// Scene content of the lobby, shop and tutorials: the lobby's wiring to GlobalObj,
-// the HUD's title bar and loading text.
+// The HUD's title bar and loading text.
 using UnityEngine;
-
-public static partial class Scenes
-{
-	static partial void BuildLobby(Lobby lobby)
-	{
-		GlobalObj.instance.lobby = lobby;
-	}
-}
 
 public static partial class Boot
 {

@@ -1155,8 +1155,10 @@ public partial class GlobalObj : MonoBehaviour
 		menuPlankData.ShowTitle(b);
 	}
 
+	// The briefing is the level's lobby's.
 	public virtual void ShowBriefingPlanks()
 	{
+		lobby = Lobby.instance;
 		SetHudMode(HudMode.BRIEFING);
 	}
 

@@ -61,10 +61,14 @@ public class SceneDefs : MonoBehaviour
 	AssaultState lastAssaultState = AssaultState.RUN;
 	bool levelEndSent;
 
-	// The level opens with its lobby: the HUD shows only the briefing's layers.
 	public virtual void Awake()
 	{
 		instance = this;
+	}
+
+	// The level opens with its lobby: the HUD shows only the briefing's layers.
+	public virtual void Start()
+	{
 		GlobalObj.instance.SetHudMode(HudMode.HUD_DISABLED);
 		GlobalObj.instance.ShowBriefingPlanks();
 	}
