@@ -66,10 +66,11 @@ public class SceneDefs : MonoBehaviour
 		instance = this;
 	}
 
-	// The level opens with its lobby: the HUD shows only the briefing's layers.
+	// The level opens with its lobby: the fade clears and the HUD shows only the briefing's layers.
 	public virtual void Start()
 	{
 		GlobalObj.instance.SetHudMode(HudMode.HUD_DISABLED);
+		GlobalObj.instance.SetHudMode(HudMode.FADE);
 		GlobalObj.instance.ShowBriefingPlanks();
 	}
 

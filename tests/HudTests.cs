@@ -106,7 +106,8 @@ public class HudTests
 		Assert.True(g.starCount.transform.localScale.x > 1.1f);
 		Assert.Equal("1", g.starCount.countText.text);
 
-		// the counter goes with the won level's planks; the next level's lobby shows the briefing alone
+		// the counter goes with the won level's planks; the next level's lobby shows the briefing
+		// alone, with Next's fade to black cleared
 		g.OnLevelEnd(true);
 		Host.Run("wait 2");
 		Host.Run("tap Next");
@@ -114,5 +115,6 @@ public class HudTests
 		Assert.Null(g.starCount);
 		Assert.True(g.menuPlankData.title.gameObject.activeInHierarchy);
 		Assert.False(g.starCountRoot.gameObject.activeInHierarchy);
+		Assert.False(g.hudCamera.fadeRenderer.enabled);
 	}
 }
