@@ -88,6 +88,7 @@ public class Viking : MonoBehaviour
 		dead = true;
 		Profile profile = SaveData.instance.CurrentProfile();
 		profile.AddStat((int)Profile.Stat.KILLED_TOTAL, 1);
+		profile.AddPoints(points);
 		profile.AddStat((int)(vehicle ? Profile.Stat.KILLED_VEHICLE : type == VikingSpawnPoint.VikingType.LARGE_VIKING ? Profile.Stat.KILLED_LARGE_VIKINGS : Profile.Stat.KILLED_VIKINGS), 1);
 		int coins = PickObjMgr.coinValue[(int)reward];
 		if (boxRewards != null)

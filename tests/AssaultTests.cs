@@ -26,6 +26,7 @@ public class AssaultTests
 			// 36 warriors in seven waves and the gunner carrier; the sixth wave's coin
 			Assert.Equal(37, profile.GetStat((int)Profile.Stat.KILLED_TOTAL));
 			Assert.Equal(370, GlobalObj.instance.levelPoints.Get());
+			Assert.Equal(370, profile.GetPoints());
 			Assert.Equal(PickObjMgr.coinValue[(int)PickObjMgr.PickObjectPropType.PICK_OBJ_COIN_SILVER], GlobalObj.instance.levelCoins.Get());
 			Assert.Equal(4, SceneDefs.instance.boxRewardCount[(int)Box.Reward.REINFORCEMENT_GUNNER]);
 
