@@ -36,10 +36,7 @@ public class SkyPreProcess : MonoBehaviour
 		if (!skyTexture)
 			skyTexture = new RenderTexture(Screen.width, Screen.height, 16);
 		skyTexture.Create();
-		skyCamera.enabled = true;
-		skyCamera.targetTexture = skyTexture;
-		skyCamera.Render();
-		skyCamera.enabled = false;
+		GlobalObj.instance.RequestCamScreenGrab(skyCamera, skyTexture);
 		if (skyRenderer)
 			skyRenderer.material.mainTexture = skyTexture;
 		Debug.Log("Sky rendered: " + GlobalObj.instance.GetCurrentInGameTheme() + (GlobalObj.instance.GetPanoramicAspect() ? ", panoramic" : ""));

@@ -35,6 +35,7 @@ public class LifecycleTests
 		Assert.Equal(asID.kontagentProd, KontagentBinding.apiKey);
 		Assert.Equal(GlobalObj.FLURRY_API, FlurryAgent.Instance.apiKey);
 		Assert.True(SkyPreProcess.instance.skyTexture.IsCreated());
+		Assert.Same(SkyPreProcess.instance.skyTexture, g.transform.Find("RTT_Camera").camera.targetTexture);
 		// the device's player stopped while in the background: the game's music comes back
 		Assert.False(g.bgMusicPlaying);
 		Assert.True(g.musicAudioSource.isPlaying);
