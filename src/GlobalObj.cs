@@ -452,7 +452,7 @@ public partial class GlobalObj : MonoBehaviour
 		{
 			if (count > 0 && !counter.gameObject.activeSelf)
 				EnableCounter(true);
-			counter.text = count.ToString();
+			ShopTextData.OverrideFont(counter).text = count.ToString();
 		}
 		if (!Fortress.instance)
 			return;
@@ -1019,7 +1019,7 @@ public partial class GlobalObj : MonoBehaviour
 		inGameMsgText = text;
 		TextMesh mesh = msg.GetComponent(typeof(TextMesh)) as TextMesh;
 		if (mesh)
-			mesh.text = text;
+			ShopTextData.OverrideFont(mesh).text = text;
 		msg.transform.localScale = Vector3.one;
 		msg.renderer.enabled = true;
 		color.a = fadeIn ? 0f : 1f;
@@ -1301,6 +1301,6 @@ public partial class GlobalObj : MonoBehaviour
 	{
 		TextMesh coins = shopShortcut ? shopShortcut.GetComponentInChildren(typeof(TextMesh)) as TextMesh : null;
 		if (coins)
-			coins.text = SaveData.instance.CurrentProfile().GetCoins().ToString();
+			ShopTextData.OverrideFont(coins).text = SaveData.instance.CurrentProfile().GetCoins().ToString();
 	}
 }

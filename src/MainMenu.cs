@@ -66,7 +66,7 @@ public class MainMenu : MonoBehaviour
 		Profile profile = SaveData.instance.CurrentProfile();
 		TextMesh text = stats.GetComponent(typeof(TextMesh)) as TextMesh;
 		if (text)
-			text.text = string.Format(LocMgr.GetText("#PROFILE_STATS"), profile.GetStat((int)Profile.Stat.ASSAULT_COUNT),
+			ShopTextData.OverrideFont(text).text = string.Format(LocMgr.GetText("#PROFILE_STATS"), profile.GetStat((int)Profile.Stat.ASSAULT_COUNT),
 				profile.GetStat((int)Profile.Stat.ASSAULT_VICTORY_COUNT), profile.GetStat((int)Profile.Stat.KILLED_TOTAL));
 		stats.SetActive(true);
 	}

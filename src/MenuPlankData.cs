@@ -72,7 +72,7 @@ public class MenuPlankData
 		Transform t = planks.transform.Find(name);
 		TextMesh mesh = t ? t.GetComponent(typeof(TextMesh)) as TextMesh : null;
 		if (mesh)
-			mesh.text = text;
+			ShopTextData.OverrideFont(mesh).text = text;
 	}
 
 	// The planks knock: their sound plays again.
@@ -90,13 +90,13 @@ public class MenuPlankData
 	public virtual void SetRightHand(bool b)
 	{
 		if (handText)
-			handText.text = LocMgr.GetText(b ? "#HAND_RIGHT" : "#HAND_LEFT");
+			ShopTextData.OverrideFont(handText).text = LocMgr.GetText(b ? "#HAND_RIGHT" : "#HAND_LEFT");
 	}
 
 	public virtual void SetAudioEnabled(bool audio, bool music)
 	{
 		if (audioText)
-			audioText.text = LocMgr.GetText(music ? "#AUDIO_ALL" : audio ? "#AUDIO_SOUND" : "#AUDIO_OFF");
+			ShopTextData.OverrideFont(audioText).text = LocMgr.GetText(music ? "#AUDIO_ALL" : audio ? "#AUDIO_SOUND" : "#AUDIO_OFF");
 	}
 
 	// In real time, so it also scrolls while the game is paused.

@@ -12,6 +12,8 @@ public class ShopTextData
 	public float size;
 	public float fontSize;
 	public int multiLineCount;
+	// the mesh's own font, put back before each override
+	public Font font;
 
 	public ShopTextData(Transform boundBox, float size, float fontSize, int multiLineCount)
 	{
@@ -20,6 +22,7 @@ public class ShopTextData
 		this.fontSize = fontSize;
 		this.multiLineCount = multiLineCount;
 		main = boundBox.GetComponentInChildren(typeof(TextMesh)) as TextMesh;
+		font = main ? main.font : null;
 	}
 
 	public virtual void SetText(string text)
@@ -35,11 +38,18 @@ public class ShopTextData
 			wrapped = Wrap(text, size / charSize);
 		}
 		main.text = wrapped;
+		main.font = font;
 		main.characterSize = charSize;
-		// the language's own font, where one overrides this text's
+		OverrideFont(main);
+	}
+
+	// the language's own font, where one overrides this text's
+	public static TextMesh OverrideFont(TextMesh mesh)
+	{
 		LanguageFontOverrideData fonts = Object.FindObjectOfType(typeof(LanguageFontOverrideData)) as LanguageFontOverrideData;
-		if (fonts && main.font && main.renderer)
-			fonts.OverrideFont(main);
+		if (fonts && mesh.font && mesh.renderer)
+			fonts.OverrideFont(mesh);
+		return mesh;
 	}
 
 	static string Wrap(string text, float lineLength)

@@ -24,7 +24,7 @@ public class StarCount : MonoBehaviour
 	{
 		starCount = SaveData.instance.CurrentProfile().ComputeStarCount();
 		if (countText)
-			countText.text = starCount.ToString();
+			ShopTextData.OverrideFont(countText).text = starCount.ToString();
 	}
 
 	public virtual void Show(bool b)

@@ -141,5 +141,20 @@ public class LifecycleTests
 				Assert.Equal(size * 0.8f, text.characterSize, 4);
 			size = text.characterSize;
 		}
+
+		// a tutorial's second line keeps the factor; a text set outside ShopTextData takes the font
+		Host.Boot(null);
+		SaveData.instance.CurrentProfile().AddBooster((int)Profile.Booster.DOUBLE_ARROW_BOOSTER);
+		Host.Start("level", "0");
+		Host.Run("menu Force CJK Font");
+		Host.Run("wait 6");
+		TextMesh line = GlobalObj.instance.hudTut.text.GetComponent<TextMesh>();
+		Assert.StartsWith("Tap a slot", line.text);
+		Assert.Equal(GlobalObj.instance.hudTut.textFontSize * 0.8f, line.characterSize, 4);
+		Host.Run("tap OkButton");
+		Host.Run("wait 1");
+		Host.Run("tap Start");
+		Host.Run("wait 2");
+		Assert.Equal("GameFont_CJK", GlobalObj.instance.counter.font.name);
 	}
 }
