@@ -37,6 +37,7 @@ public class LifecycleTests
 		Assert.Equal(asID.kontagentProd, KontagentBinding.apiKey);
 		Assert.Equal(GlobalObj.FLURRY_API, FlurryAgent.Instance.apiKey);
 		Assert.True(SkyPreProcess.instance.skyTexture.IsCreated());
+		Assert.Same(SkyPreProcess.instance.skyTexture, g.transform.Find("RTT_Camera").camera.targetTexture);
 		// the device's player stopped while in the background: the game's music comes back
 		Assert.False(g.bgMusicPlaying);
 		Assert.True(g.musicAudioSource.isPlaying);
@@ -145,5 +146,20 @@ public class LifecycleTests
 				Assert.Equal(size * 0.8f, text.characterSize, 4);
 			size = text.characterSize;
 		}
+
+		// a tutorial's second line keeps the factor; a text set outside ShopTextData takes the font
+		Host.Boot(null);
+		SaveData.instance.CurrentProfile().AddBooster((int)Profile.Booster.DOUBLE_ARROW_BOOSTER);
+		Host.Start("level", "0");
+		Host.Run("menu Force CJK Font");
+		Host.Run("wait 6");
+		TextMesh line = GlobalObj.instance.hudTut.text.GetComponent<TextMesh>();
+		Assert.StartsWith("Tap a slot", line.text);
+		Assert.Equal(GlobalObj.instance.hudTut.textFontSize * 0.8f, line.characterSize, 4);
+		Host.Run("tap OkButton");
+		Host.Run("wait 1");
+		Host.Run("tap Start");
+		Host.Run("wait 2");
+		Assert.Equal("GameFont_CJK", GlobalObj.instance.counter.font.name);
 	}
 }
