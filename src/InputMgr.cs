@@ -50,7 +50,7 @@ public class InputMgr : MonoBehaviour
 
 	public virtual bool SlingshotInput()
 	{
-		return Input.GetMouseButton(0);
+		return Input.GetMouseButton(0) && !GlobalObj.instance.hudTut;
 	}
 
 	public virtual Vector3 SlingshotInputPosition()

@@ -80,6 +80,7 @@ public class SceneDefs : MonoBehaviour
 			GlobalObj.instance.levelPoints = 0;
 		GlobalObj.instance.levelCoins = 0;
 		GlobalObj.instance.mgrUpdate = true;
+		InputMgr.instance.attackEnabled = true;
 		assaultState = AssaultState.RUN;
 		DefRockSetup(false);
 		if (fortressRepairAlert)
@@ -414,10 +415,12 @@ public class SceneDefs : MonoBehaviour
 		GlobalObj.instance.SetPauseMode(PauseButtonMode.PAUSE_DISABLED);
 	}
 
-	// The level ends: the script, the wind, the spawns and the repair alert stop.
+	// The level ends: the script, the wind, the spawns, the repair alert and the slingshot's
+	// launches stop.
 	public virtual void OnStopAmbient()
 	{
 		StopAllCoroutines();
+		InputMgr.instance.attackEnabled = false;
 		if (fortressRepairAlert)
 			fortressRepairAlert.SetEnabled(false);
 		windTime = 0f;

@@ -132,6 +132,41 @@ public class SlingShotTests
 		Assert.Equal(1, SaveData.instance.CurrentProfile().GetStat((int)Profile.Stat.KILLED_TOTAL));
 	}
 
+	// A tutorial overlay holds the slingshot; once the level has ended no rock leaves it until the
+	// next assault begins.
+	[Fact]
+	public void NoRockIsLaunchedUnderATutorialOverlayOrAfterTheLevelEnds()
+	{
+		GlobalObj g = HudTests.Assault();
+		Profile profile = SaveData.instance.CurrentProfile();
+		SlingShot sling = SlingShot.instance;
+		g.OnShopTut();
+		Host.Run("wait 1");
+		Shoot(sling);
+		Engine.Run(1f);
+		Assert.Equal(0, profile.GetStat((int)Profile.Stat.ROCK_TOTAL));
+		Host.Run("wait 8");
+		Host.Run("tap OkButton");
+		Host.Run("wait 1");
+		Assert.Null(g.hudTut);
+		Shoot(sling);
+		Assert.Equal(1, profile.GetStat((int)Profile.Stat.ROCK_TOTAL));
+
+		Fortress.instance.doorHP = 0f;
+		Host.Run("wait 2");
+		Assert.Equal(AssaultState.END, SceneDefs.instance.assaultState);
+		Shoot(sling);
+		Engine.Run(1f);
+		Assert.Equal(1, profile.GetStat((int)Profile.Stat.ROCK_TOTAL));
+		// the restarted level's assault launches again
+		Host.Run("tap Restart");
+		Host.Run("wait 1");
+		g.DestroyLobby();
+		Host.Run("wait 1");
+		Shoot(SlingShot.instance);
+		Assert.Equal(2, profile.GetStat((int)Profile.Stat.ROCK_TOTAL));
+	}
+
 	static bool Fake(Rock.RockType type)
 	{
 		return System.Array.IndexOf(SlingShot.fakeRocks, type) >= 0;
