@@ -196,10 +196,12 @@ public class HudTutorial : ButtonExMgr
 			GlobalObj.instance.OnHudTutEnd();
 	}
 
-	// A plain tutorial, seen once: the title scrolls out, the princess says the lines, OK closes it.
+	// A plain tutorial, seen once (COUNT: none is marked): the title scrolls out, the princess says
+	// the lines, OK closes it.
 	public virtual IEnumerator DoLines(Profile.Tutorial tutorial, params string[] keys)
 	{
-		SaveData.instance.CurrentProfile().OnTutorial(tutorial, false);
+		if (tutorial != Profile.Tutorial.COUNT)
+			SaveData.instance.CurrentProfile().OnTutorial(tutorial, false);
 		GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		OverlayIn();
 		yield return StartCoroutine(Util.WaitForRealTime(0.4f));

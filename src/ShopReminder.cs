@@ -11,6 +11,6 @@ public class ShopReminder : HudTutorial
 
 	public override IEnumerator DoTutorial()
 	{
-		return DoLines(Profile.Tutorial.SHOP, "#SHOP_REMINDER_01");
+		return DoLines(Profile.Tutorial.COUNT, "#SHOP_REMINDER_01");
 	}
 }

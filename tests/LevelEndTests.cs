@@ -83,7 +83,12 @@ public class LevelEndTests
 			Assert.Equal("Defeat_01", g.musicAudioSource.clip.name);
 			Assert.Equal(defeat == 3, g.hudTut is ShopReminder);
 			if (defeat == 3)
+			{
+				// the reminder leaves the first-time shop tutorial to come
+				Host.Run("wait 1");
+				Assert.False(SaveData.instance.CurrentProfile().GetTutorial(Profile.Tutorial.SHOP));
 				break;
+			}
 			// restart loads the level again
 			SceneDefs lost = SceneDefs.instance;
 			Host.Run("tap Restart");
