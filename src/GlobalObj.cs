@@ -824,6 +824,8 @@ public partial class GlobalObj : MonoBehaviour
 		Debug.Log("Planks down: " + mode);
 		if (mode == MenuPlankData.MenuPlankMode.PLANK_LOSER_REWARD)
 			CheckShopReminder();
+		else if (mode == MenuPlankData.MenuPlankMode.PLANK_WINNER && ShowRateDialog())
+			OnRateDialog();
 	}
 
 	// Plays the drop-down's animation and waits for it in real time.

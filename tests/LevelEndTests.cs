@@ -101,6 +101,41 @@ public class LevelEndTests
 		}
 	}
 
+	// A won level that offers the rating opens the rate dialog once the planks are down; Yes keeps
+	// the answer and opens the store page, and the dialog is not offered again.
+	[Fact]
+	public void AWonLevelThatOffersTheRatingOpensTheRateDialogUntilRated()
+	{
+		List<string> log = new List<string>();
+		Engine.onLog += log.Add;
+		try
+		{
+			Host.Boot(null);
+			Host.Run("menu Unlock All");
+			Assert.True(ConstData.instance.GetAssaultData(0, 4).offerRate);
+			for (int run = 0; run < 2; run++)
+			{
+				Host.Start("level", "4");
+				Host.Run("wait 1");
+				GlobalObj.instance.DestroyLobby();
+				GlobalObj.instance.OnLevelEnd(true);
+				Host.Run("wait 3");
+				Assert.Equal(run == 0, Object.FindObjectOfType(typeof(RateDialog)) != null);
+				if (run == 1)
+					break;
+				Host.Run("tap OkButton");
+				Host.Run("wait 1");
+				Assert.Null(Object.FindObjectOfType(typeof(RateDialog)));
+				Assert.Equal(1, SaveData.instance.CurrentProfile().GetProperty((int)Profile.Property.RATED));
+				Assert.Contains(log, l => l.StartsWith("Application.OpenURL: "));
+			}
+		}
+		finally
+		{
+			Engine.onLog -= log.Add;
+		}
+	}
+
 	[Fact]
 	public void AChallengeRewardsItsFirstWinOnlyAndItsMenuGoesToTheChallengeSelect()
 	{
