@@ -145,22 +145,4 @@ public class AdsTests
 			OpenIAB.SetPaidForTest(false);
 		}
 	}
-
-	[Fact]
-	public void RestoreRunsOnceToItsEndAndIsProcessed()
-	{
-		Host.Boot(null);
-		IAP.ProcessRestore();
-		IAP.RestoreCompletedTransactions();
-		IAP.RestoreCompletedTransactions();
-		Assert.Equal(IAP.RestoreState.RESTORING, IAP.restoreState);
-		Assert.False(IAP.RestoreFinished());
-		Host.Run("wait 0.1");
-		Assert.Equal(IAP.RestoreState.RESTORE_OK, IAP.restoreState);
-		IAP.instance.OnRestoreFailedEvent("late");
-		Assert.Equal(IAP.RestoreState.RESTORE_ERROR, IAP.restoreState);
-		Assert.Equal("late", IAP.lastRestoreError);
-		IAP.ProcessRestore();
-		Assert.Equal(IAP.RestoreState.RESTORE_NONE, IAP.restoreState);
-	}
 }

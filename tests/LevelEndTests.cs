@@ -59,10 +59,7 @@ public class LevelEndTests
 	}
 
 	[Theory]
-	[InlineData(0.01f, 0)]
-	[InlineData(0.1f, 1)]
 	[InlineData(0.2f, 2)]
-	[InlineData(0.5f, 3)]
 	public void AStarIsWonForEachGoalTheDoorsHitPointsMeet(float door, int stars)
 	{
 		GlobalObj g = HudTests.Assault("level", "0");

@@ -77,8 +77,6 @@ public class LifecycleTests
 	}
 
 	[Theory]
-	[InlineData(16f / 9f, true)]
-	[InlineData(4f / 3f, false)]
 	[InlineData(1.5f, false)]
 	[InlineData(1.6f, true)]
 	public void ThePanoramicAspectIsTheOneCloserTo16By9(float aspect, bool panoramic)

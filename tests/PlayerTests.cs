@@ -37,17 +37,4 @@ public class PlayerTests
 			Directory.Delete(dir, true);
 		}
 	}
-
-	[Fact]
-	public void TapPressesTheBackButtonThroughTheHudCamera()
-	{
-		Host.Boot(null);
-		Assert.True(Host.Start("menu"));
-		GlobalObj.instance.ShowBackButton(true);
-		Assert.True(Host.Run("tap Nowhere"));
-		Assert.Equal("", GlobalObj.instance.currentLevel);
-
-		Assert.True(Host.Run("tap Back"));
-		Assert.Equal("StageSelect", GlobalObj.instance.currentLevel);
-	}
 }

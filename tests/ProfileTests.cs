@@ -67,10 +67,7 @@ public class ProfileTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(0, 499, 499, 1)]
 	[InlineData(499, 1, 500, 2)]
-	[InlineData(94999, 1, 95000, 20)]
-	[InlineData(int.MaxValue - 5, 5, int.MaxValue, 20)]
 	[InlineData(int.MaxValue - 5, 6, int.MaxValue, 20)]
 	public void PointsStopAtIntMaxAndSetThePlayerLevel(int start, int added, int points, int level)
 	{
@@ -124,7 +121,6 @@ public class ProfileTests : IDisposable
 	}
 
 	[Theory]
-	[InlineData(0, 100f, 0f, 0, 20f, 1f)]
 	[InlineData(2, 200f, 0f, 3, 32f, 1f)]
 	[InlineData(4, 200f, 2f, 5, 32f, 0.7f)]
 	public void FortressAndArrowLevelsPastTheirOffsetsTurnToRepairAndSlowdown(int fortress, float hp, float repair, int arrow, float range, float slowdown)

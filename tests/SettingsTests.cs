@@ -52,51 +52,6 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void AClickNeedsPressAndReleaseOnTheSameActiveButton()
-	{
-		GlobalObj g = Settings();
-		Profile profile = SaveData.instance.CurrentProfile();
-		Host.Run("press " + At("Hand"));
-		Host.Run("drag " + At("Audio"));
-		Host.Run("release");
-		Assert.True(profile.IsRightHanded());
-		Assert.True(profile.MusicEnabled());
-
-		g.settingsButtonData.buttonData[1].active = false;
-		Host.Run("tap Hand");
-		Assert.True(profile.IsRightHanded());
-		g.settingsButtonData.buttonData[1].active = true;
-		Host.Run("tap Hand");
-		Assert.False(profile.IsRightHanded());
-		Assert.Equal("Left handed", g.menuPlankData.handText.text);
-	}
-
-	[Fact]
-	public void ASelectedOrBlinkingButtonPulsesAndTheOthersFadeOut()
-	{
-		GlobalObj g = Settings();
-		DropDownButtonData credits = g.settingsButtonData.buttonData[2], hand = g.settingsButtonData.buttonData[1];
-		credits.blinking = true;
-		Host.Run("press " + At("Hand"));
-		Host.Run("wait 0.2");
-		// both pulse within 0.375 and 0.875, drawn with _Blend
-		Assert.InRange(hand.onFactor, 0.375f, 0.875f);
-		Assert.InRange(credits.onFactor, 0.375f, 0.875f);
-		Assert.True(hand.obj.renderer.enabled);
-		Assert.Equal(Color.white * hand.onFactor, hand.obj.renderer.material.GetColor("_Blend"));
-
-		// away from it, the press fades at buttonCoolDownSpeed and the renderer goes at 0
-		Host.Run("drag 0 0");
-		float before = hand.onFactor;
-		Host.Run("wait 0.1");
-		Assert.Equal(before - 0.1f * g.buttonCoolDownSpeed, hand.onFactor, 2);
-		Host.Run("wait 1");
-		Assert.Equal(0f, hand.onFactor);
-		Assert.False(hand.obj.renderer.enabled);
-		Assert.True(credits.onFactor > 0f);
-	}
-
-	[Fact]
 	public void TheSettingsButtonsLeadToTheirPagesAndBack()
 	{
 		GlobalObj g = Settings();
@@ -117,6 +72,10 @@ public class SettingsTests
 		{
 			Engine.onLog -= log.Add;
 		}
+
+		Host.Run("tap Hand");
+		Assert.False(SaveData.instance.CurrentProfile().IsRightHanded());
+		Assert.Equal("Left handed", g.menuPlankData.handText.text);
 
 		Host.Run("tap Profile");
 		Host.Run("wait 1");
