@@ -1275,7 +1275,7 @@ public partial class GlobalObj : MonoBehaviour
 			coins.layer = go.layer;
 			coins.transform.parent = go.transform;
 			coins.transform.localPosition = new Vector3(0f, -0.8f, 0f);
-			coins.AddComponent(typeof(TextMesh));
+			ShopTextData.AddText(coins);
 		}
 		shopShortcut.buttonTag = tag;
 		shopShortcut.SetButtonMgr(hudButtonMgr);
@@ -1307,7 +1307,7 @@ public partial class GlobalObj : MonoBehaviour
 	// The shortcut shows the coins the profile holds now.
 	public virtual void RestoreLockCoins()
 	{
-		TextMesh coins = shopShortcut ? shopShortcut.GetComponentInChildren(typeof(TextMesh)) as TextMesh : null;
+		TextMesh coins = shopShortcut ? shopShortcut.transform.Find("Coins").GetComponent(typeof(TextMesh)) as TextMesh : null;
 		if (coins)
 			ShopTextData.OverrideFont(coins).text = SaveData.instance.CurrentProfile().GetCoins().ToString();
 	}

@@ -15,7 +15,7 @@ public class InputMgr : MonoBehaviour
 	float focusTime;
 	float focusElapsed;
 	public bool handlersEnabled = true;
-	public bool attackEnabled = true;
+	public bool attackEnabled = false;
 	public float focusAABoxTime = 1f;
 	// The HUD's touch is the pointer: this is true in the frame it is lifted.
 	public bool hudTouchReleased

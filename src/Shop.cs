@@ -183,7 +183,7 @@ public class Shop : ButtonExMgr
 		label.layer = go.layer;
 		label.transform.parent = go.transform;
 		label.transform.localPosition = Vector3.zero;
-		label.AddComponent(typeof(TextMesh));
+		ShopTextData.AddText(label);
 		new ShopTextData(go.transform, textSize, textFontSize, 1).SetText(text);
 	}
 }

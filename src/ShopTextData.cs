@@ -52,6 +52,16 @@ public class ShopTextData
 		return mesh;
 	}
 
+	// A text drawn as the HUD's own are: in the star counter prefab's font and material.
+	public static TextMesh AddText(GameObject go)
+	{
+		TextMesh hud = GlobalObj.instance.starCountPrefab.GetComponentInChildren(typeof(TextMesh)) as TextMesh;
+		go.AddComponent(typeof(MeshRenderer)).renderer.sharedMaterial = hud.renderer.sharedMaterial;
+		TextMesh text = go.AddComponent(typeof(TextMesh)) as TextMesh;
+		text.font = hud.font;
+		return text;
+	}
+
 	static string Wrap(string text, float lineLength)
 	{
 		StringBuilder sb = new StringBuilder();

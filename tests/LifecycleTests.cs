@@ -127,7 +127,7 @@ public class LifecycleTests
 	}
 
 	[Fact]
-	public void WithTheCjkFontForcedALobbyTextTakesTheOverrideFontSizeSpacingAndTexture()
+	public void WithTheCjkFontForcedALobbyOrShopTextTakesTheOverrideFontSizeSpacingAndTexture()
 	{
 		float size = 0f;
 		for (int i = 0; i < 2; i++)
@@ -143,6 +143,11 @@ public class LifecycleTests
 			if (i == 1)
 				Assert.Equal(size * 0.8f, text.characterSize, 4);
 			size = text.characterSize;
+			// the texts the game makes itself take the same font
+			Host.Run("wait 1");
+			Host.Run("tap ShopShortcutButton");
+			Assert.Equal(text.font, GameObject.Find("Shop_AIRSTRIKE_BOOSTER/Text").GetComponent<TextMesh>().font);
+			Assert.Equal(text.font, GameObject.Find("ShopShortcutButton/Coins").GetComponent<TextMesh>().font);
 		}
 
 		// a tutorial's second line keeps the factor; a text set outside ShopTextData takes the font

@@ -52,6 +52,7 @@ public class LobbyTests
 		Host.Start("level", "0");
 		Host.Run("wait 2");
 		Assert.Equal(Profile.Booster.COUNT, Slot(0).booster);
+		Assert.Equal("1000", GameObject.Find("ShopShortcutButton/Coins").GetComponent<TextMesh>().text);
 
 		Host.Run("tap ShopShortcutButton");
 		Host.Run("wait 1");

@@ -132,13 +132,19 @@ public class SlingShotTests
 		Assert.Equal(1, SaveData.instance.CurrentProfile().GetStat((int)Profile.Stat.KILLED_TOTAL));
 	}
 
-	// A tutorial overlay holds the slingshot; once the level has ended no rock leaves it until the
-	// next assault begins.
+	// The first lobby and a tutorial overlay hold the slingshot; once the level has ended no rock
+	// leaves it until the next assault begins.
 	[Fact]
-	public void NoRockIsLaunchedUnderATutorialOverlayOrAfterTheLevelEnds()
+	public void NoRockIsLaunchedInTheLobbyUnderATutorialOverlayOrAfterTheLevelEnds()
 	{
-		GlobalObj g = HudTests.Assault();
+		Host.Boot(null);
+		Host.Start("level", "0");
+		Host.Run("wait 1");
 		Profile profile = SaveData.instance.CurrentProfile();
+		Shoot(SlingShot.instance);
+		Assert.Equal(0, profile.GetStat((int)Profile.Stat.ROCK_TOTAL));
+		GlobalObj g = HudTests.Assault();
+		profile = SaveData.instance.CurrentProfile();
 		SlingShot sling = SlingShot.instance;
 		g.OnShopTut();
 		Host.Run("wait 1");
@@ -186,9 +192,7 @@ public class SlingShotTests
 
 	static void Open()
 	{
-		Host.Boot(null);
-		Assert.True(Host.Start("level", "0"));
-		Engine.Run(1f);
+		HudTests.Assault();
 	}
 
 	static void Press(Vector3 world)
