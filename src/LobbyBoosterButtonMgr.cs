@@ -64,15 +64,6 @@ public class LobbyBoosterButtonMgr : FanSpreadButtonMgr
 		base.UpdateButtons(delta);
 	}
 
-	// On the lobby's first Init the slot has no lobby manager, so the fan opens the shop itself
-	// when there is nothing to pick.
-	public override void OnRootPressed()
-	{
-		base.OnRootPressed();
-		if (buttonCount <= 1 && rootButton.buttonMgr == null && Lobby.instance != null)
-			Lobby.instance.OnBooster(slot);
-	}
-
 	public override void OnSpreadOut()
 	{
 		if (Lobby.instance != null)

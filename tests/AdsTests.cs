@@ -34,7 +34,11 @@ public class AdsTests
 		Assert.Equal(ads.GetDescription(), tut.text.GetComponent<TextMesh>().text.Replace('\n', ' '));
 		Assert.NotNull(GameObject.Find("Bonus_" + ads.GetCurrentBonus() + "(Clone)"));
 
+		// the filter fades out also while the game's time stands still
+		GlobalObj.instance.timeSpeed = 0f;
 		Host.Run("tap OkButton");
+		Host.Run("wait 0.2");
+		Assert.True(tut.filter.renderer.material.color.a < tut.filterInitAlpha);
 		Host.Run("wait 1");
 		Assert.Null(GlobalObj.instance.hudTut);
 		Host.Run("back");

@@ -38,6 +38,18 @@ public class AssaultTests
 			Assert.True(GlobalObj.instance.onLevelEndScreen);
 			Assert.Equal(1, profile.GetStat((int)Profile.Stat.ASSAULT_COUNT));
 			Assert.Equal(0, profile.GetStat((int)Profile.Stat.ASSAULT_VICTORY_COUNT));
+
+			// the last level's final wave spawns over the rest of the wave before it
+			Host.Boot(null);
+			Host.Run("menu Unlock All");
+			Host.Start("level", "32");
+			Begin();
+			for (int i = 0; i < 3600 && SceneDefs.instance.assaultState != AssaultState.FINAL_WAVE; i++)
+			{
+				KillAll();
+				Engine.Frame();
+			}
+			Assert.EndsWith("3 STEALTH_SPEAR in 10 s +1.5;", log.FindLast(l => l.StartsWith("Spawn schedule:")));
 		}
 		finally
 		{

@@ -28,7 +28,12 @@ public class TutorialTests
 				Host.Run("wait 20");
 				Assert.Equal(run == 0 ? 4 : 1, log.FindAll(l => l.StartsWith("NewProjectileAvailable: ")).Count);
 				Assert.True(SaveData.instance.CurrentProfile().HasProjectile((int)ConstData.instance.GetAssaultData(0, levels[run]).rewardProjectile));
+				// the filter fades out also while the game's time stands still
+				GlobalObj.instance.timeSpeed = 0f;
+				Renderer filter = GlobalObj.instance.hudTut.filter.renderer;
 				Host.Run("tap OkButton");
+				Host.Run("wait 0.2");
+				Assert.True(filter.material.color.a < GlobalObj.instance.hudTut.filterInitAlpha);
 				Host.Run("wait 2");
 				Assert.Null(GlobalObj.instance.hudTut);
 				Assert.Equal(levels[run] + 1, GlobalObj.instance.currentLevelIndex);

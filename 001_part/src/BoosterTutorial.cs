@@ -32,7 +32,7 @@ public class BoosterTutorial : HudTutorial
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		// Enables the filter collider so touches behind the overlay are blocked while it shows.
 		if(filterCol) filterCol.enabled = true;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f},{"ignoretimescale", true}});
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 
 		InitPrincess();
@@ -57,7 +57,7 @@ public class BoosterTutorial : HudTutorial
 		// Sends the princess 16 units right of her start position, off screen.
 		iTween.MoveTo(princess.gameObject, new Hashtable{{"x", princessInitPos.x+16},{"time", 0.4f},{"ignoretimescale", true}});
 		if(filterCol) filterCol.enabled = false;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f},{"ignoretimescale", true}});
 		// Waits out the 0.33 s fade before restoring depth, so the booster stays in front until
 		// the filter is clear.
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
@@ -83,7 +83,7 @@ public class BoosterTutorial : HudTutorial
 		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		if(filterCol) filterCol.enabled = true;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f},{"ignoretimescale", true}});
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
 		InitPrincess();
@@ -105,7 +105,7 @@ public class BoosterTutorial : HudTutorial
 		
 		iTween.MoveTo(princess.gameObject, new Hashtable{{"x", princessInitPos.x+16},{"time", 0.4f},{"ignoretimescale", true}});
 		if(filterCol) filterCol.enabled = false;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f},{"ignoretimescale", true}});
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
 		float depthRestore;
@@ -149,7 +149,7 @@ public class BoosterTutorial : HudTutorial
 		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		if(filterCol) filterCol.enabled = true;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f},{"ignoretimescale", true}});
 		StartCoroutine(ShowText(UnityAdsMgr.instance.GetDescription()));
 
 		yield return StartCoroutine(WaitForOkButton());
@@ -160,7 +160,7 @@ public class BoosterTutorial : HudTutorial
 		iTween.MoveTo(bonus.gameObject, new Hashtable{{"y", -30f},
 			{"time", 0.33f}, {"ignoretimescale", true}});
 		if(filterCol) filterCol.enabled = false;
-		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f}});
+		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f},{"ignoretimescale", true}});
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
 		//re-enable escape

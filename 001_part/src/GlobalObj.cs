@@ -676,8 +676,8 @@ public partial class GlobalObj : MonoBehaviour
             profile.AddCoins(coinReward);
         profile.SetProperty(5, 1);
         // On a normal-level defeat this calls CreateLevelEndShopShortcut again, after the call
-        // inside the defeat branch.
-        if (!win && !IsChallenge())
+        // inside the defeat branch, so the shortcut shows the coins just added.
+        if (!win && !IsChallenge() && !IsEndlessAssault())
             CreateLevelEndShopShortcut();
         OnSave();
     }

@@ -145,10 +145,9 @@ public class Lobby : MonoBehaviour
 			}
 		}
 				
-		// InitBoosterSlots runs before InitButtonMgr, so on the first Init buttonMgr is still null
-		// when passed to the slots.
-		InitBoosterSlots();
+		// InitButtonMgr runs before InitBoosterSlots, so the slots get the lobby's buttonMgr.
 		InitButtonMgr();
+		InitBoosterSlots();
 		InitButtons();
 		InitButtonsHighlight();
 		InitTexts();
@@ -643,7 +642,9 @@ public class Lobby : MonoBehaviour
 		}
 
 	public virtual void OnSpreadIn (int slot) {
-		if(!lobbyActive) return;
+		// StartFadeOut folds a spread fan also when ShowLobby(false) has already set the lobby
+		// inactive.
+		if(!lobbyActive && lobbyState != LobbyState.OUT) return;
 		spreadOut[slot] = false;
 
 		for (int i = 0; i < lobbyButton.Length; i++)

@@ -27,6 +27,7 @@ public class NewProjectileAvailable : HudTutorial
         Hashtable fadeInArgs = new Hashtable();
         fadeInArgs.Add("a", filterInitAlpha);
         fadeInArgs.Add("time", 0.33f);
+        fadeInArgs.Add("ignoretimescale", true);
         iTween.ColorTo(filter.gameObject, fadeInArgs);
         yield return (StartCoroutine(Util.WaitForRealTime(0.33f)) as Coroutine);
         // Start Tutorial
@@ -73,6 +74,7 @@ public class NewProjectileAvailable : HudTutorial
         Hashtable fadeOutArgs = new Hashtable();
         fadeOutArgs.Add("a", 0.0f);
         fadeOutArgs.Add("time", 0.33f);
+        fadeOutArgs.Add("ignoretimescale", true);
         iTween.ColorTo(filter.gameObject, fadeOutArgs);
         yield return (StartCoroutine(Util.WaitForRealTime(0.33f)) as Coroutine);
         GlobalObj.instance.DropDownShow(MenuPlankData.MenuPlankMode.PLANK_WINNER);

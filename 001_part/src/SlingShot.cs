@@ -425,7 +425,7 @@ public class SlingShot : MonoBehaviour {
                         gotHit = true;
                         break;
                     }
-                    if (SceneDefs.instance.windForce != 0) velo.x += SceneDefs.instance.windForce * timeDelta;
+                    if (SceneDefs.instance.windForce != 0) velo.x -= SceneDefs.instance.windForce * timeDelta;
                     velo.y += Physics.gravity.y * timeDelta;
                     // Velocity is updated after the position step (explicit Euler), so the sampled
                     // path drifts slightly from the true parabola as the step grows.

@@ -122,7 +122,7 @@ public partial class SpringScene : TutorialScene {
         self_.InitCamouflage(10, SpringScene.springCamouflage);
         VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[] { new VikingSpawnPoint.PrefabSetupData(0, 5, duration, 1.5f, false), new VikingSpawnPoint.PrefabSetupData(8, 15, duration, 1.5f, false), new VikingSpawnPoint.PrefabSetupData(2, 2, duration, 1.5f, false, 9), new VikingSpawnPoint.PrefabSetupData(9, 4, duration, 1.5f, false), new VikingSpawnPoint.PrefabSetupData(6, 6, duration, 1.5f, false) });
         VikingSpawnPoint.instance.SetupVehiclePrefabsEx(new VikingSpawnPoint.PrefabSetupData[] { new VikingSpawnPoint.PrefabSetupData(12, 3, duration, 0f, false) });
-        self_.SetProgressBarTime(duration, 0.65f);
+        self_.SetProgressBarTime(duration, 0.55f);
         yield return self_.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(duration, 0f));
         yield return self_.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1f, 2f), new Box.Reward[] { Box.Reward.SILVER_COIN }, self_.ComputeBoxCarrierSpeedMult()));
         // The progress bar covers the same pick-up window that is awaited on the next line, so the

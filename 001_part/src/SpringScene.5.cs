@@ -75,9 +75,9 @@ public partial class SpringScene : TutorialScene
 		});
 
 		// TUTORIAL: bang bang bang bang bang
-		waitForCarriers = 20f;
+		waitForCarriers = 10f;
 		
-		// 20 + 3 = 23 s, so the bar runs 3 s past the wait below.
+		// 10 + 3 = 13 s, so the bar runs 3 s past the wait below.
 		SetProgressBarTime( waitForCarriers+3f, 1f);
 	
 	    yield return new WaitForSeconds( waitForCarriers );
