@@ -1,5 +1,5 @@
 // The dialog selection callback: n > 0 means the player accepted.
 public static class CompilerGenerated
 {
-	public delegate void adz(int n, object param);
+	public delegate void DialogSelectCB(int n, object param);
 }

@@ -214,12 +214,12 @@ public class FortressRepairAlert : ButtonExMgr
 		}
 	}
 	
-	public virtual void ShowDialog(string finalText, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig buttonConf, GameObject prefab)
+	public virtual void ShowDialog(string finalText, CompilerGenerated.DialogSelectCB onSelect, object onSelectData, DialogButtonConfig buttonConf, GameObject prefab)
 	{
 		ShowDialog(finalText, onSelect, onSelectData, buttonConf, prefab, string.Empty);
 	}
 
-	public virtual void ShowDialog(string finalText, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig buttonConf, GameObject prefab, string dialog2Text)
+	public virtual void ShowDialog(string finalText, CompilerGenerated.DialogSelectCB onSelect, object onSelectData, DialogButtonConfig buttonConf, GameObject prefab, string dialog2Text)
 	{
 		// right
 		float hpRight = GlobalObj.instance.GetHpTransRightPos();

@@ -942,7 +942,7 @@ public partial class GlobalObj : MonoBehaviour
 			cancel.gameObject.SetActive(conf == DialogButtonConfig.SHOW_BOTH);
 	}
 
-	public virtual void ShowDialog(string text, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig conf)
+	public virtual void ShowDialog(string text, CompilerGenerated.DialogSelectCB onSelect, object onSelectData, DialogButtonConfig conf)
 	{
 		StartCoroutine(ShowDialog(text, DefaultDialogPos(), onSelect, onSelectData, conf, g_DefDialogPos, hudHandleLayer, null));
 	}
@@ -950,7 +950,7 @@ public partial class GlobalObj : MonoBehaviour
 	// The dialog (prefab, or the default one) grows out of pos to dialogPos in the HUD, on layer,
 	// in real time. Accept calls onSelect(1, onSelectData), Cancel onSelect(0, onSelectData), once
 	// the dialog is gone; another dialog or dialogAbort takes it away without a call.
-	public virtual IEnumerator ShowDialog(string text, Vector3 pos, CompilerGenerated.adz onSelect, object onSelectData, DialogButtonConfig conf, Vector3 dialogPos, int layer, GameObject prefab)
+	public virtual IEnumerator ShowDialog(string text, Vector3 pos, CompilerGenerated.DialogSelectCB onSelect, object onSelectData, DialogButtonConfig conf, Vector3 dialogPos, int layer, GameObject prefab)
 	{
 		GameObject mine = OpenDialog(prefab ? prefab : dialogPrefab, pos, layer);
 		InitDialog(text, conf);
