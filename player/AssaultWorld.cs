@@ -74,6 +74,6 @@ public static partial class Scenes
 		for (int i = 0; i < scene.waves.Length; i++)
 			scene.waves[i] = (Wave)Boot.Add("Wave_0" + (i + 1), sceneRoot.transform, Vector3.zero, 0, typeof(Wave)).GetComponent(typeof(Wave));
 		scene.waves[0].waveData = new WaveSpawner.WaveData(pool: 4, inWave: 6);
-		scene.waves[1].waveData = new WaveSpawner.WaveData(inWave: 8, c4: 2);
+		scene.waves[1].waveData = new WaveSpawner.WaveData(inWave: 8, kind4Count: 2);
 	}
 }

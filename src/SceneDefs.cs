@@ -203,7 +203,7 @@ public class SceneDefs : MonoBehaviour
 		for (int i = 0; i < waveDatas.Length; i++)
 		{
 			if (fDelaysInWaves != null && i < fDelaysInWaves.Length && fDelaysInWaves[i] > 0f)
-				waveDatas[i].f11 = fDelaysInWaves[i];
+				waveDatas[i].warriorDelay = fDelaysInWaves[i];
 			WaveSpawner.instance.SpawnWarriorWave(waveDatas[i]);
 			if (i == waveDatas.Length - 1)
 				VikingSpawnPoint.instance.pendingSpawns--;

@@ -10,48 +10,48 @@ public class WaveSpawner : MonoBehaviour
 		public int pool;
 		public int inWave;
 		public int easyBreakWave;
-		public int c3;
-		public int c4;
-		public int c5;
-		public int c6;
-		public int c7;
+		public int kind3Count;
+		public int kind4Count;
+		public int kind5Count;
+		public int kind6Count;
+		public int kind7Count;
 		public PickObjMgr.PickObjectPropType pickObjPropType = PickObjMgr.PickObjectPropType.PICK_OBJ_NONE;
 		public float setHitValue = -1f;
-		public float f10;
-		public float f11 = 0.5f;
+		public float startDelay;
+		public float warriorDelay = 0.5f;
 		public float f12;
 
-		public WaveData(int pool = 0, int inWave = 0, int easyBreakWave = 0, int c3 = 0, int c4 = 0, int c5 = 0, int c6 = 0, int c7 = 0, PickObjMgr.PickObjectPropType pickObjPropType = PickObjMgr.PickObjectPropType.PICK_OBJ_NONE, float setHitValue = -1f, float f10 = 0f, float f11 = 0.5f, float f12 = 0f)
+		public WaveData(int pool = 0, int inWave = 0, int easyBreakWave = 0, int kind3Count = 0, int kind4Count = 0, int kind5Count = 0, int kind6Count = 0, int kind7Count = 0, PickObjMgr.PickObjectPropType pickObjPropType = PickObjMgr.PickObjectPropType.PICK_OBJ_NONE, float setHitValue = -1f, float startDelay = 0f, float warriorDelay = 0.5f, float f12 = 0f)
 		{
 			this.pool = pool;
 			this.inWave = inWave;
 			this.easyBreakWave = easyBreakWave;
-			this.c3 = c3;
-			this.c4 = c4;
-			this.c5 = c5;
-			this.c6 = c6;
-			this.c7 = c7;
+			this.kind3Count = kind3Count;
+			this.kind4Count = kind4Count;
+			this.kind5Count = kind5Count;
+			this.kind6Count = kind6Count;
+			this.kind7Count = kind7Count;
 			this.pickObjPropType = pickObjPropType;
 			this.setHitValue = setHitValue;
-			this.f10 = f10;
-			this.f11 = f11;
+			this.startDelay = startDelay;
+			this.warriorDelay = warriorDelay;
 			this.f12 = f12;
 		}
 
 		// The counts of the eight warrior kinds, in WaveSpawner.warriorPrefab order.
 		public virtual int[] Counts()
 		{
-			return new int[] { pool, inWave, easyBreakWave, c3, c4, c5, c6, c7 };
+			return new int[] { pool, inWave, easyBreakWave, kind3Count, kind4Count, kind5Count, kind6Count, kind7Count };
 		}
 
-		// The time the wave takes to come out: f10 first, then one warrior every f11 seconds.
+		// The time the wave takes to come out: startDelay first, then one warrior every warriorDelay seconds.
 		public virtual float TimeEstimation()
 		{
 			int count = 0;
 			int[] counts = Counts();
 			for (int i = 0; i < counts.Length; i++)
 				count += counts[i];
-			return f10 + count * f11;
+			return startDelay + count * warriorDelay;
 		}
 	}
 
@@ -78,16 +78,16 @@ public class WaveSpawner : MonoBehaviour
 	{
 		int[] counts = wd.Counts();
 		List<VikingSpawnPoint.PrefabSetupData> data = new List<VikingSpawnPoint.PrefabSetupData>();
-		float delay = wd.f10;
+		float delay = wd.startDelay;
 		for (int i = 0; i < counts.Length; i++)
 			if (counts[i] > 0)
 			{
-				VikingSpawnPoint.PrefabSetupData d = new VikingSpawnPoint.PrefabSetupData(warriorPrefab[i], counts[i], counts[i] * wd.f11, delay, false);
+				VikingSpawnPoint.PrefabSetupData d = new VikingSpawnPoint.PrefabSetupData(warriorPrefab[i], counts[i], counts[i] * wd.warriorDelay, delay, false);
 				d.hitValue = wd.setHitValue;
 				if (data.Count == 0)
 					d.reward = wd.pickObjPropType;
 				data.Add(d);
-				delay += counts[i] * wd.f11;
+				delay += counts[i] * wd.warriorDelay;
 			}
 		VikingSpawnPoint.instance.SetupPrefabsEx(data.ToArray());
 		SceneDefs.instance.OnWaveSpawned();
