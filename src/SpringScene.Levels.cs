@@ -7,12 +7,12 @@ public partial class SpringScene : TutorialScene {
         self_.DefRockSetup();
         // The obstacle is optional: every later use checks goalObstacle, so a level scene without
         // this object still runs, it just has no goal cap or match end.
-        UnityEngine.GameObject goalObj = UnityEngine.GameObject.Find("Goal_Vikings_Obstacle");
+        GameObject goalObj = GameObject.Find("Goal_Vikings_Obstacle");
         GoalObstacle goalObstacle = null;
         // The goal cap comes from the first star entry of the current level's stage data. It is
         // only read when both indices are non-negative, so a negative index leaves the prefab's
         // own maxGoalCount in place.
-        if ((bool)goalObj) { goalObstacle = (GoalObstacle)goalObj.GetComponent(typeof(GoalObstacle)); if ((bool)goalObstacle && GlobalObj.instance.currentStageIndex >= 0 && GlobalObj.instance.currentLevelIndex >= 0) goalObstacle.maxGoalCount = ConstData.instance.stageData[GlobalObj.instance.currentStageIndex].levelData[GlobalObj.instance.currentLevelIndex].starData[0].count; }
+        if (goalObj) { goalObstacle = (GoalObstacle)goalObj.GetComponent(typeof(GoalObstacle)); if (goalObstacle && GlobalObj.instance.currentStageIndex >= 0 && GlobalObj.instance.currentLevelIndex >= 0) goalObstacle.maxGoalCount = ConstData.instance.stageData[GlobalObj.instance.currentStageIndex].levelData[GlobalObj.instance.currentLevelIndex].starData[0].count; }
         self_.SetWindDataList(new WindData[] { new WindData(WindType.FROM_FORTRESS_HURICANE, 5f, 5f) }, ListChangeMode.NO_CHANGE);
         self_.SetProgressBarVikingCount(4, new VikingSpawnPoint.VikingType[] { VikingSpawnPoint.VikingType.REGULAR_WARRIOR, VikingSpawnPoint.VikingType.FAST_WARRIOR }, 0.15f);
         yield return self_.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1f, 2f), new Box.Reward[] { Box.Reward.REGULAR_WARRIOR, Box.Reward.FAST_WARRIOR, Box.Reward.FAST_WARRIOR, Box.Reward.FAST_WARRIOR, Box.Reward.GOLD_COIN }, self_.ComputeBoxCarrierSpeedMult()));
@@ -30,7 +30,7 @@ public partial class SpringScene : TutorialScene {
         yield return new WaitForSeconds(duration);
         // The match ends on the timer alone, before the remaining threat is cleared. Goal counting
         // stops here even though enemies are still on the field.
-        if ((bool)goalObstacle) goalObstacle.MatchEnd();
+        if (goalObstacle) goalObstacle.MatchEnd();
         // The wait for a threat of zero comes before spawning prefab 6, so that enemy arrives on
         // an empty field. The progress bar then runs its last second.
         yield return self_.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(0f, 0f));
@@ -66,7 +66,7 @@ public partial class SpringScene : TutorialScene {
         // The wind that alternates with the gusts toward the fortress depends on improvement slot
         // 10. At 0 it is a hurricane away from the fortress, at 1 a strong wind away, and at 2 or
         // more a soft breeze.
-        int improvementLevel = (int)SaveData.instance.CurrentProfile().improvement[10];
+        int improvementLevel = (int)SaveData.instance.CurrentProfile().improvement[(int)Profile.Improvement.SLINGSHOT_RANGE_MULT];
         WindType windType = new WindType();
         switch (improvementLevel) {
             case 0:

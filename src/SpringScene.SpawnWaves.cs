@@ -52,14 +52,14 @@ public partial class SpringScene : TutorialScene
 				{
 				default:
 					self.assaultState = AssaultState.RUN;
-					((SceneDefs)self).DefRockSetup();
+					self.DefRockSetup();
 					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(20f, new Box.Reward[4]
 					{
 						Box.Reward.REINFORCEMENT_GUNNER,
 						Box.Reward.REINFORCEMENT_GUNNER,
 						Box.Reward.REINFORCEMENT_GUNNER,
 						Box.Reward.REINFORCEMENT_GUNNER
-					}, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					}, self.ComputeBoxCarrierSpeedMult()));
 					// The seventh wave is the only one that uses the first count slot. The sixth
 					// is the only one that drops a silver coin.
 					waves = new WaveSpawner.WaveData[7]
@@ -77,7 +77,7 @@ public partial class SpringScene : TutorialScene
 					// The interval array must match the wave array's length (7 here). The
 					// zero-filled third array passes 0 for every wave. Waiting on the returned
 					// Coroutine means FINAL_WAVE is set only after AutoWarriorWave finishes.
-					if (!Yield(2, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[7] { 7f, 7f, 6f, 6f, 6f, 20f, 20f }, new float[7]))))
+					if (!Yield(2, self.StartCoroutine(self.AutoWarriorWave(waves, new float[7] { 7f, 7f, 6f, 6f, 6f, 20f, 20f }, new float[7]))))
 					{
 						break;
 					}
@@ -143,7 +143,7 @@ public partial class SpringScene : TutorialScene
 					VikingSpawnPoint.instance.SetProgressBarWaves(waves, 1f);
 					// The intervals total 8+8+8+8+12+9+12+9 = 74 seconds. Both arrays must stay at
 					// 8 entries, like the wave array.
-					if (!Yield(2, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[8] { 8f, 8f, 8f, 8f, 12f, 9f, 12f, 9f }, new float[8]))))
+					if (!Yield(2, self.StartCoroutine(self.AutoWarriorWave(waves, new float[8] { 8f, 8f, 8f, 8f, 12f, 9f, 12f, 9f }, new float[8]))))
 					{
 						break;
 					}
@@ -195,7 +195,7 @@ public partial class SpringScene : TutorialScene
 				{
 				default:
 					self.assaultState = AssaultState.RUN;
-					((SceneDefs)self).DefRockSetup();
+					self.DefRockSetup();
 					timeIntervals = new float[4] { 8f, 8f, 8f, 8f };
 					waves = new WaveSpawner.WaveData[4]
 					{
@@ -208,7 +208,7 @@ public partial class SpringScene : TutorialScene
 					// 0.55 and the second wave set to 1, so the three targets must stay
 					// increasing.
 					VikingSpawnPoint.instance.SetProgressBarWaves(waves, 0.45f);
-					if (!Yield(2, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, timeIntervals, new float[4]))))
+					if (!Yield(2, self.StartCoroutine(self.AutoWarriorWave(waves, timeIntervals, new float[4]))))
 					{
 						break;
 					}
@@ -227,8 +227,8 @@ public partial class SpringScene : TutorialScene
 						Box.Reward.REINFORCEMENT_ARCHER,
 						Box.Reward.REINFORCEMENT_ARCHER,
 						Box.Reward.REINFORCEMENT_ARCHER
-					}, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
-					((SceneDefs)self).SetProgressBarTime(SceneDefs.g_WaitForPickTime + 4f, 0.55f);
+					}, self.ComputeBoxCarrierSpeedMult()));
+					self.SetProgressBarTime(SceneDefs.g_WaitForPickTime + 4f, 0.55f);
 					// Waits exactly as long as the progress bar span set just above, so the bar
 					// reaches 0.55 when the next waves start. Change both values together.
 					if (!Yield(4, new WaitForSeconds(SceneDefs.g_WaitForPickTime + 4f)))
@@ -247,7 +247,7 @@ public partial class SpringScene : TutorialScene
 						new WaveSpawner.WaveData(2, 5, 2, 0, 0, 0, 0, 0, PickObjMgr.PickObjectPropType.PICK_OBJ_NONE, -1f, 0f, 0.5f, 0f)
 					};
 					VikingSpawnPoint.instance.SetProgressBarWaves(waves, 1f);
-					if (!Yield(5, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[4] { 4f, 4f, 3.5f, 3.5f }, new float[4]))))
+					if (!Yield(5, self.StartCoroutine(self.AutoWarriorWave(waves, new float[4] { 4f, 4f, 3.5f, 3.5f }, new float[4]))))
 					{
 						break;
 					}
@@ -298,11 +298,11 @@ public partial class SpringScene : TutorialScene
 				default:
 					// Sized for exactly one star, so the barricade star must use index 0.
 					self.starManagementData = new StartManagementData[1];
-					((SceneDefs)self).SetupBarricadeDestroyStar("Wagon_Stuck", 0);
-					((SceneDefs)self).DefRockSetup();
+					self.SetupBarricadeDestroyStar("Wagon_Stuck", 0);
+					self.DefRockSetup();
 					// Range(32f, 45f) with float bounds gives any value in that span, so the spawn
 					// time varies from run to run.
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(32f, 45f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(32f, 45f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, self.ComputeBoxCarrierSpeedMult()));
 					self.StartCoroutine_Auto(VikingSpawnPoint.instance.WaitAndSpawnReward(UnityEngine.Random.Range(40f, 50f), VikingSpawnPoint.VikingType.FAST_WARRIOR, PickObjMgr.PickObjectPropType.PICK_OBJ_COIN_SILVER));
 					delay = 60f;
 					// Every entry shares the same 60-second delay, which is also the span passed
@@ -315,7 +315,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(10, UnityBuiltins.parseInt(7.6f), delay, 1.5f, false),
 						new VikingSpawnPoint.PrefabSetupData(0, UnityBuiltins.parseInt(4.4f), delay, 1.5f, false)
 					});
-					((SceneDefs)self).SetProgressBarTime(delay, 0.7f);
+					self.SetProgressBarTime(delay, 0.7f);
 					// Continues only once spawning has ended and the threat is 0 or below, not
 					// after a fixed time.
 					if (!Yield(2, self.StartCoroutine(SceneDefs.instance.WaitForSpawnEndAndThreatLEqual(0f))))
@@ -325,8 +325,8 @@ public partial class SpringScene : TutorialScene
 					return true;
 				case 2:
 					// Equal bounds make this always 5 seconds.
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(5f, 5f), new Box.Reward[1] { Box.Reward.DOUBLE_ARROW }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
-					((SceneDefs)self).SetProgressBarTime(SceneDefs.g_WaitForPickTime, 0.75f);
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(5f, 5f), new Box.Reward[1] { Box.Reward.DOUBLE_ARROW }, self.ComputeBoxCarrierSpeedMult()));
+					self.SetProgressBarTime(SceneDefs.g_WaitForPickTime, 0.75f);
 					if (!Yield(3, new WaitForSeconds(SceneDefs.g_WaitForPickTime)))
 					{
 						break;
@@ -341,7 +341,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(9, UnityBuiltins.parseInt(4.4f), delay, 1.5f, false),
 						new VikingSpawnPoint.PrefabSetupData(10, UnityBuiltins.parseInt(7.6f), delay, 1.5f, false)
 					});
-					((SceneDefs)self).SetProgressBarTime(delay, 1f);
+					self.SetProgressBarTime(delay, 1f);
 					// FINAL_WAVE is set as soon as the last prefabs are queued. Those prefabs keep
 					// spawning over the following 15 seconds.
 					self.assaultState = AssaultState.FINAL_WAVE;
@@ -391,7 +391,7 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)self).SetRockDataList(new RockData[5]
+					self.SetRockDataList(new RockData[5]
 					{
 						new RockData(Rock.RockType.STANDARD_ROCK, 0),
 						new RockData(Rock.RockType.STANDARD_ROCK, 0),
@@ -399,8 +399,8 @@ public partial class SpringScene : TutorialScene
 						new RockData(Rock.RockType.STANDARD_ROCK, 0),
 						new RockData(Rock.RockType.PIG_ROCK, 0)
 					}, ListChangeMode.SEQUENCE_LOOP);
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(10f, 15f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(40f, 45f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(10f, 15f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, self.ComputeBoxCarrierSpeedMult()));
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(40f, 45f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, self.ComputeBoxCarrierSpeedMult()));
 					// Seven equal 8-second intervals, one per wave. Both lengths must stay at 7.
 					timeIntervals = new float[7] { 8f, 8f, 8f, 8f, 8f, 8f, 8f };
 					waves = new WaveSpawner.WaveData[7]
@@ -415,7 +415,7 @@ public partial class SpringScene : TutorialScene
 					};
 					VikingSpawnPoint.instance.SetProgressBarWaves(waves, 0.9f);
 					// Not awaited. The waves run alongside the threat wait below.
-					self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, timeIntervals, new float[7]));
+					self.StartCoroutine(self.AutoWarriorWave(waves, timeIntervals, new float[7]));
 					// One 8-second interval is taken off the computed wave span, so the threat
 					// wait's delay ends that much before the computed total.
 					delay = SceneDefs.ComputeWarriorWaveDelay(timeIntervals) - 8f;
@@ -432,7 +432,7 @@ public partial class SpringScene : TutorialScene
 					{
 						new VikingSpawnPoint.PrefabSetupData(1, 2, 2.5f, 2.5f, false, 14)
 					});
-					((SceneDefs)self).SetProgressBarTime(5f, 1f);
+					self.SetProgressBarTime(5f, 1f);
 					self.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					break;
@@ -476,8 +476,8 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)self).DefRockSetup();
-					((SceneDefs)self).SetWindDataList(new WindData[2]
+					self.DefRockSetup();
+					self.SetWindDataList(new WindData[2]
 					{
 						new WindData(WindType.SOFT_BREEZE, 3f, 5f),
 						new WindData(WindType.TO_FORTRESS_SOFT, 12f, 16f)
@@ -490,7 +490,7 @@ public partial class SpringScene : TutorialScene
 					// The first two waves fill only 0.1 of the bar. The timed 60-second span below
 					// covers the rest.
 					VikingSpawnPoint.instance.SetProgressBarWaves(waves, 0.1f);
-					if (!Yield(2, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[2] { 8f, 8f }, new float[2]))))
+					if (!Yield(2, self.StartCoroutine(self.AutoWarriorWave(waves, new float[2] { 8f, 8f }, new float[2]))))
 					{
 						break;
 					}
@@ -506,15 +506,15 @@ public partial class SpringScene : TutorialScene
 					// Started without waiting. Four 15-second intervals give 4 × 15 = 60 seconds,
 					// the same span given to the progress bar below. FINAL_WAVE is therefore set
 					// while these waves are still running.
-					self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[4] { 15f, 15f, 15f, 15f }, new float[4]));
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(30f, 35f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					self.StartCoroutine(self.AutoWarriorWave(waves, new float[4] { 15f, 15f, 15f, 15f }, new float[4]));
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(30f, 35f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, self.ComputeBoxCarrierSpeedMult()));
 					// These prefab delays of 55 seconds end inside that 60-second span.
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[2]
 					{
 						new VikingSpawnPoint.PrefabSetupData(1, 8, 55f, 1.5f, false, 14),
 						new VikingSpawnPoint.PrefabSetupData(2, 8, 55f, 1.5f, false, 14)
 					});
-					((SceneDefs)self).SetProgressBarTime(60f, 1f);
+					self.SetProgressBarTime(60f, 1f);
 					self.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					break;
@@ -560,17 +560,17 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)self).DefRockSetup();
-					((SceneDefs)self).SetWindDataList(new WindData[2]
+					self.DefRockSetup();
+					self.SetWindDataList(new WindData[2]
 					{
 						new WindData(WindType.TO_FORTRESS_SOFT, 3f, 6f),
 						new WindData(WindType.TO_FORTRESS_STRONG, 3f, 6f)
 					}, ListChangeMode.RANDOM_FROM_LIST);
 					// Runs in the background and drops a silver coin later in the stage.
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(42.5f, 48f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(42.5f, 48f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, self.ComputeBoxCarrierSpeedMult()));
 					// Only this carrier is awaited, so the berserker-arrow carrier spawns (after
 					// 1.5 to 3 seconds) before the pick-up pause starts.
-					if (!Yield(2, self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 3f), new Box.Reward[1] { Box.Reward.BERSERKER_ARROW }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()))))
+					if (!Yield(2, self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 3f), new Box.Reward[1] { Box.Reward.BERSERKER_ARROW }, self.ComputeBoxCarrierSpeedMult()))))
 					{
 						break;
 					}
@@ -589,7 +589,7 @@ public partial class SpringScene : TutorialScene
 					};
 					// One wave with a zero interval and 0.25 in the third array. The prefab burst
 					// waits until it finishes.
-					if (!Yield(4, self.StartCoroutine(((SceneDefs)self).AutoWarriorWave(waves, new float[1], new float[1] { 0.25f }))))
+					if (!Yield(4, self.StartCoroutine(self.AutoWarriorWave(waves, new float[1], new float[1] { 0.25f }))))
 					{
 						break;
 					}
@@ -608,7 +608,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(2, 3, delay, 5f, false, 14),
 						new VikingSpawnPoint.PrefabSetupData(1, 3, delay, 5f, false, 0)
 					});
-					((SceneDefs)self).SetProgressBarTime(delay, 1f);
+					self.SetProgressBarTime(delay, 1f);
 					self.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					break;

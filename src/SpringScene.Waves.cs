@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 public partial class SpringScene : TutorialScene
 {
-	internal sealed partial class wg : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
+	internal sealed partial class SilverCarrierWave : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
 	{
-		internal sealed partial class wh : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class SilverCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
 		{
 			/// <summary>
 			/// Boo generator state machine. Each Yield(n, x) hands x to Unity and resumes at case
@@ -17,60 +17,60 @@ public partial class SpringScene : TutorialScene
 				// Three stages, each followed by two silver-coin carriers and a pick-up pause. The
 				// second progress-bar argument steps 0.35, 0.7, 1 across the stages.
 				default:
-					((SceneDefs)cmg).DefRockSetup();
-					cmf = 20f;
+					scene.DefRockSetup();
+					waveDuration = 20f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[4]
 					{
-						new VikingSpawnPoint.PrefabSetupData(0, 4, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(8, 10, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(9, 3, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(6, 4, cmf, 1.5f, false)
+						new VikingSpawnPoint.PrefabSetupData(0, 4, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(8, 10, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(9, 3, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(6, 4, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)cmg).SetProgressBarTime(cmf, 0.35f);
-					return Yield(2, cmg.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(cmf, 0f)));
+					scene.SetProgressBarTime(waveDuration, 0.35f);
+					return Yield(2, scene.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(waveDuration, 0f)));
 				case 2:
 					// Yielding a Coroutine resumes only when it finishes, so the carriers leave
 					// one after another and the second delay counts from the end of the first.
-					return Yield(3, cmg.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)cmg).ComputeBoxCarrierSpeedMult())));
+					return Yield(3, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 3:
-					return Yield(4, cmg.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)cmg).ComputeBoxCarrierSpeedMult())));
+					return Yield(4, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 4:
 					// This leaves g_WaitForPickTime plus 2 s for the rewards to be picked up
 					// before the next stage.
 					return Yield(5, new UnityEngine.WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
 				case 5:
-					cmf = 20f;
+					waveDuration = 20f;
 					VikingSpawnPoint.instance.SpawnPrefab(3);
 					// This is not yielded, so the vehicle comes 10 s later while this stage
 					// carries on.
-					cmg.StartCoroutine_Auto(VikingSpawnPoint.instance.WaitAndSpawnVehicle(10f, VikingSpawnPoint.VehicleType.SHIELD_HARD));
+					scene.StartCoroutine_Auto(VikingSpawnPoint.instance.WaitAndSpawnVehicle(10f, VikingSpawnPoint.VehicleType.SHIELD_HARD));
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[4]
 					{
-						new VikingSpawnPoint.PrefabSetupData(0, 4, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(8, 10, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(9, 3, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(6, 4, cmf, 1.5f, false)
+						new VikingSpawnPoint.PrefabSetupData(0, 4, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(8, 10, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(9, 3, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(6, 4, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)cmg).SetProgressBarTime(cmf, 0.7f);
-					return Yield(6, cmg.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(cmf, 0f)));
+					scene.SetProgressBarTime(waveDuration, 0.7f);
+					return Yield(6, scene.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(waveDuration, 0f)));
 				case 6:
-					return Yield(7, cmg.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)cmg).ComputeBoxCarrierSpeedMult())));
+					return Yield(7, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 7:
-					return Yield(8, cmg.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)cmg).ComputeBoxCarrierSpeedMult())));
+					return Yield(8, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 8:
 					return Yield(9, new UnityEngine.WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
 				case 9:
 					// Camouflage is set up only for the last stage.
-					cmg.InitCamouflage(1, SpringScene.springCamouflage);
-					cmf = 15f;
+					scene.InitCamouflage(1, SpringScene.springCamouflage);
+					waveDuration = 15f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[3]
 					{
-						new VikingSpawnPoint.PrefabSetupData(0, 5, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(8, 5, cmf, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(9, 5, cmf, 1.5f, false)
+						new VikingSpawnPoint.PrefabSetupData(0, 5, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(8, 5, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(9, 5, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)cmg).SetProgressBarTime(cmf, 1f);
-					cmg.assaultState = AssaultState.FINAL_WAVE;
+					scene.SetProgressBarTime(waveDuration, 1f);
+					scene.assaultState = AssaultState.FINAL_WAVE;
 					// State 1 makes any later MoveNext fall into case 1 and report the end.
 					YieldDefault(1);
 					return false;
@@ -96,7 +96,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
 			return new GoldRushWaveEnumerator(scene);
 		}
@@ -118,24 +118,24 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup(false);
+					scene.DefRockSetup(false);
 					// The carriers are started and not yielded, so all three run alongside the
 					// wave and leave at 15, 30 and 45 s.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(15f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(30f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(15f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(30f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					// The last carrier brings two gold coins and moves 1.25 times the computed
 					// speed.
 					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(45f, new Box.Reward[2]
 					{
 						Box.Reward.GOLD_COIN,
 						Box.Reward.GOLD_COIN
-					}, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult() * 1.25f));
+					}, scene.ComputeBoxCarrierSpeedMult() * 1.25f));
 					waveDuration = 75f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[1]
 					{
 						new VikingSpawnPoint.PrefabSetupData(13, 50, waveDuration, 1f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration, 1f);
+					scene.SetProgressBarTime(waveDuration, 1f);
 					// The assault turns to FINAL_WAVE after 10 s, while the 75 s of spawns keep
 					// running.
 					return Yield(2, new UnityEngine.WaitForSeconds(10f));
@@ -160,7 +160,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
 			return new WindGuardWaveEnumerator(scene);
 		}
@@ -188,13 +188,13 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup(false);
+					scene.DefRockSetup(false);
 					// The int overload of Random.Range excludes its upper bound, so this carrier
 					// leaves after a whole number of seconds from 20 to 39.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(20, 40), new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(20, 40), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					// The level is truncated to int. 0 gives a hurricane from the fortress, 1 a
 					// strong wind, and any other value, negative ones included, a soft breeze.
-					windImprovementLevel = (int)SaveData.instance.CurrentProfile().improvement[10];
+					windImprovementLevel = (int)SaveData.instance.CurrentProfile().improvement[(int)Profile.Improvement.SLINGSHOT_RANGE_MULT];
 					backWind = default(WindType);
 					level = windImprovementLevel;
 					if (level == 0)
@@ -209,7 +209,7 @@ public partial class SpringScene : TutorialScene
 					{
 						backWind = WindType.SOFT_BREEZE;
 					}
-					((SceneDefs)scene).SetWindDataList(new WindData[2]
+					scene.SetWindDataList(new WindData[2]
 					{
 						new WindData(WindType.TO_FORTRESS_SOFT, 8f, 12f),
 						new WindData(backWind, 8f, 8f)
@@ -222,7 +222,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(5, 12, waveDuration, 1f, false),
 						new VikingSpawnPoint.PrefabSetupData(8, 6, waveDuration * 0.75f, 1f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration + 3f, 1f);
+					scene.SetProgressBarTime(waveDuration + 3f, 1f);
 					return Yield(2, new UnityEngine.WaitForSeconds(10f));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
@@ -245,7 +245,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.Coroutine> GetEnumerator()
+		public override IEnumerator<UnityEngine.Coroutine> GetEnumerator()
 		{
 			return new WindSequenceWaveEnumerator(scene);
 		}
@@ -267,8 +267,8 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup(false);
-					((SceneDefs)scene).SetWindDataList(new WindData[7]
+					scene.DefRockSetup(false);
+					scene.SetWindDataList(new WindData[7]
 					{
 						new WindData(WindType.TO_FORTRESS_HURICANE, 12f, 12f),
 						new WindData(WindType.TO_FORTRESS_SOFT, 8f, 12f),
@@ -291,12 +291,12 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(9, 10, waveDuration, 1.5f, false),
 						new VikingSpawnPoint.PrefabSetupData(10, 10, waveDuration, 1.5f, false)
 					}, 0.05f));
-					((SceneDefs)scene).SetProgressBarTime(waveDuration + 5f, 0.9f);
+					scene.SetProgressBarTime(waveDuration + 5f, 0.9f);
 					// The next wave is spawned only once this coroutine finishes.
 					return Yield(2, scene.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(waveDuration, 0f)));
 				case 2:
-					((SceneDefs)scene).SpawnNextWave();
-					((SceneDefs)scene).SetProgressBarTime(1.5f, 1f);
+					scene.SpawnNextWave();
+					scene.SetProgressBarTime(1.5f, 1f);
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					return false;
@@ -317,7 +317,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.Coroutine> GetEnumerator()
+		public override IEnumerator<UnityEngine.Coroutine> GetEnumerator()
 		{
 			return new BerserkerArrowWaveEnumerator(scene);
 		}
@@ -341,14 +341,14 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup();
-					((SceneDefs)scene).SetWindType(WindType.SOFT_BREEZE, 2f);
+					scene.DefRockSetup();
+					scene.SetWindType(WindType.SOFT_BREEZE, 2f);
 					waveDuration = 60f;
 					// This gives a random start between 45 and 50 s.
 					carrierDelay = UnityEngine.Random.Range(45f, 50f);
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay, new Box.Reward[1] { Box.Reward.BERSERKER_ARROW }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay, new Box.Reward[1] { Box.Reward.BERSERKER_ARROW }, scene.ComputeBoxCarrierSpeedMult()));
 					// The gold carrier follows the berserker-arrow carrier by 0.66 s.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay + 0.66f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay + 0.66f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					VikingSpawnPoint.instance.SetupVehiclePrefabsEx(new VikingSpawnPoint.PrefabSetupData[1]
 					{
 						new VikingSpawnPoint.PrefabSetupData(3, 1, waveDuration, 1.5f, false)
@@ -360,9 +360,9 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(9, 10, waveDuration, 1.5f, false),
 						new VikingSpawnPoint.PrefabSetupData(10, 6, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration + 5f, 1f);
+					scene.SetProgressBarTime(waveDuration + 5f, 1f);
 					// The wave becomes FINAL_WAVE only after DefSpawnAllWaves has finished.
-					return Yield(2, scene.StartCoroutine(((SceneDefs)scene).DefSpawnAllWaves()));
+					return Yield(2, scene.StartCoroutine(scene.DefSpawnAllWaves()));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
@@ -384,7 +384,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
 			return new CatapultObstacleWaveEnumerator(scene);
 		}
@@ -420,13 +420,13 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup(false);
+					scene.DefRockSetup(false);
 					// A one-slot array, matching the index 0 passed on the next line.
 					scene.starManagementData = new StartManagementData[1];
-					((SceneDefs)scene).SetupCatapultObstacleTimedDestructionStar("Catapult_Obstacle", 0);
+					scene.SetupCatapultObstacleTimedDestructionStar("Catapult_Obstacle", 0);
 					// Same mapping as the wind guard wave: 0 gives a hurricane, 1 strong, any
 					// other value a soft breeze.
-					windImprovementLevel = (int)SaveData.instance.CurrentProfile().improvement[10];
+					windImprovementLevel = (int)SaveData.instance.CurrentProfile().improvement[(int)Profile.Improvement.SLINGSHOT_RANGE_MULT];
 					backWind = default(WindType);
 					level = windImprovementLevel;
 					if (level == 0)
@@ -441,7 +441,7 @@ public partial class SpringScene : TutorialScene
 					{
 						backWind = WindType.SOFT_BREEZE;
 					}
-					((SceneDefs)scene).SetWindDataList(new WindData[6]
+					scene.SetWindDataList(new WindData[6]
 					{
 						new WindData(WindType.TO_FORTRESS_STRONG, 10f, 10f),
 						new WindData(backWind, 25f, 25f),
@@ -475,8 +475,8 @@ public partial class SpringScene : TutorialScene
 						Box.Reward.FAST_WARRIOR,
 						Box.Reward.FAST_WARRIOR,
 						Box.Reward.GOLD_COIN
-					}, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(coinBoxDelay, new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					}, scene.ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(coinBoxDelay, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					waveDuration = 60f;
 					// This group starts 45 s in and is spread over 60 - 45 = 15 s, so it ends with
 					// the rest of the 60 s wave.
@@ -491,7 +491,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(0, 10, waveDuration, 1f, false),
 						new VikingSpawnPoint.PrefabSetupData(9, 4, waveDuration, 1f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration, 1f);
+					scene.SetProgressBarTime(waveDuration, 1f);
 					return Yield(2, new UnityEngine.WaitForSeconds(10f));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
@@ -514,7 +514,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
 		{
 			return new TrenchSiegeWaveEnumerator(scene);
 		}
@@ -540,17 +540,17 @@ public partial class SpringScene : TutorialScene
 				switch (_state)
 				{
 				default:
-					((SceneDefs)scene).DefRockSetup(false);
+					scene.DefRockSetup(false);
 					// Find looks the object up by this exact name.
 					siegeObject = UnityEngine.GameObject.Find("Trench_SiegeMgr");
 					siegeManager = siegeObject.GetComponent(typeof(SiegeMgr)) as SiegeMgr;
-					((SceneDefs)scene).SetWindDataList(new WindData[2]
+					scene.SetWindDataList(new WindData[2]
 					{
 						new WindData(WindType.SOFT_BREEZE, 10f, 12f),
 						new WindData(WindType.FROM_FORTRESS_SOFT, 4f, 6f)
 					}, ListChangeMode.RANDOM_FROM_LIST);
 					// This carrier leaves between 18 and 22 s.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(18f, 22f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)scene).ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(18f, 22f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					waveDuration = 60f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[3]
 					{
@@ -558,7 +558,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(0, 10, waveDuration, 1f, false),
 						new VikingSpawnPoint.PrefabSetupData(9, 4, waveDuration, 1f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration, 1f);
+					scene.SetProgressBarTime(waveDuration, 1f);
 					// The first group runs for 15 s before the reinforcements below are added.
 					return Yield(2, new UnityEngine.WaitForSeconds(15f));
 				case 2:
@@ -598,7 +598,7 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
+		public override IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
 		{
 			return new VehicleAssaultWaveEnumerator(scene);
 		}
@@ -627,7 +627,7 @@ public partial class SpringScene : TutorialScene
 				{
 				default:
 					counter = 0;
-					((SceneDefs)scene).SetProgressBarTime(64f, 1f);
+					scene.SetProgressBarTime(64f, 1f);
 					waveDuration = 20f;
 					VikingSpawnPoint.instance.SpawnVehicle(12);
 					// The vehicle gets a 5 s head start before the foot groups.
@@ -669,12 +669,12 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(0, 12, waveDuration, 1f, false),
 						new VikingSpawnPoint.PrefabSetupData(9, 3, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)scene).SetProgressBarTime(waveDuration, 1f);
+					scene.SetProgressBarTime(waveDuration, 1f);
 					// The next wave is spawned after 20 * 0.85 = 17 s, before this stage's 20 s of
 					// spawns are over.
 					return Yield(6, new UnityEngine.WaitForSeconds(waveDuration * 0.85f));
 				case 6:
-					finalWave = ((SceneDefs)scene).SpawnNextWave();
+					finalWave = scene.SpawnNextWave();
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					return false;
@@ -686,32 +686,32 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed partial class ww : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
+	internal sealed partial class WindCarrierWave : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
 	{
-		internal SpringScene cns;
+		internal SpringScene scene;
 
-		public ww(SpringScene self_)
+		public WindCarrierWave(SpringScene self_)
 		{
-			cns = self_;
+			scene = self_;
 		}
 
-		public override System.Collections.Generic.IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
+		public override IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
 		{
-			return new wx(cns);
+			return new WindCarrierWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed partial class wx : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class WindCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
 		{
-			internal float cnt;
+			internal float waveDuration;
 
-			internal float cnu;
+			internal float carrierDelay;
 
-			internal SpringScene cnv;
+			internal SpringScene scene;
 
-			public wx(SpringScene self_)
+			public WindCarrierWaveEnumerator(SpringScene self_)
 			{
-				cnv = self_;
+				scene = self_;
 			}
 		}
 	}

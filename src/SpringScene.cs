@@ -17,10 +17,10 @@ public partial class SpringScene : TutorialScene
 		"SpawnWaves1", "SpawnWaves2", "SpawnWaves3", "LaunchMatch_Tuto_Intro", "SpawnWaves4",
 		"LaunchMatch_Tuto_RepUsage", "SpawnWaves5", "LaunchMatch_Tuto_Bow", "SpawnWaves6",
 		"LaunchMatch_Tuto_BowUp", "SpawnWaves7", "LaunchMatch_Tuto_EscalateWaves", "SpawnWaves8",
-		"LaunchMatch_Tuto_RaceMiniBoss", "wg", "CamouflageHuntersLevel", "LaunchMatch_Tuto_RaceMiniBossStrength",
+		"LaunchMatch_Tuto_RaceMiniBoss", "SilverCarrierWave", "CamouflageHuntersLevel", "LaunchMatch_Tuto_RaceMiniBossStrength",
 		"GoldRushWave", "ClubRushLevel", "LaunchMatch_Tuto_RaceMiniBossOrigin", "WindGuardWave",
 		"SilverCarrierLevel", "GoalObstacleLevel", "WindSequenceWave", "WaveMixLevel", "BerserkerArrowWave",
-		"StandardRocksLevel", "CatapultObstacleWave", "WindSequenceLevel", "TrenchSiegeWave", "ww",
+		"StandardRocksLevel", "CatapultObstacleWave", "WindSequenceLevel", "TrenchSiegeWave", "WindCarrierWave",
 		"VehicleAssaultWave", "WaitAndSetupScenario"
 	};
 
@@ -51,7 +51,7 @@ public partial class SpringScene : TutorialScene
 		case "SpawnWaves6": return new SpawnWaves6(this).GetEnumerator();
 		case "SpawnWaves7": return new SpawnWaves7(this).GetEnumerator();
 		case "SpawnWaves8": return new SpawnWaves8(this).GetEnumerator();
-		case "wg": return new wg(this).GetEnumerator();
+		case "SilverCarrierWave": return new SilverCarrierWave(this).GetEnumerator();
 		case "GoldRushWave": return new GoldRushWave(this).GetEnumerator();
 		case "WindGuardWave": return new WindGuardWave(this).GetEnumerator();
 		case "WindSequenceWave": return new WindSequenceWave(this).GetEnumerator();
@@ -59,7 +59,7 @@ public partial class SpringScene : TutorialScene
 		case "CatapultObstacleWave": return new CatapultObstacleWave(this).GetEnumerator();
 		case "TrenchSiegeWave": return new TrenchSiegeWave(this).GetEnumerator();
 		case "VehicleAssaultWave": return new VehicleAssaultWave(this).GetEnumerator();
-		case "ww": return new ww(this).GetEnumerator();
+		case "WindCarrierWave": return new WindCarrierWave(this).GetEnumerator();
 		case "LaunchMatch_Tuto_Intro": return LaunchMatch_Tuto_Intro();
 		case "LaunchMatch_Tuto_RepUsage": return LaunchMatch_Tuto_RepUsage();
 		case "LaunchMatch_Tuto_Bow": return LaunchMatch_Tuto_Bow();
@@ -81,71 +81,71 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed partial class wg : Boo.Lang.GenericGenerator<YieldInstruction>
+	internal sealed partial class SilverCarrierWave : Boo.Lang.GenericGenerator<YieldInstruction>
 	{
-		internal SpringScene cme;
+		internal SpringScene scene;
 
-		public wg(SpringScene self_)
+		public SilverCarrierWave(SpringScene self_)
 		{
-			cme = self_;
+			scene = self_;
 		}
 
 		public override IEnumerator<YieldInstruction> GetEnumerator()
 		{
-			return new wh(cme);
+			return new SilverCarrierWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed partial class wh : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class SilverCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
 		{
-			internal float cmf;
+			internal float waveDuration;
 
-			internal SpringScene cmg;
+			internal SpringScene scene;
 
-			public wh(SpringScene self_)
+			public SilverCarrierWaveEnumerator(SpringScene self_)
 			{
-				cmg = self_;
+				scene = self_;
 			}
 		}
 	}
 
-	internal sealed partial class ww : Boo.Lang.GenericGenerator<YieldInstruction>
+	internal sealed partial class WindCarrierWave : Boo.Lang.GenericGenerator<YieldInstruction>
 	{
-		internal sealed partial class wx : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class WindCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<YieldInstruction>, System.Collections.IEnumerator
 		{
 			public override bool MoveNext()
 			{
 				switch (_state)
 				{
-				// Two stages under a changing wind; cnt is the stage duration, cnu the delay of the
-				// gold carrier.
+				// Two stages under a changing wind; waveDuration is the stage duration, carrierDelay the
+				// delay of the gold carrier.
 				default:
-					((SceneDefs)cnv).DefRockSetup(false);
-					((SceneDefs)cnv).SetWindDataList(new WindData[2]
+					scene.DefRockSetup(false);
+					scene.SetWindDataList(new WindData[2]
 					{
 						new WindData(WindType.SOFT_BREEZE, 3f, 4f),
 						new WindData(WindType.TO_FORTRESS_SOFT, 8f, 12f)
 					}, ListChangeMode.RANDOM_FROM_LIST);
-					cnt = 60f;
-					cnu = UnityEngine.Random.Range(25f, 30f);
-					cnv.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(cnu, new Box.Reward[1] { Box.Reward.GOLD_COIN }, ((SceneDefs)cnv).ComputeBoxCarrierSpeedMult()));
+					waveDuration = 60f;
+					carrierDelay = UnityEngine.Random.Range(25f, 30f);
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[3]
 					{
-						new VikingSpawnPoint.PrefabSetupData(0, 8, cnt, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(8, 12, cnt, 1.5f, false),
-						new VikingSpawnPoint.PrefabSetupData(9, 4, cnt, 1.5f, false)
+						new VikingSpawnPoint.PrefabSetupData(0, 8, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(8, 12, waveDuration, 1.5f, false),
+						new VikingSpawnPoint.PrefabSetupData(9, 4, waveDuration, 1.5f, false)
 					});
-					((SceneDefs)cnv).SetProgressBarTime(cnt, 0.8f);
-					return Yield(2, cnv.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(cnt, 0f)));
+					scene.SetProgressBarTime(waveDuration, 0.8f);
+					return Yield(2, scene.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(waveDuration, 0f)));
 				case 2:
-					cnt = 15f;
+					waveDuration = 15f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[2]
 					{
-						new VikingSpawnPoint.PrefabSetupData(13, 6, cnt, 1f, false),
-						new VikingSpawnPoint.PrefabSetupData(5, 6, cnt, 1f, false)
+						new VikingSpawnPoint.PrefabSetupData(13, 6, waveDuration, 1f, false),
+						new VikingSpawnPoint.PrefabSetupData(5, 6, waveDuration, 1f, false)
 					});
-					((SceneDefs)cnv).SetProgressBarTime(cnt, 1f);
-					cnv.assaultState = AssaultState.FINAL_WAVE;
+					scene.SetProgressBarTime(waveDuration, 1f);
+					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					return false;
 				case 1:
@@ -165,8 +165,8 @@ public partial class SpringScene : TutorialScene
 				{
 				default:
 					self.assaultState = AssaultState.RUN;
-					((SceneDefs)self).DefRockSetup();
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(20f, 25f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
+					self.DefRockSetup();
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(20f, 25f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, self.ComputeBoxCarrierSpeedMult()));
 					delay = 60f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[4]
 					{
@@ -175,15 +175,15 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(9, 5, delay, 1.5f, false),
 						new VikingSpawnPoint.PrefabSetupData(1, 4, delay, 1.5f, false, 14)
 					});
-					((SceneDefs)self).SetProgressBarTime(delay, 0.8f);
+					self.SetProgressBarTime(delay, 0.8f);
 					if (!Yield(2, self.StartCoroutine(SceneDefs.instance.WaitForSpawnEndAndThreatLEqual(0f))))
 					{
 						break;
 					}
 					return true;
 				case 2:
-					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(0f, new Box.Reward[1] { Box.Reward.POWER_ARROW }, ((SceneDefs)self).ComputeBoxCarrierSpeedMult()));
-					((SceneDefs)self).SetProgressBarTime(SceneDefs.g_WaitForPickTime, 0.85f);
+					self.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(0f, new Box.Reward[1] { Box.Reward.POWER_ARROW }, self.ComputeBoxCarrierSpeedMult()));
+					self.SetProgressBarTime(SceneDefs.g_WaitForPickTime, 0.85f);
 					if (!Yield(3, new WaitForSeconds(SceneDefs.g_WaitForPickTime)))
 					{
 						break;
@@ -197,7 +197,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(5, 8, delay, 1f, false),
 						new VikingSpawnPoint.PrefabSetupData(10, 4, delay, 1.5f, false)
 					});
-					((SceneDefs)self).SetProgressBarTime(delay, 1f);
+					self.SetProgressBarTime(delay, 1f);
 					self.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
 					break;
