@@ -1,7 +1,10 @@
+using System.Collections;
+using System.Collections.Generic;
 using Boo.Lang.Runtime;
+using UnityEngine;
 using UnityScript.Lang;
 
-public partial class GlobalObj : UnityEngine.MonoBehaviour
+public partial class GlobalObj : MonoBehaviour
 {
 	public virtual void InitializeStarCount()
 	{
@@ -11,10 +14,10 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		// retried later.
 		if (!(starCountPrefab == null) && !(currentHudCam == null) && !(starCountRoot == null))
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(starCountPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(starCountPrefab) as GameObject;
 			if (!(gameObject == null))
 			{
-				this.starCount = (gameObject.GetComponent<StarCount>() as StarCount);
+				this.starCount = gameObject.GetComponent<StarCount>();
 				if (!(this.starCount == null))
 				{
 					if (hudCamera)
@@ -24,12 +27,12 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 					SetHudRootActive(true);
 					starCountRoot.gameObject.SetActive(true);
 					this.starCount.transform.parent = this.starCountRoot;
-					this.starCount.transform.localPosition = global::UnityEngine.Vector3.zero;
-					this.starCount.transform.localEulerAngles = global::UnityEngine.Vector3.zero;
+					this.starCount.transform.localPosition = Vector3.zero;
+					this.starCount.transform.localEulerAngles = Vector3.zero;
 					this.starCount.Initialize();
 					// Scale is zeroed only after Initialize, leaving the counter invisible until
 					// Show(true) brings it in.
-					this.starCount.transform.localScale = global::UnityEngine.Vector3.zero;
+					this.starCount.transform.localScale = Vector3.zero;
 				}
 			}
 		}
@@ -39,7 +42,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.starCount != null)
 		{
-			global::UnityEngine.Object.Destroy(this.starCount.gameObject);
+			Destroy(this.starCount.gameObject);
 			this.starCount = null;
 		}
 	}
@@ -79,11 +82,11 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.hudButtonMgr != null)
 		{
-			this.hudButtonMgr.UpdateButtons(global::UnityEngine.Time.deltaTime);
+			this.hudButtonMgr.UpdateButtons(Time.deltaTime);
 		}
 	}
 
-	public static int CamDepthCB(global::UnityEngine.Camera x, global::UnityEngine.Camera y)
+	public static int CamDepthCB(Camera x, Camera y)
 	{
 		// Truncates the float difference toward zero, so cameras whose depths differ by less than
 		// 1 compare as equal. For example, depths 0.5 and 0 give 0, and their relative order after
@@ -91,63 +94,63 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		return (int)(x.depth - y.depth);
 	}
 
-	public virtual void RequestFullScreenGrab(global::UnityEngine.RenderTexture renderTex)
+	public virtual void RequestFullScreenGrab(RenderTexture renderTex)
 	{
 		RequestFullScreenGrab(renderTex, false);
 	}
 
-	public virtual void RequestFullScreenGrab(global::UnityEngine.RenderTexture renderTex, bool captureHUD)
+	public virtual void RequestFullScreenGrab(RenderTexture renderTex, bool captureHUD)
 	{
-		global::UnityEngine.Transform transform = base.transform.FindChild("RTT_Camera");
+		Transform transform = base.transform.FindChild("RTT_Camera");
 		if (!transform) return;
 		transform.gameObject.SetActive(true);
 		transform.camera.enabled = true;
-		global::UnityEngine.Camera camera = transform.camera;
-		global::UnityEngine.Camera[] allCameras = global::UnityEngine.Camera.allCameras;
+		Camera camera = transform.camera;
+		Camera[] allCameras = Camera.allCameras;
 		int i = default(int);
-		global::UnityEngine.Camera[] array = new global::UnityEngine.Camera[allCameras.Length];
+		Camera[] cameras = new Camera[allCameras.Length];
 		for (i = 0; i < allCameras.Length; i++)
 		{
-			array[i] = allCameras[i];
+			cameras[i] = allCameras[i];
 		}
 		// Cameras are rendered in ascending depth order into the same texture, so later cameras
 		// draw over earlier ones, as they do on screen.
-		global::System.Array.Sort<global::UnityEngine.Camera>(array, new global::System.Comparison<global::UnityEngine.Camera>(GlobalObj.CamDepthCB));
-		global::UnityEngine.RenderTexture active = global::UnityEngine.RenderTexture.active;
+		System.Array.Sort<Camera>(cameras, new System.Comparison<Camera>(GlobalObj.CamDepthCB));
+		RenderTexture active = RenderTexture.active;
 		// The previous active render texture is saved here and restored once all renders are done.
-		global::UnityEngine.RenderTexture.active = camera.targetTexture;
-		for (i = 0; i < array.Length; i++)
+		RenderTexture.active = camera.targetTexture;
+		for (i = 0; i < cameras.Length; i++)
 		{
 			// The HUD camera is skipped unless captureHUD is set. The RTT camera never renders
 			// itself.
-			if (captureHUD || array[i].name != "HUD_Camera")
+			if (captureHUD || cameras[i].name != "HUD_Camera")
 			{
-				if (camera != array[i])
+				if (camera != cameras[i])
 				{
-					camera.CopyFrom(array[i]);
+					camera.CopyFrom(cameras[i]);
 					camera.targetTexture = renderTex;
 					camera.Render();
 					// Each source camera is disabled after it is captured, and this method never
 					// re-enables it. The caller must restore those cameras.
-					array[i].enabled = false;
+					cameras[i].enabled = false;
 				}
 			}
 		}
-		global::UnityEngine.RenderTexture.active = active;
+		RenderTexture.active = active;
 		// The RTT camera is switched off again, so it only renders during the grab.
 		transform.gameObject.SetActive(false);
 		transform.camera.enabled = false;
 	}
 
-	public virtual void RequestCamScreenGrab(global::UnityEngine.Camera cam, global::UnityEngine.RenderTexture renderTex)
+	public virtual void RequestCamScreenGrab(Camera cam, RenderTexture renderTex)
 	{
-		global::UnityEngine.Transform transform = base.transform.FindChild("RTT_Camera");
+		Transform transform = base.transform.FindChild("RTT_Camera");
 		if (!transform) return;
 		transform.gameObject.SetActive(true);
 		transform.camera.enabled = true;
-		global::UnityEngine.Camera camera = transform.camera;
-		global::UnityEngine.RenderTexture active = global::UnityEngine.RenderTexture.active;
-		global::UnityEngine.RenderTexture.active = camera.targetTexture;
+		Camera camera = transform.camera;
+		RenderTexture active = RenderTexture.active;
+		RenderTexture.active = camera.targetTexture;
 		// Grabbing the camera named "HUD_Camera" is a no-op here, with no override as in
 		// RequestFullScreenGrab.
 		if (cam.name != "HUD_Camera")
@@ -160,7 +163,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 				cam.enabled = false;
 			}
 		}
-		global::UnityEngine.RenderTexture.active = active;
+		RenderTexture.active = active;
 		transform.gameObject.SetActive(false);
 		transform.camera.enabled = false;
 	}
@@ -170,10 +173,10 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		// Prefers the aspect recorded by InputMgr at camera init and falls back to Camera.main.
 		// The result is true when the aspect is at least as close to 16:9 as to 4:3. For example,
 		// 1.5 gives differences of about 0.278 and 0.167, so it returns false.
-		float num = (!(InputMgr.instance)) ? global::UnityEngine.Camera.main.aspect : InputMgr.instance.currentCamInitAspect;
-		float num2 = global::System.Math.Abs(num - 1.77777779f);
-		float num3 = global::System.Math.Abs(num - 1.33333337f);
-		return !(num2 > num3);
+		float aspect = (!(InputMgr.instance)) ? Camera.main.aspect : InputMgr.instance.currentCamInitAspect;
+		float wideDiff = System.Math.Abs(aspect - 1.77777779f);
+		float narrowDiff = System.Math.Abs(aspect - 1.33333337f);
+		return !(wideDiff > narrowDiff);
 	}
 
 	public virtual void OnInvaded() {
@@ -186,7 +189,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		int result;
 		if (this.highlighterCount < this.highlighters.Length)
 		{
-			int num = this.highlighterCount;
+			int index = this.highlighterCount;
 			this.highlighters[this.highlighterCount] = highlighter;
 			this.highlighterCount++;
 			// Adding the first mesh starts the timer. Later additions join the rotation without
@@ -195,7 +198,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 			{
 				this.NextHighlightMesh();
 			}
-			result = num;
+			result = index;
 		}
 		else
 		{
@@ -226,18 +229,17 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.highlighterCount > 0)
 		{
-			int num = this.FindHighlightMesh(highlighter);
-			if (num >= 0)
+			int index = this.FindHighlightMesh(highlighter);
+			if (index >= 0)
 			{
 				// Removal swaps the last entry into the freed slot. Indices handed out by
 				// AddHighlightMesh are therefore not stable after any removal. The old last slot
 				// keeps its reference, but it sits beyond highlighterCount.
-				HighlightMesh highlightMesh = this.highlighters[this.highlighterCount - 1];
-				this.highlighters[num] = highlightMesh;
+				this.highlighters[index] = this.highlighters[this.highlighterCount - 1];
 				this.highlighterCount--;
 				// If the mesh moved in from the end now sits at currentHighlightMesh, it is not
 				// reselected. Only removing the current slot itself forces a new pick.
-				if (this.currentHighlightMesh == num)
+				if (this.currentHighlightMesh == index)
 				{
 					this.NextHighlightMesh();
 				}
@@ -252,18 +254,18 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 			// Picks a random index and then steps one forward, wrapping to 0, if it matches the
 			// current one. With 3 meshes and current 2, a roll of 2 becomes 0. With only 1 mesh,
 			// index 0 is always chosen again.
-			int num = global::UnityEngine.Random.Range(0, this.highlighterCount);
-			if (num == this.currentHighlightMesh)
+			int index = Random.Range(0, this.highlighterCount);
+			if (index == this.currentHighlightMesh)
 			{
-				num++;
-				if (num >= this.highlighterCount)
+				index++;
+				if (index >= this.highlighterCount)
 				{
-					num = 0;
+					index = 0;
 				}
 			}
-			this.currentHighlightMesh = num;
-			this.highlighterTime = global::UnityEngine.Random.Range(this.highlightDelay.x, this.highlightDelay.y);
-			this.lastHighlighterTime = global::UnityEngine.Time.realtimeSinceStartup;
+			this.currentHighlightMesh = index;
+			this.highlighterTime = Random.Range(this.highlightDelay.x, this.highlightDelay.y);
+			this.lastHighlighterTime = Time.realtimeSinceStartup;
 		}
 	}
 
@@ -275,9 +277,9 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		{
 			// Uses real time rather than scaled time, so highlights keep cycling while
 			// Time.timeScale is 0.
-			float num = global::UnityEngine.Time.realtimeSinceStartup - this.lastHighlighterTime;
-			this.lastHighlighterTime = global::UnityEngine.Time.realtimeSinceStartup;
-			this.highlighterTime -= num;
+			float elapsed = Time.realtimeSinceStartup - this.lastHighlighterTime;
+			this.lastHighlighterTime = Time.realtimeSinceStartup;
+			this.highlighterTime -= elapsed;
 			if (this.highlighterTime <= 0f)
 			{
 				this.OnHighlight();
@@ -298,15 +300,15 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 
 	public virtual void ForceHighlight(HighlightMesh highlighter)
 	{
-		int num = this.FindHighlightMesh(highlighter);
-		if (num >= 0)
+		int index = this.FindHighlightMesh(highlighter);
+		if (index >= 0)
 		{
-			this.currentHighlightMesh = num;
+			this.currentHighlightMesh = index;
 			this.OnHighlight();
 		}
 	}
 
-	public virtual HighlightMesh HighlightGO(global::UnityEngine.GameObject go)
+	public virtual HighlightMesh HighlightGO(GameObject go)
 	{
 		HighlightMesh result;
 		if (this.highlighterPrefab == null)
@@ -315,13 +317,13 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.highlighterPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.highlighterPrefab) as GameObject;
 			if (gameObject != null)
 			{
 				HighlightMesh highlightMesh = gameObject.GetComponent(typeof(HighlightMesh)) as HighlightMesh;
 				if (highlightMesh)
 				{
-					global::UnityEngine.MeshFilter meshFilter = go.GetComponent(typeof(global::UnityEngine.MeshFilter)) as global::UnityEngine.MeshFilter;
+					MeshFilter meshFilter = go.GetComponent(typeof(MeshFilter)) as MeshFilter;
 					highlightMesh.Init(go.renderer, meshFilter);
 					result = highlightMesh;
 					return result;
@@ -332,22 +334,22 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		return result;
 	}
 
-	public virtual void HighlightHierarchy(global::UnityEngine.GameObject root)
+	public virtual void HighlightHierarchy(GameObject root)
 	{
 		if (this.highlighterPrefab == null) return;
-		global::UnityEngine.Component[] componentsInChildren = root.GetComponentsInChildren(typeof(global::UnityEngine.Renderer));
+		Component[] componentsInChildren = root.GetComponentsInChildren(typeof(Renderer));
 		int num = default(int);
 		for (num = 0; num < componentsInChildren.Length; num++)
 		{
-			global::UnityEngine.Renderer renderer = componentsInChildren[num] as global::UnityEngine.Renderer;
+			Renderer renderer = componentsInChildren[num] as Renderer;
 			if (renderer)
 			{
-				global::UnityEngine.MeshFilter meshFilter = renderer.gameObject.GetComponent(typeof(global::UnityEngine.MeshFilter)) as global::UnityEngine.MeshFilter;
+				MeshFilter meshFilter = renderer.gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				if (meshFilter)
 				{
 					// Each renderer with a MeshFilter gets its own instance. None of them are
 					// added to the highlighter rotation here.
-					global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.highlighterPrefab) as global::UnityEngine.GameObject;
+					GameObject gameObject = Instantiate(this.highlighterPrefab) as GameObject;
 					if (!(gameObject == null))
 					{
 						HighlightMesh highlightMesh = gameObject.GetComponent(typeof(HighlightMesh)) as HighlightMesh;
@@ -361,7 +363,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual void DestroyHighlight(global::UnityEngine.GameObject root)
+	public virtual void DestroyHighlight(GameObject root)
 	{
 		HighlightMesh highlightMesh = root.GetComponentInChildren(typeof(HighlightMesh)) as HighlightMesh;
 		if (highlightMesh != null)
@@ -370,16 +372,16 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 			// it survive.
 			if (highlightMesh.transform.childCount <= 0)
 			{
-				global::UnityEngine.Object.Destroy(highlightMesh.gameObject);
+				Destroy(highlightMesh.gameObject);
 			}
 			else
 			{
-				global::UnityEngine.Object.Destroy(highlightMesh);
+				Destroy(highlightMesh);
 			}
 		}
 	}
 
-	public virtual void DestroyHighlightMeshs(global::UnityEngine.Transform root)
+	public virtual void DestroyHighlightMeshs(Transform root)
 	{
 		int num = default(int);
 		// Children are handled before the parent's own component, so the childCount check below
@@ -393,19 +395,19 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		{
 			if (root.childCount <= 0)
 			{
-				global::UnityEngine.Object.Destroy(root.gameObject);
+				Destroy(root.gameObject);
 			}
 			else
 			{
-				global::UnityEngine.Object.Destroy(highlightMesh);
+				Destroy(highlightMesh);
 			}
 		}
 	}
 
-	public virtual global::UnityEngine.GameObject SpawnHandGO()
+	public virtual GameObject SpawnHandGO()
 	{
 		// Replaces handGO without destroying any previous instance.
-		this.handGO = (global::UnityEngine.Object.Instantiate(this.handPrefab) as global::UnityEngine.GameObject);
+		this.handGO = (Instantiate(this.handPrefab) as GameObject);
 		return this.handGO;
 	}
 
@@ -421,7 +423,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		// not reused or repositioned.
 		if (this.handGO == null)
 		{
-			this.handGO = (global::UnityEngine.Object.Instantiate(this.handPrefab) as global::UnityEngine.GameObject);
+			this.handGO = (Instantiate(this.handPrefab) as GameObject);
 			if (this.handGO == null)
 			{
 				result = null;
@@ -433,36 +435,36 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 				// mirrored with -1, and the default right hand is mirrored for left-handed
 				// profiles.
 				float x = (!SaveData.instance.CurrentProfile().IsRightHanded()) ? 1f : -1f;
-				global::UnityEngine.Vector3 localScale = this.handGO.transform.localScale;
+				Vector3 localScale = this.handGO.transform.localScale;
 				localScale.x = x;
 				this.handGO.transform.localScale = localScale;
 			}
 			else
 			{
 				float x = (!SaveData.instance.CurrentProfile().IsRightHanded()) ? -1f : 1f;
-				global::UnityEngine.Vector3 localScale2 = this.handGO.transform.localScale;
-				localScale2.x = x;
-				this.handGO.transform.localScale = localScale2;
+				Vector3 localScale = this.handGO.transform.localScale;
+				localScale.x = x;
+				this.handGO.transform.localScale = localScale;
 			}
 			result = (this.handGO.GetComponentInChildren(typeof(Hand)) as Hand);
-			global::UnityEngine.Ray ray = default(global::UnityEngine.Ray);
-			global::UnityEngine.Plane plane = default(global::UnityEngine.Plane);
-			float num2 = 10000f;
-			global::UnityEngine.Vector2 position;
-			position.x = (float)global::UnityEngine.Screen.width * 0.5f;
-			position.y = (float)global::UnityEngine.Screen.height * 0.5f;
-			global::UnityEngine.Camera camera = (!this.currentHudCam) ? InputMgr.instance.currentCam : this.currentHudCam;
+			Ray ray = default(Ray);
+			Plane plane = default(Plane);
+			float ent = 10000f;
+			Vector2 position;
+			position.x = (float)Screen.width * 0.5f;
+			position.y = (float)Screen.height * 0.5f;
+			Camera camera = (!this.currentHudCam) ? InputMgr.instance.currentCam : this.currentHudCam;
 			ray = camera.ScreenPointToRay(position);
 			// Places the hand where the screen-centre ray meets the z = 0 plane. If the ray is
 			// parallel to it, the hand goes to the origin.
-			plane = new global::UnityEngine.Plane(new global::UnityEngine.Vector3(0f, 0f, -1f), new global::UnityEngine.Vector3(0f, 0f, 0f));
-			if (plane.Raycast(ray, out num2))
+			plane = new Plane(new Vector3(0f, 0f, -1f), new Vector3(0f, 0f, 0f));
+			if (plane.Raycast(ray, out ent))
 			{
-				this.handGO.transform.position = ray.GetPoint(num2);
+				this.handGO.transform.position = ray.GetPoint(ent);
 			}
 			else
 			{
-				this.handGO.transform.position = global::UnityEngine.Vector3.zero;
+				this.handGO.transform.position = Vector3.zero;
 			}
 		}
 		return result;
@@ -473,26 +475,26 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		this.StartCoroutine_Auto(this.HideHand(2.5f));
 	}
 
-	public virtual global::System.Collections.IEnumerator HideHand(float time)
+	public virtual IEnumerator HideHand(float time)
 	{
 		if (!this.handGO)
 		{
 			yield break;
 		}
-		global::UnityEngine.Vector2 screenPos = InputMgr.instance.currentCam.WorldToScreenPoint(this.handGO.transform.position);
+		Vector2 screenPos = InputMgr.instance.currentCam.WorldToScreenPoint(this.handGO.transform.position);
 		// Keeps the hand's screen x but moves to the top edge. The hand then slides 10 units lower
 		// in world y before being destroyed.
-		screenPos.y = (float)global::UnityEngine.Screen.height;
-		global::UnityEngine.Ray ray = default(global::UnityEngine.Ray);
-		global::UnityEngine.Plane plane = default(global::UnityEngine.Plane);
+		screenPos.y = (float)Screen.height;
+		Ray ray = default(Ray);
+		Plane plane = default(Plane);
 		float ent = 10000f;
 		ray = InputMgr.instance.currentCam.ScreenPointToRay(screenPos);
-		plane = new global::UnityEngine.Plane(new global::UnityEngine.Vector3(0f, 0f, -1f), new global::UnityEngine.Vector3(0f, 0f, 0f));
+		plane = new Plane(new Vector3(0f, 0f, -1f), new Vector3(0f, 0f, 0f));
 		if (plane.Raycast(ray, out ent))
 		{
-			global::UnityEngine.Vector3 point = ray.GetPoint(ent);
+			Vector3 point = ray.GetPoint(ent);
 			point.y -= 10f;
-			System.Collections.Hashtable args = new global::Boo.Lang.Hash();
+			Hashtable args = new Boo.Lang.Hash();
 			args.Add("x", point.x);
 			args.Add("y", point.y);
 			args.Add("z", point.z);
@@ -501,7 +503,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 			iTween.MoveTo(this.handGO, args);
 			// DestroyHand runs only after the tween time has passed. A hand spawned in the
 			// meantime would be destroyed along with it.
-			yield return new global::UnityEngine.WaitForSeconds(time);
+			yield return new WaitForSeconds(time);
 			this.DestroyHand();
 		}
 		else
@@ -514,7 +516,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.handGO)
 		{
-			global::UnityEngine.Object.Destroy(this.handGO);
+			Destroy(this.handGO);
 			this.handGO = null;
 		}
 	}
@@ -523,7 +525,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.tutPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.tutPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.tutPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(ShopTutorial)) as ShopTutorial);
@@ -544,7 +546,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.tutPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.tutPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.tutPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(NewProjectileAvailable)) as NewProjectileAvailable);
@@ -563,7 +565,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.tutPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.tutPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.tutPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(BoosterTutorial)) as BoosterTutorial);
@@ -580,7 +582,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.tutPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.tutPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.tutPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(TrophyTutorial)) as TrophyTutorial);
@@ -597,7 +599,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.optInPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.optInPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.optInPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(OptInTutorial)) as OptInTutorial);
@@ -614,7 +616,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (this.tutPrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.tutPrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.tutPrefab) as GameObject;
 			if (gameObject)
 			{
 				this.hudTut = (gameObject.GetComponent(typeof(ShopReminder)) as ShopReminder);
@@ -630,7 +632,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		{
 			GlobalObj.instance.timeSpeed = 1f;
 			this.bakTimeSpeed = 1f;
-			global::UnityEngine.Time.timeScale = 1f;
+			Time.timeScale = 1f;
 		}
 		return this.hudTut as ShopReminder;
 	}
@@ -639,9 +641,9 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		Profile profile = SaveData.instance.CurrentProfile();
 		bool result;
-		// A positive value in profile property 8 suppresses the dialog. Otherwise the current
+		// A positive RATED property in the profile suppresses the dialog. Otherwise the current
 		// level's offerRate decides, and when the indices are out of range the default is true.
-		if (profile.GetProperty(8) > 0)
+		if (profile.GetProperty((int)Profile.Property.RATED) > 0)
 		{
 			result = false;
 		}
@@ -666,7 +668,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		RateDialog rateDialog = null;
 		if (this.ratePrefab)
 		{
-			global::UnityEngine.GameObject gameObject = global::UnityEngine.Object.Instantiate(this.ratePrefab) as global::UnityEngine.GameObject;
+			GameObject gameObject = Instantiate(this.ratePrefab) as GameObject;
 			if (gameObject)
 			{
 				rateDialog = (gameObject.GetComponent(typeof(RateDialog)) as RateDialog);
@@ -679,14 +681,14 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		return rateDialog;
 	}
 
-	[global::UnityEngine.ContextMenu("Reset Current Profile")]
+	[ContextMenu("Reset Current Profile")]
 	public virtual void ResetCurrentProfile()
 	{
 		SaveData.instance.CurrentProfile().ResetProfile();
 		this.OnSave();
 	}
 
-	[global::UnityEngine.ContextMenu("Unlock All")]
+	[ContextMenu("Unlock All")]
 	public virtual void UnlockAll()
 	{
 		this.EnableCheat(Cheat.CHEAT_UNLOCK_ALL, true);
@@ -696,13 +698,13 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 	{
 		if (b)
 		{
-			global::UnityEngine.AudioListener.pause = false;
-			global::UnityEngine.AudioListener.volume = 1f;
+			AudioListener.pause = false;
+			AudioListener.volume = 1f;
 		}
 		else
 		{
-			global::UnityEngine.AudioListener.pause = true;
-			global::UnityEngine.AudioListener.volume = 0f;
+			AudioListener.pause = true;
+			AudioListener.volume = 0f;
 		}
 	}
 
@@ -712,12 +714,12 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		{
 			// The back button is looked up lazily and only once it is found. The button manager is
 			// created before it is bound. z is pushed to 15 and the button starts hidden.
-			global::UnityEngine.Transform transform = this.hudRoot.Find("Back");
+			Transform transform = this.hudRoot.Find("Back");
 			if (!(transform == null))
 			{
 				this.InitializeHudButtonMgr();
 				float z = 15f;
-				global::UnityEngine.Vector3 localPosition = transform.localPosition;
+				Vector3 localPosition = transform.localPosition;
 				localPosition.z = z;
 				transform.localPosition = localPosition;
 				this.backButton = (transform.GetComponent(typeof(ButtonEx)) as ButtonEx);
@@ -741,12 +743,12 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 
 	public virtual bool IsBackButtonActive()
 	{
-		bool flag = this.backButton != null;
-		if (flag)
+		bool active = this.backButton != null;
+		if (active)
 		{
-			flag = this.backButton.gameObject.activeInHierarchy;
+			active = this.backButton.gameObject.activeInHierarchy;
 		}
-		return flag;
+		return active;
 	}
 
 	public virtual void OnBack()
@@ -777,7 +779,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 
 	public virtual void OnApplicationPause(bool paused)
 	{
-		global::UnityEngine.Debug.Log("OnApplicationPause: " + (paused ? "TRUE" : "FALSE"));
+		Debug.Log("OnApplicationPause: " + (paused ? "TRUE" : "FALSE"));
 		if (this.hudCamera)
 		{
 			this.hudCamera.OnPause(paused);
@@ -793,38 +795,38 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		{
 			// accumulatedTime adds up only the foreground time between resumes. OnAppQuit adds the
 			// final stretch unless the app is already paused.
-			this.accumulatedTime += global::UnityEngine.Time.realtimeSinceStartup - this.lastResume;
+			this.accumulatedTime += Time.realtimeSinceStartup - this.lastResume;
 			FlurryAgent.Instance.EndSession();
 		}
 		else
 		{
-			this.lastResume = global::UnityEngine.Time.realtimeSinceStartup;
+			this.lastResume = Time.realtimeSinceStartup;
 			UpsightMgr.SendContentRequest("game_launch", false);
 			FlurryAgent.Instance.StartSession(GlobalObj.FLURRY_API);
-			bool flag = UtilPlugin.IsMusicPlaying();
-			global::UnityEngine.Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\nMusic playing: ", flag), "\n"));
+			bool musicPlaying = UtilPlugin.IsMusicPlaying();
+			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\nMusic playing: ", musicPlaying), "\n"));
 			// Music state is reconciled on resume only when the background-player flag changed
 			// while paused. The flag is then updated so the change is handled once.
-			if (this.bgMusicPlaying != flag)
+			if (this.bgMusicPlaying != musicPlaying)
 			{
 				if (this.bgMusicPlaying)
 				{
-					global::UnityEngine.Debug.Log("Resuming music because bgPlayer stopped");
+					Debug.Log("Resuming music because bgPlayer stopped");
 					this.SetMusic(this.lastMusic, this.lastMusicLoop);
 				}
 				else
 				{
-					global::UnityEngine.Debug.Log("Stopping music because of bgPlayer");
+					Debug.Log("Stopping music because of bgPlayer");
 					this.StopMusic();
 				}
-				this.bgMusicPlaying = flag;
+				this.bgMusicPlaying = musicPlaying;
 			}
 		}
 	}
 
 	public virtual void OnAppQuit()
 	{
-		global::UnityEngine.Debug.Log("OnApplicationQuit");
+		Debug.Log("OnApplicationQuit");
 		// When quitting while paused, the Kontagent session was stopped by OnApplicationPause. It
 		// is restarted so that the quit event can be sent, and then stopped again.
 		if (this.appPaused)
@@ -833,13 +835,13 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		}
 		else
 		{
-			this.accumulatedTime += global::UnityEngine.Time.realtimeSinceStartup - this.lastResume;
+			this.accumulatedTime += Time.realtimeSinceStartup - this.lastResume;
 		}
-		global::System.Collections.Generic.Dictionary<string, string> dictionary = new global::System.Collections.Generic.Dictionary<string, string>();
+		Dictionary<string, string> dictionary = new Dictionary<string, string>();
 		dictionary.Add("st1", "useraction");
 		// Foreground seconds are rounded to the nearest whole number. For example, 12.6 is sent as
 		// "13".
-		dictionary.Add("v", UnityBuiltins.parseInt(global::UnityEngine.Mathf.Round(this.accumulatedTime)).ToString());
+		dictionary.Add("v", UnityBuiltins.parseInt(Mathf.Round(this.accumulatedTime)).ToString());
 		KontagentBinding.customEvent("user_quit_app", dictionary);
 		if (this.appPaused)
 		{
@@ -904,21 +906,21 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		else if (this.IsChallenge())
 		{
 			// currentChallenge is used as an index without a bounds check.
-			ConstData.InGameTheme theme2 = ConstData.instance.challengeData[this.currentChallenge].theme;
-			if (theme2 == ConstData.InGameTheme.RANDOM)
+			ConstData.InGameTheme theme = ConstData.instance.challengeData[this.currentChallenge].theme;
+			if (theme == ConstData.InGameTheme.RANDOM)
 			{
-				theme2 = (ConstData.InGameTheme)(this.currentChallenge % UnityBuiltins.parseInt(6));
+				theme = (ConstData.InGameTheme)(this.currentChallenge % UnityBuiltins.parseInt(6));
 			}
-			result = theme2;
+			result = theme;
 		}
 		else if (this.currentStageIndex >= 0 && this.currentLevelIndex >= 0)
 		{
-			ConstData.InGameTheme theme3 = ConstData.instance.GetAssaultData(this.currentStageIndex, this.currentLevelIndex).theme;
-			if (theme3 == ConstData.InGameTheme.RANDOM)
+			ConstData.InGameTheme theme = ConstData.instance.GetAssaultData(this.currentStageIndex, this.currentLevelIndex).theme;
+			if (theme == ConstData.InGameTheme.RANDOM)
 			{
-				theme3 = (ConstData.InGameTheme)(ConstData.instance.StageAssault2AbsoluteIndex(this.currentStageIndex, this.currentLevelIndex) % UnityBuiltins.parseInt(6));
+				theme = (ConstData.InGameTheme)(ConstData.instance.StageAssault2AbsoluteIndex(this.currentStageIndex, this.currentLevelIndex) % UnityBuiltins.parseInt(6));
 			}
-			result = theme3;
+			result = theme;
 		}
 		else
 		{
@@ -942,7 +944,7 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 			{
 				this.hudMsgGO[27].SetActive(true);
 				this.hudMsgGO[27].animation.CrossFade("start", 0.1f);
-				this.hudMsgGO[27].animation.CrossFadeQueued("loop", 0.1f, global::UnityEngine.QueueMode.CompleteOthers, global::UnityEngine.PlayMode.StopSameLayer);
+				this.hudMsgGO[27].animation.CrossFadeQueued("loop", 0.1f, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
 			}
 		}
 	}
@@ -960,12 +962,12 @@ public partial class GlobalObj : UnityEngine.MonoBehaviour
 		}
 	}
 
-	public virtual global::System.Collections.IEnumerator DelayedDisableWarning()
+	public virtual IEnumerator DelayedDisableWarning()
 	{
 		int initSequenceNumber = this.warningSequenceNumber;
 		// Waits for the length of the "end" clip. If the warning state changes during the wait,
 		// the sequence number moves on and this stale coroutine leaves the banner alone.
-		yield return new global::UnityEngine.WaitForSeconds(this.hudMsgGO[27].animation["end"].clip.length);
+		yield return new WaitForSeconds(this.hudMsgGO[27].animation["end"].clip.length);
 		if (this.warningSequenceNumber == initSequenceNumber)
 		{
 			this.DisableWarning();

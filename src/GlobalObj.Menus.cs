@@ -9,7 +9,7 @@ public partial class GlobalObj : MonoBehaviour
 {
     public virtual void UpdateWaitForSettingsButton(float delta)
     {
-        bool flag = false;
+        bool rightHanded = false;
         // Returns the index of the button released this frame, or -1; the layer mask is built from
         // menuButtonLayer, with the & 31 keeping the shift inside an int's 32 bits.
         switch (UpdateButtons(delta, settingsButtonData, 1 << (instance.menuButtonLayer & 31)))
@@ -23,9 +23,9 @@ public partial class GlobalObj : MonoBehaviour
             case 1:
                 // Toggles handedness: the plank layout is updated first, then the profile keeps
                 // the new value.
-                flag = !SaveData.instance.CurrentProfile().IsRightHanded();
-                menuPlankData.SetRightHand(flag);
-                SaveData.instance.CurrentProfile().SetRightHanded(flag);
+                rightHanded = !SaveData.instance.CurrentProfile().IsRightHanded();
+                menuPlankData.SetRightHand(rightHanded);
+                SaveData.instance.CurrentProfile().SetRightHanded(rightHanded);
                 menuPlankData.OnMenuPlanksButtonHit();
                 break;
             case 2:
@@ -49,9 +49,9 @@ public partial class GlobalObj : MonoBehaviour
                 NextAudioSettings();
                 menuPlankData.SetAudioEnabled(SaveData.instance.CurrentProfile().AudioEnabled(),
                     SaveData.instance.CurrentProfile().MusicEnabled());
-                // flag is only set in case 1, so within this case it is always false and
+                // rightHanded is only set in case 1, so within this case it is always false and
                 // bgMusicPlaying is left untouched.
-                if (flag)
+                if (rightHanded)
                     bgMusicPlaying = false;
                 menuPlankData.OnMenuPlanksButtonHit();
                 break;
@@ -141,29 +141,29 @@ public partial class GlobalObj : MonoBehaviour
         {
             var child = trans.GetChild(num);
             RecursiveInitializeCustomMenu(child, customButtonData, buttonNames);
-            var obj2 = (Button)child.gameObject.GetComponent(typeof(Button));
-            if (obj2)
+            var button = (Button)child.gameObject.GetComponent(typeof(Button));
+            if (button)
             {
                 obj = child.gameObject;
                 if (obj.renderer)
                     obj.renderer.enabled = false;
-                int num2;
-                num2 = 0;
-                while (num2 < buttonNames.Length)
+                int nameIndex;
+                nameIndex = 0;
+                while (nameIndex < buttonNames.Length)
                 {
-                    if (obj2.buttonTag == buttonNames[num2])
+                    if (button.buttonTag == buttonNames[nameIndex])
                     {
                         // customButtonData is indexed in parallel with buttonNames, so it must be
                         // at least as long; empty slots get a new entry here.
-                        if (RuntimeServices.EqualityOperator(customButtonData[num2], null))
-                            customButtonData[num2] =
+                        if (RuntimeServices.EqualityOperator(customButtonData[nameIndex], null))
+                            customButtonData[nameIndex] =
                                 new DropDownButtonData();
-                        customButtonData[num2].obj = obj;
+                        customButtonData[nameIndex].obj = obj;
                         // The button's position in buttonNames becomes its buttonType, which
                         // ComputeSelectedButton later turns back into an index.
-                        obj2.buttonType = num2;
+                        button.buttonType = nameIndex;
                     }
-                    num2++;
+                    nameIndex++;
                 }
             }
             num++;
@@ -177,20 +177,20 @@ public partial class GlobalObj : MonoBehaviour
     public virtual int UpdateButtons(float delta, GlobalButtonData customButtonData, int layer)
     {
         selectedButton = UpdateButtonState(delta, customButtonData, layer);
-        bool flag;
+        bool released;
         if (touchInput)
         {
             // With touch input the HUD release flag from InputMgr is used when there is one;
             // otherwise the generic input-up check applies.
-            if (InputMgr.instance) flag = InputMgr.instance.hudTouchReleased;
-            else flag = GetInputUp();
+            if (InputMgr.instance) released = InputMgr.instance.hudTouchReleased;
+            else released = GetInputUp();
         }
         else
         {
-            flag = GetInputUp();
+            released = GetInputUp();
         }
         int num;
-        if (flag)
+        if (released)
         {
             if (selectedButton >= 0 && customButtonData.pressedButton == selectedButton)
             {
@@ -212,7 +212,7 @@ public partial class GlobalObj : MonoBehaviour
     /// </summary>
     public virtual int ComputeSelectedButton(GlobalButtonData customButtonData, int layer)
     {
-        bool flag = false;
+        bool hasInput = false;
         Vector2 vector;
         if (InputMgr.instance && touchInput)
         {
@@ -220,15 +220,15 @@ public partial class GlobalObj : MonoBehaviour
             // can still match it against pressedButton.
             if (InputMgr.instance.hudTouchReleased)
                 return selectedButton;
-            flag = InputMgr.instance.HudInput();
+            hasInput = InputMgr.instance.HudInput();
             vector = InputMgr.instance.GetHudInputPosition();
         }
         else if (!touchInput || GetInput())
         {
-            flag = true;
+            hasInput = true;
             vector = GetInputPos();
         }
-        if (flag)
+        if (hasInput)
         {
             Ray ray;
             RaycastHit hitInfo;
@@ -238,11 +238,11 @@ public partial class GlobalObj : MonoBehaviour
             hitInfo = default(RaycastHit);
             if (Physics.Raycast(ray, out hitInfo, float.PositiveInfinity, layer))
             {
-                var obj =
+                var button =
                     (Button)hitInfo.transform.gameObject.GetComponent(typeof(Button));
-                if (obj)
+                if (button)
                 {
-                    var num = UnityBuiltins.parseInt(obj.buttonType);
+                    var num = UnityBuiltins.parseInt(button.buttonType);
                     // num indexes buttonData directly, so every buttonType must be a valid index
                     // into it.
                     if (num >= 0 && customButtonData.buttonData[num].active)
@@ -270,10 +270,10 @@ public partial class GlobalObj : MonoBehaviour
             return -1;
         int num;
         num = 0;
-        float num2;
-        num2 = 0f;
-        var num3 = ComputeSelectedButton(customButtonData, layer);
-        var flag = false;
+        float factor;
+        factor = 0f;
+        var selected = ComputeSelectedButton(customButtonData, layer);
+        var highlighted = false;
         num = 0;
         while (num < customButtonData.buttonData.Length)
         {
@@ -285,7 +285,7 @@ public partial class GlobalObj : MonoBehaviour
             }
             if (customButtonData.buttonData[num].active)
             {
-                if (num3 == num || customButtonData.buttonData[num].blinking)
+                if (selected == num || customButtonData.buttonData[num].blinking)
                 {
                     // The factor pulses between (−1+2.5)*0.25 = 0.375 and (1+2.5)*0.25 = 0.875, so
                     // a highlighted button never fully fades out.
@@ -295,33 +295,33 @@ public partial class GlobalObj : MonoBehaviour
                     // One blink clock is shared by all buttons and advances once for each
                     // highlighted button, so two blinking buttons make it run twice as fast.
                     buttonBlinkTime += deltaTime;
-                    flag = true;
+                    highlighted = true;
                 }
                 else if (!(customButtonData.buttonData[num].onFactor <= 0))
                 {
                     // Fades out at buttonCoolDownSpeed per second and stops at 0; for example, 0.5
                     // with a speed of 2 over 0.1 s gives 0.3.
-                    num2 = customButtonData.buttonData[num].onFactor -
+                    factor = customButtonData.buttonData[num].onFactor -
                            deltaTime * buttonCoolDownSpeed;
-                    if (!(num2 >= 0))
-                        num2 = 0f;
-                    UpdateButtonMat(num, num2, customButtonData.buttonData);
+                    if (!(factor >= 0))
+                        factor = 0f;
+                    UpdateButtonMat(num, factor, customButtonData.buttonData);
                 }
             }
             else if (!(customButtonData.buttonData[num].onFactor <= 0))
             {
-                num2 = customButtonData.buttonData[num].onFactor - deltaTime * buttonCoolDownSpeed;
-                if (!(num2 >= 0))
-                    num2 = 0f;
-                UpdateButtonMat(num, num2, customButtonData.buttonData);
+                factor = customButtonData.buttonData[num].onFactor - deltaTime * buttonCoolDownSpeed;
+                if (!(factor >= 0))
+                    factor = 0f;
+                UpdateButtonMat(num, factor, customButtonData.buttonData);
             }
             num++;
         }
         // With nothing highlighted the blink clock resets, so the next highlight starts its pulse
         // from the same phase.
-        if (!flag)
+        if (!highlighted)
             buttonBlinkTime = 0f;
-        return num3;
+        return selected;
     }
 
     /// <summary>
@@ -355,51 +355,50 @@ public partial class GlobalObj : MonoBehaviour
     {
         int num;
         num = 0;
-        bool flag;
-        flag = default(bool);
-        var pauseButtonMode = mode;
-        if (pauseButtonMode == PauseButtonMode.PAUSE_DISABLED)
+        bool visible;
+        visible = default(bool);
+        if (mode == PauseButtonMode.PAUSE_DISABLED)
         {
             // Requests are only cleared here on a real mode change, but the lines at the end clear
             // both of them in every case anyway.
             if (this.pauseButtonMode != mode)
             {
-                this.pauseButtonMode = pauseButtonMode;
+                this.pauseButtonMode = mode;
                 pauseRequested = false;
                 skipRequested = false;
             }
         }
-        else if (pauseButtonMode == PauseButtonMode.PAUSE_SKIP_DISABLED ||
-                 pauseButtonMode == PauseButtonMode.PAUSE_SKIP)
+        else if (mode == PauseButtonMode.PAUSE_SKIP_DISABLED ||
+                 mode == PauseButtonMode.PAUSE_SKIP)
         {
             if (this.pauseButtonMode != mode)
             {
-                this.pauseButtonMode = pauseButtonMode;
+                this.pauseButtonMode = mode;
                 if (this.pauseButtonMode == PauseButtonMode.PAUSE_SKIP && skipRequested)
                     OnPauseSkipHit();
                 else
                     for (num = 0; num < inGamePauseTrans.Length; num++)
                         if (inGamePauseTrans[num] != null)
                         {
-                            flag = num == UnityBuiltins.parseInt(1);
-                            inGamePauseTrans[num].renderer.enabled = flag;
+                            visible = num == UnityBuiltins.parseInt(1);
+                            inGamePauseTrans[num].renderer.enabled = visible;
                         }
             }
         }
-        else if (pauseButtonMode == PauseButtonMode.PAUSE_PAUSE_DISABLED ||
-                 pauseButtonMode == PauseButtonMode.PAUSE_PAUSE)
+        else if (mode == PauseButtonMode.PAUSE_PAUSE_DISABLED ||
+                 mode == PauseButtonMode.PAUSE_PAUSE)
         {
             if (this.pauseButtonMode != mode)
             {
-                this.pauseButtonMode = pauseButtonMode;
+                this.pauseButtonMode = mode;
                 if (this.pauseButtonMode == PauseButtonMode.PAUSE_PAUSE && pauseRequested)
                     OnPauseHit();
                 else
                     for (num = 0; num < inGamePauseTrans.Length; num++)
                         if (inGamePauseTrans[num] != null)
                         {
-                            flag = num == UnityBuiltins.parseInt(0);
-                            inGamePauseTrans[num].renderer.enabled = flag;
+                            visible = num == UnityBuiltins.parseInt(0);
+                            inGamePauseTrans[num].renderer.enabled = visible;
                         }
             }
         }
@@ -552,7 +551,6 @@ public partial class GlobalObj : MonoBehaviour
         if (SceneDefs.instance != null)
             SceneDefs.instance.OnStopAmbient();
         HideWarning();
-        var num = 0;
         var profile = SaveData.instance.CurrentProfile();
         SaveData.instance.CurrentProfile().AddStat((int)Profile.Stat.ASSAULT_COUNT, 1);
         if (win)
@@ -674,7 +672,7 @@ public partial class GlobalObj : MonoBehaviour
         // coinReward.
         if (coinReward > 0)
             profile.AddCoins(coinReward);
-        profile.SetProperty(5, 1);
+        profile.SetProperty((int)Profile.Property.FIRST_LEVEL_PLAYED, 1);
         // On a normal-level defeat this calls CreateLevelEndShopShortcut again, after the call
         // inside the defeat branch, so the shortcut shows the coins just added.
         if (!win && !IsChallenge() && !IsEndlessAssault())
@@ -684,17 +682,17 @@ public partial class GlobalObj : MonoBehaviour
 
     public virtual int ComputeStarCount()
     {
-        var num = 0;
+        var count = 0;
         int goal;
         goal = 0;
         // One check for each of the three goals, so the result is between 0 and 3.
         while (goal < 3)
         {
             if (CheckGoal(goal))
-                num++;
+                count++;
             goal++;
         }
-        return num;
+        return count;
     }
 
     public virtual IEnumerator PlayVictoryMusic()
@@ -776,9 +774,8 @@ public partial class GlobalObj : MonoBehaviour
     /// </summary>
     public virtual void OnNextLevelHit()
     {
-        var uiComponents = this;
-        uiComponents.UnlockShopShortcut();
-        uiComponents.RestoreLockCoins();
+        UnlockShopShortcut();
+        RestoreLockCoins();
         DisableBackButton(false);
         onLevelEndScreen = false;
         ShowShopShortcut(false);
