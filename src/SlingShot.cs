@@ -189,12 +189,12 @@ public class SlingShot : MonoBehaviour {
  		if (colSphere) initColSphereRadius = colSphere.radius;
         trans = transform;
         initRotation =  trans.rotation.eulerAngles;
-        GameObject pSlingShotChargeMgr = GameObject.Find("SlingShotChargeMgr") as GameObject;
+        GameObject pSlingShotChargeMgr = GameObject.Find("SlingShotChargeMgr");
         if (pSlingShotChargeMgr)
             slingShotChargeMgr = pSlingShotChargeMgr.GetComponent(typeof(MultiAudioSource)) as MultiAudioSource; 
         
         pSlingshotObj = GameObject.Find("SlingshotCenter");
-        vSlingshotCenter = (GameObject.Find("SlingshotCenter") as GameObject).transform;
+        vSlingshotCenter = GameObject.Find("SlingshotCenter").transform;
         basketInitPos = trans.position;
         basketInitRot = trans.localEulerAngles;
         
@@ -245,7 +245,7 @@ public class SlingShot : MonoBehaviour {
 
         if (!slingShotChargeMgr)
         {
-            GameObject pSlingShotChargeMgr = GameObject.Find("SlingShotChargeMgr") as GameObject;
+            GameObject pSlingShotChargeMgr = GameObject.Find("SlingShotChargeMgr");
             if (pSlingShotChargeMgr)
                 slingShotChargeMgr = pSlingShotChargeMgr.GetComponent(typeof(MultiAudioSource)) as MultiAudioSource;
         }
@@ -304,16 +304,16 @@ public class SlingShot : MonoBehaviour {
         float depth = Fortress.instance.GetPos().y;
         // A negative maxSlingshotRangeOverride means no override, and the profile's SLINGSHOT_RANGE_MULT upgrade
         // is used instead.
-        var hspeed = SceneDefs.instance.maxSlingshotRangeOverride < 0 ? Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT) : SceneDefs.instance.maxSlingshotRangeOverride;
+        var rangeMult = SceneDefs.instance.maxSlingshotRangeOverride < 0 ? Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT) : SceneDefs.instance.maxSlingshotRangeOverride;
         // Uses the full-pull factor, 6 * 1 = 6, so the one-shot focus always frames the maximum
         // range rather than the current pull.
-        float computedLength = 6 * ComputeLaunchFactor(fMaxSlingshotLength);
-        float speed = computedLength * fRockLaunchSpeed * hspeed;
+        float computedMaxLength = 6 * ComputeLaunchFactor(fMaxSlingshotLength);
+        float speed = computedMaxLength * fRockLaunchSpeed * rangeMult;
         Vector2 velo = new Vector2(-1, 1).normalized * speed;
         float coordtime = Arrow.PredictTime2Height(depth, vSlingshotCenter.position.y, velo.y, false, Physics.gravity.y);
         float maxHeight = Arrow.PredictMaxHeight(velo.y, Physics.gravity.y);
-        float travell = velo.x * coordtime;
-        Vector2 min = new Vector2(vSlingshotCenter.position.x + travell - 10, depth - 4);
+        float travel = velo.x * coordtime;
+        Vector2 min = new Vector2(vSlingshotCenter.position.x + travel - 10, depth - 4);
         Vector2 max = new Vector2(vSlingshotCenter.position.x + fMaxSlingshotLength + 1, vSlingshotCenter.position.y + maxHeight);
         min.x = Mathf.Max(min.x, SceneDefs.instance.vMinScene.x);
         min.y = Mathf.Max(min.y, SceneDefs.instance.vMinScene.y);
@@ -324,10 +324,10 @@ public class SlingShot : MonoBehaviour {
     //------------------------------------------------------------------------------------
     public virtual void OnDrag(Vector3 hitPoint)
     {
-        Vector3 o = hitPoint;
+        Vector3 rawHitPoint = hitPoint;
         Vector3 origin;
         Vector3 dir;
-        float m_magnitude;
+        float length;
         Vector3 mapped;
         float dragSpeed;
         float factor;
@@ -338,8 +338,8 @@ public class SlingShot : MonoBehaviour {
             origin = new Vector3(vSlingshotCenter.position.x, vSlingshotCenter.position.y, 0);
             dir = hitPoint - origin;            
             // The pull is clamped to fMaxSlingshotLength around the center, in the z = 0 plane.
-            m_magnitude = Mathf.Clamp(dir.magnitude, 0, fMaxSlingshotLength);
-            mapped = origin + dir.normalized * m_magnitude;
+            length = Mathf.Clamp(dir.magnitude, 0, fMaxSlingshotLength);
+            mapped = origin + dir.normalized * length;
             // Drag speed is the squared distance between the basket and its target. At or below
             // 0.0025 (0.05 units) the basket covers a third of the gap each frame; at 0.25 (0.5
             // units) or more it jumps all the way. This smooths small jitter while keeping up with
@@ -348,14 +348,14 @@ public class SlingShot : MonoBehaviour {
             factor = Mathf.Clamp01(Mathf.InverseLerp(0.0025f, 0.25f, dragSpeed));
             grabbed.position = Vector3.Lerp(grabbed.position, mapped, Mathf.Lerp(0.33f, 1.0f, factor));
 
-            Vector2 dist = vSlingshotCenter.position - o;
+            Vector2 dist = vSlingshotCenter.position - rawHitPoint;
             float newDist = dist.sqrMagnitude;
             // The grab offset is re-anchored only while the finger moves toward the center and
             // stays within sqrt(95), about 9.7 units, of it. Moving away keeps the old offset, so
             // the basket does not drift back under the finger.
             if (!(newDist >= 95.0f) && newDist < prevDist)
             {
-                dragOffset = grabbed.position - o;
+                dragOffset = grabbed.position - rawHitPoint;
             }
             prevDist = newDist;
 
@@ -365,8 +365,8 @@ public class SlingShot : MonoBehaviour {
 			if (autoFocusEnabled == AutoFocusMode.CONTINUOUS) hitPoint += dragOffset; // (140314)
             origin = new Vector3(vSlingshotCenter.position.x, vSlingshotCenter.position.y, 0);
             dir = hitPoint - origin;
-            m_magnitude = Mathf.Clamp(dir.magnitude, 0, fMaxSlingshotLength);
-            mapped = origin + dir.normalized * m_magnitude;
+            length = Mathf.Clamp(dir.magnitude, 0, fMaxSlingshotLength);
+            mapped = origin + dir.normalized * length;
             dragSpeed = (grabbed.position - mapped).sqrMagnitude;
             factor = Mathf.Clamp01(Mathf.InverseLerp(0.0025f, 0.25f, dragSpeed));
             grabbed.position = Vector3.Lerp(grabbed.position, mapped, Mathf.Lerp(0.33f, 1.0f, factor));
@@ -403,9 +403,9 @@ public class SlingShot : MonoBehaviour {
                 float maxCoordTime = Mathf.Lerp(minDrawTime, maxDrawTime, computedLength) * Profile.GetData(Profile.Improvement.TRACE_LENGTH_MULT);
                 float timeDelta = maxCoordTime / autoFocusSampleCount;
                 int i;
-                Vector3 dummy = Vector3.zero;
-                Vector3 orie = vSlingshotCenter.position;
-                Vector2 nair;
+                Vector3 nextPos = Vector3.zero;
+                Vector3 pos = vSlingshotCenter.position;
+                Vector2 step;
                 RaycastHit hitGround = new RaycastHit();
                 bool gotHit = false;
                 for (i = 0; i < autoFocusSampleCount; i++)
@@ -413,14 +413,14 @@ public class SlingShot : MonoBehaviour {
                     coordtime += timeDelta;
                     // x is stepped with -velo.x here. velo was built with -vSwingAxis.x, so this
                     // mirrors it back to the launch direction LaunchBall uses.
-                    dummy.x = orie.x - velo.x * timeDelta;
-                    dummy.y = orie.y + velo.y * timeDelta;
-                    dummy.z = 0;
-                    nair = dummy - orie;
-                    Debug.DrawLine(dummy, orie, Color.green);
+                    nextPos.x = pos.x - velo.x * timeDelta;
+                    nextPos.y = pos.y + velo.y * timeDelta;
+                    nextPos.z = 0;
+                    step = nextPos - pos;
+                    Debug.DrawLine(nextPos, pos, Color.green);
                     // Each step is raycast against the ground only. The first hit stops the
                     // sampling and bounds the left edge of the focus box.
-                    if (Physics.Raycast(orie, nair, out hitGround, nair.magnitude, 1 << GlobalObj.instance.groundLayer)) // hits ground
+                    if (Physics.Raycast(pos, step, out hitGround, step.magnitude, 1 << GlobalObj.instance.groundLayer)) // hits ground
                     {
                         gotHit = true;
                         break;
@@ -429,15 +429,15 @@ public class SlingShot : MonoBehaviour {
                     velo.y += Physics.gravity.y * timeDelta;
                     // Velocity is updated after the position step (explicit Euler), so the sampled
                     // path drifts slightly from the true parabola as the step grows.
-                    orie = dummy;
+                    pos = nextPos;
                 }
                 // The focus box assumes a 45-degree shot at the current speed, not the actual aim,
                 // to find how far left the rock could land at fortress height.
                 Vector2 veloDir = new Vector2(-1, 1).normalized * speed;
                 coordtime = Arrow.PredictTime2Height(depth, vSlingshotCenter.position.y, veloDir.y, false, Physics.gravity.y);
                 float maxHeight = Arrow.PredictMaxHeight(veloDir.y, Physics.gravity.y);
-                float travell = veloDir.x * coordtime;
-                float lPos = vSlingshotCenter.position.x + travell; // left
+                float travel = veloDir.x * coordtime;
+                float lPos = vSlingshotCenter.position.x + travel; // left
                 if (gotHit) lPos = Mathf.Max(lPos, hitGround.point.x);
                 // The box gets a 10-unit margin past the landing x and 4 units below the fortress,
                 // plus 1 unit right of the furthest basket pull. It is then clamped to the scene
@@ -564,20 +564,20 @@ public class SlingShot : MonoBehaviour {
         if (!stickyBall)
         {
             forceLaunchBall = false;
-            Rock userData = pNewRock;
-            if (userData)
+            Rock rock = pNewRock;
+            if (rock)
             {
-              float useT = 6 * ComputeLaunchFactor(maxSwingAmplitude);
-              float speed = useT * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT);
+              float computedMaxLength = 6 * ComputeLaunchFactor(maxSwingAmplitude);
+              float speed = computedMaxLength * fRockLaunchSpeed * Profile.GetData(Profile.Improvement.SLINGSHOT_RANGE_MULT);
               speed = Rock.ProcessLaunchSpeed(speed, pNewRock == null ? rockType : pNewRock.rockType);
-              userData.Launch(new Vector3(vSwingAxis.x, vSwingAxis.y, 0).normalized * speed);
+              rock.Launch(new Vector3(vSwingAxis.x, vSwingAxis.y, 0).normalized * speed);
               // pNewRockBody is used here without a check. It is assigned from the same rock in
               // OnNewRock.
               pNewRockBody.AddTorque(rockTorque);
               rockTorque = Vector3.zero; // (131126)
               pNewRockBody = null;
 
-              Profile.Stat rockStat = Rock.rockTypeStat[(int)userData.rockType];
+              Profile.Stat rockStat = Rock.rockTypeStat[(int)rock.rockType];
               if (rockStat != Profile.Stat.COUNT)
                   SaveData.instance.CurrentProfile().AddStat((int)rockStat, 1);
               SaveData.instance.AddRockTotalStat(1);
@@ -589,7 +589,7 @@ public class SlingShot : MonoBehaviour {
                   float time = Time.time;
                   float heat = perRockHeat;
                   // Harmless rocks add half heat, 0.125 with the default perRockHeat.
-                  if (userData.Harmless()) heat *= 0.5f;
+                  if (rock.Harmless()) heat *= 0.5f;
                   // Heat first cools by the time since the last shot times cooldownFactor, scaled
                   // by the GUNNER_OVERHEAT upgrade. The shot's heat is then added and the result
                   // clamped to 0..1. With the defaults (0.25 per rock, cooldown 0.25/s), four
@@ -707,7 +707,7 @@ public class SlingShot : MonoBehaviour {
         }
         // Random.Range with ints excludes the upper bound, so random rocks cover enum values
         // 0..24.
-        return randomRock ? (Rock.RockType)UnityEngine.Random.Range(0, 25) : rockType;
+        return randomRock ? (Rock.RockType)UnityEngine.Random.Range(0, (int)Rock.RockType.ROCK_TYPE_COUNT) : rockType;
     }
     //------------------------------------------------------------------------------------
     public virtual void SetRockType(Rock.RockType rtype)
@@ -717,7 +717,7 @@ public class SlingShot : MonoBehaviour {
     //------------------------------------------------------------------------------------
     public virtual void SpawnRock()
     {
-        Rock rockScript = SceneDefs.instance.GetMgr(0).ActivateItem((int)GetRockType()) as Rock;
+        Rock rockScript = SceneDefs.instance.GetMgr(MgrType.ROCK).ActivateItem((int)GetRockType()) as Rock;
         if (rockScript)
             OnNewRock(rockScript);
     }
@@ -901,7 +901,7 @@ public class SlingShot : MonoBehaviour {
                 float timeDelta = maxCoordTime / drawSampleCount;
 
                 int i = 0;
-                Vector3 dummy = Vector3.zero;
+                Vector3 nextPos = Vector3.zero;
 
                 // calibrate the fortress wall
                 if (pNewRockBody)
@@ -950,22 +950,21 @@ public class SlingShot : MonoBehaviour {
                                     // calculate ray
                                     if (SceneDefs.instance.windForce != 0) vel.x += SceneDefs.instance.windForce * deltaTime;
                                     vel.y += Physics.gravity.y * deltaTime;
-                                    Vector2 comp3 = next - current;
-                                    float l3 = comp3.magnitude;
-                                    if (l3 > 0)
+                                    Vector2 step = next - current;
+                                    float stepLength = step.magnitude;
+                                    if (stepLength > 0)
                                     {
                                         // The ray is offset sideways by the rock's radius (less
                                         // rockColRadiusOffset), so the line stops where the rock's
                                         // edge, not its center, would hit the wall.
-                                        Vector3 opo = Vector3.Cross(comp3, new Vector3(0, 0, -1));
-                                        Vector2 sp = current + (Vector2)(opo * radius);
-                                        Debug.DrawLine(current, sp, Color.green);
-                                        ray.origin = sp;
-                                        ray.direction = comp3 / l3;
-                                        if (Fortress.instance.fortressWall.Raycast(ray, out hit, l3))
+                                        Vector3 side = Vector3.Cross(step, new Vector3(0, 0, -1));
+                                        Vector2 rayStart = current + (Vector2)(side * radius);
+                                        Debug.DrawLine(current, rayStart, Color.green);
+                                        ray.origin = rayStart;
+                                        ray.direction = step / stepLength;
+                                        if (Fortress.instance.fortressWall.Raycast(ray, out hit, stepLength))
                                         {
-                                            float toff = hit.distance / vel.magnitude;
-                                            coordtime = coordtime + toff;
+                                            coordtime = coordtime + hit.distance / vel.magnitude;
                                             // On a wall hit the whole preview is shortened. The
                                             // full sample count is spread over the time up to the
                                             // hit, so the line ends at the wall.
@@ -997,14 +996,14 @@ public class SlingShot : MonoBehaviour {
                 for (; i < drawSampleCount; i++)
                 {
                     coordtime += timeDelta;
-                    dummy.x = pos.x + velo.x * timeDelta;
-                    dummy.y = pos.y + velo.y * timeDelta;
-                    dummy.z = 0;
+                    nextPos.x = pos.x + velo.x * timeDelta;
+                    nextPos.y = pos.y + velo.y * timeDelta;
+                    nextPos.z = 0;
                     if (SceneDefs.instance.windForce != 0) velo.x += SceneDefs.instance.windForce * timeDelta;
                     velo.y += Physics.gravity.y * timeDelta;
                     // from current pos
-                    line.SetPosition(i, dummy + drawOffset);
-                    pos = dummy;
+                    line.SetPosition(i, nextPos + drawOffset);
+                    pos = nextPos;
                 }
             }
         }
@@ -1117,7 +1116,7 @@ public class SlingShot : MonoBehaviour {
             if (safetyReloadTimer <= 0)
             {
                safetyReloadTimer = -1;
-               Rock rock = SceneDefs.instance.GetMgr(0).ActivateItem((int)safetyRockType) as Rock;
+               Rock rock = SceneDefs.instance.GetMgr(MgrType.ROCK).ActivateItem((int)safetyRockType) as Rock;
                if (rock != null) rock.StartLoaded();
             }
         }
