@@ -446,7 +446,7 @@ public class Profile
 
     public void SetProperty(int index, int newProp)
     {
-        property[index] = (SecureInt)newProp;
+        property[index] = newProp;
     }
 
     //------------------------------------------------------------
@@ -671,16 +671,16 @@ public class Profile
         }
     }
 
-    public void SetMaxLevel(int level)
+    public void SetMaxLevel(int improvementIndex)
     {
         // Sets the improvement at this index to its last configured level.
-        SetLevel(level, (ConstData.instance.improvement[level].data.Length - 1));
+        SetLevel(improvementIndex, (ConstData.instance.improvement[improvementIndex].data.Length - 1));
     }
 
     public static Boolean AutorepairEnabled()
     {
         int i = (int)SaveData.instance.CurrentProfile().improvement[(int)Improvement.FORTRESS_HP];
-        return i > g_fortressAutoRepairOffset; ;
+        return i > g_fortressAutoRepairOffset;
     }
 
     public static float RepairRate()
@@ -784,10 +784,10 @@ public class Profile
         }
     }
 
-    public void SetMaxProjectileLevel(int level)
+    public void SetMaxProjectileLevel(int projectileIndex)
     {
         // Sets the projectile at this index to its last configured level.
-        SetProjectileLevel(level, (ConstData.instance.projectile[level].data.Length - 1));
+        SetProjectileLevel(projectileIndex, (ConstData.instance.projectile[projectileIndex].data.Length - 1));
     }
 
     //------------------------------------------------------------
@@ -1232,8 +1232,8 @@ public class Profile
                     }
                 }
             }
-            currentLevel = (SecureInt)0;
-            bestScore = (SecureInt)0;
+            currentLevel = 0;
+            bestScore = 0;
         }
 
         public Boolean OnNextLevel()
@@ -1365,8 +1365,8 @@ public static float GetGunnerReloadSpeedFactor() {
 		// The ratio of the combined gunner count and speed levels to the combined table lengths,
 		// clamped to 0..1. Both maxed with 5 entries each gives (4 + 4) / 10 = 0.8, so the result
 		// stays below 1.
-		int overload = profile.improvement[(int)Profile.Improvement.GUNNER_COUNT] + profile.improvement[(int)Profile.Improvement.GUNNER_SPEED];
-		int maxOverload = (ConstData.instance.improvement[(int)Profile.Improvement.GUNNER_COUNT].data.Length + ConstData.instance.improvement[(int)Profile.Improvement.GUNNER_SPEED].data.Length);
+		int overload = profile.improvement[(int)Improvement.GUNNER_COUNT] + profile.improvement[(int)Improvement.GUNNER_SPEED];
+		int maxOverload = (ConstData.instance.improvement[(int)Improvement.GUNNER_COUNT].data.Length + ConstData.instance.improvement[(int)Improvement.GUNNER_SPEED].data.Length);
 		return Mathf.Clamp01( Convert.ToSingle(overload) / Convert.ToSingle(maxOverload));
     }
 
@@ -1730,10 +1730,10 @@ public void ResetProfile()
 				{
 					if (CheckValidBooster(j, disabledBoosters) && CheckValidBoosterSlot(i, (Booster)j))
 					{
-						int valueb = ComputeBoosterValue(j);
-						if (valueb >= selectedValue)
+						int boosterValue = ComputeBoosterValue(j);
+						if (boosterValue >= selectedValue)
 						{
-							selectedValue = valueb;
+							selectedValue = boosterValue;
 							selectedIndex = j;
 						}
 					}

@@ -15,7 +15,7 @@ public class UnityAdsMgr : MonoBehaviour {
 
     // Take a look at these bonuses!
     // Editor lets you changed this
-    public GameObject[] prefab = new GameObject[3];
+    public GameObject[] prefab = new GameObject[(int)RewardType.COUNT];
 
     // Have to run at least this much before we show an ad
     // Rises after each skipped reward video
@@ -217,8 +217,8 @@ public class UnityAdsMgr : MonoBehaviour {
         // in between min_max, lerp the chance of seeing the vid
         float chance = Mathf.Lerp( adChance.x, adChance.y, min_max );
         // random try
-        float i = Random.Range( 0f, 1f );
-        if ( i <= chance ) {
+        float r = Random.Range( 0f, 1f );
+        if ( r <= chance ) {
             // try and reset attempts back to 0 for next vid
             elapsedAssaults = 0;
             return true;
@@ -340,14 +340,14 @@ public class UnityAdsMgr : MonoBehaviour {
         // giving up and reporting revive
         int iters = 10;
 
-        int retry;
+        int bonus;
         do {
             iters--;
             if ( iters < 0 )
                 return (int)RewardType.REVIVE;
-            retry = DoComputeWeightDataIndex( perTypeAdChance );
-        } while ( !ValidBonus( retry ) );
-        return retry;
+            bonus = DoComputeWeightDataIndex( perTypeAdChance );
+        } while ( !ValidBonus( bonus ) );
+        return bonus;
     }
 
     /// <summary>
