@@ -22,11 +22,9 @@ public class BoosterTutorial : HudTutorial
 		
 		Transform boosterTrans = booster.transform;
 		float depthBak = boosterTrans.position.z;
-		float z;
-		Vector3 boosterPos;
 		// Pulls the booster 0.1 in front of the dimming filter so it stays undimmed; its depth is
 		// saved to restore later.
-		boosterTrans.position = boosterPos = new Vector3(boosterTrans.position.x,boosterTrans.position.y,(z = filter.position.z-0.1f));
+		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,filter.position.z-0.1f);
 		
 		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
@@ -62,8 +60,7 @@ public class BoosterTutorial : HudTutorial
 		// the filter is clear.
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
-		float depthRestore;
-		boosterTrans.position = boosterPos = new Vector3(boosterTrans.position.x,boosterTrans.position.y,(depthRestore = depthBak));
+		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,depthBak);
 		if( SaveData.instance.CurrentProfile().AudioEnabled() && !RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null) )
 			GlobalObj.instance.menuPlankData.planksDownPrefab.audio.Play();
 		
@@ -76,9 +73,7 @@ public class BoosterTutorial : HudTutorial
 		yield return null;	//wait one frmae for booster to be scaled down
 		Transform boosterTrans = booster.transform;
 		float depthBak = boosterTrans.position.z;
-		float z;
-		Vector3 boosterPos;
-		boosterTrans.position = boosterPos = new Vector3(boosterTrans.position.x,boosterTrans.position.y,(z = filter.position.z-0.1f));
+		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,filter.position.z-0.1f);
 		
 		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
@@ -108,8 +103,7 @@ public class BoosterTutorial : HudTutorial
 		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", 0f},{"time", 0.33f},{"ignoretimescale", true}});
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
-		float depthRestore;
-		boosterTrans.position = boosterPos = new Vector3(boosterTrans.position.x,boosterTrans.position.y,(depthRestore = depthBak));
+		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,depthBak);
 
 		Destroy(gameObject);
 	}
@@ -133,13 +127,9 @@ public class BoosterTutorial : HudTutorial
 		bonus.localScale = new Vector3(3,3,3);
 		bonus.position = filter.position;
 
-		float z;
-		Vector3 bonusPos;
-		bonus.position = bonusPos = new Vector3(bonus.position.x,bonus.position.y,(z = bonus.position.z-0.1f));
-		float y;
-		Vector3 bonusPosOut;
+		bonus.position = new Vector3(bonus.position.x,bonus.position.y,bonus.position.z-0.1f);
 		// Placed at y -30 below the screen, then springs up to -3.
-		bonus.position = bonusPosOut = new Vector3(bonus.position.x,(y = -30),bonus.position.z);
+		bonus.position = new Vector3(bonus.position.x,-30,bonus.position.z);
 		
 		iTween.MoveTo(bonus.gameObject, new Hashtable{{"y", -3f},{"easeType","spring"},
 			{"time", 0.33f}, {"ignoretimescale", true}});

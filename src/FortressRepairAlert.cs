@@ -110,9 +110,9 @@ public class FortressRepairAlert : ButtonExMgr
 					factor = Mathf.Clamp01(Mathf.InverseLerp(warningMinFactor.GetValue(), warningMaxFactor.GetValue() , factor));
 					
 					// apply size
-					float z = Mathf.Lerp(alertScale.x, alertScale.y, factor);
+					float scale = Mathf.Lerp(alertScale.x, alertScale.y, factor);
 					if(warningTrans){
-						warningTrans.localScale = new Vector3(z, z, z);
+						warningTrans.localScale = new Vector3(scale, scale, scale);
 					}
 					if(warningRender){
 						warningRender.material.SetColor("_Emission", Color.Lerp(alertMinColor , alertMaxColor , factor));
@@ -419,10 +419,10 @@ public class FortressRepairAlert : ButtonExMgr
 			
 			
 			// HighLight current text
-			Transform temp = dialogTrans.Find("Accept");
-			if(temp) ShowHighlight(temp.gameObject, true);
+			Transform acceptTrans = dialogTrans.Find("Accept");
+			if(acceptTrans) ShowHighlight(acceptTrans.gameObject, true);
 			
-			// all done, reset back to original scale
+			// all done, reset back to the saved scale
 			GlobalObj.instance.dialog.transform.localScale = dialogScale;
 		}
 	}

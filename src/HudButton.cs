@@ -20,7 +20,7 @@ public class HudButton : ColObject
 	/// <summary>
 	/// HUD_COUNT has no action, so a button set to it reports the touch as unhandled.
 	/// </summary>
-	public HudType hudType = 0;
+	public HudType hudType = HudType.PAUSE_RESUME;
 	
 	public override void Start()
 	{

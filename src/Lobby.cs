@@ -185,9 +185,9 @@ public class Lobby : MonoBehaviour
 		Profile profile = SaveData.instance.CurrentProfile();
 
 		int[] bslot_arr = null;
-		// Improvement 11 picks the slot layout: 0 gives one centred slot, 1 gives the two outer
+		// The slot count improvement picks the layout: 0 gives one centred slot, 1 gives the two outer
 		// slots, any higher value all three.
-		int Lvl = profile.GetImprovement(11);
+		int Lvl = profile.GetImprovement((int)Profile.Improvement.BOOSTER_SLOT_COUNT);
 		if (Lvl == 0) bslot_arr = g_slot_01;
 		else if (Lvl == 1) bslot_arr = g_slot_02;
 		else bslot_arr = g_slot_03;
@@ -200,7 +200,7 @@ public class Lobby : MonoBehaviour
 			// i is the lobbyElementTrans index of the slot anchor, while b_inst is the compact
 			// slot number used for tags, profile boosters and lobbyButton. With g_slot_02, slot 0
 			// sits on Booster_Slot_01 and slot 1 on Booster_Slot_03.
-			int i = 0 + bslot_arr[b];
+			int i = (int)LobbyElement.BOOSTER_SLOT_01 + bslot_arr[b];
 
 			// Copy prefab
 			GameObject new_slot = (GameObject)GameObject.Instantiate(GlobalObj.instance.boosterSlotPrefab);
@@ -210,7 +210,7 @@ public class Lobby : MonoBehaviour
 
 				boosterSlot[b_inst] = (LobbyBoosterButton)new_slot.GetComponent(typeof(LobbyBoosterButton));
 				if (boosterSlot[b_inst] != null) {
-					boosterSlot[b_inst].Init(lobbyElementTrans[i], (int)profile.selectedBooster[b_inst], 0, buttonMgr, Lobby.lobbyTag[b_inst], BoosterIconAdjust.BoosterPlacement.LOBBY);
+					boosterSlot[b_inst].Init(lobbyElementTrans[i], (int)profile.selectedBooster[b_inst], 0, buttonMgr, lobbyTag[b_inst], BoosterIconAdjust.BoosterPlacement.LOBBY);
 					boosterSlot[b_inst].buttonActive = true;
 
 					// Booster slot buttons take lobbyButton entries 0..2 here, before InitButtons,
@@ -235,10 +235,10 @@ public class Lobby : MonoBehaviour
 	public virtual void InitButtonMgr () {
 		// Kept across Init calls; only looked up or added once.
 		if (buttonMgr == null) {
-			buttonMgr = (LobbyButtonMgr)this.gameObject.GetComponent(typeof(LobbyButtonMgr)) as LobbyButtonMgr;
+			buttonMgr = this.gameObject.GetComponent(typeof(LobbyButtonMgr)) as LobbyButtonMgr;
 
 			if (buttonMgr == null)	// Bad Load
-				buttonMgr = (LobbyButtonMgr)this.gameObject.AddComponent(typeof(LobbyButtonMgr)) as LobbyButtonMgr;
+				buttonMgr = this.gameObject.AddComponent(typeof(LobbyButtonMgr)) as LobbyButtonMgr;
 			
 			}
 
@@ -454,7 +454,7 @@ public class Lobby : MonoBehaviour
 			// scales restored and spreading is re-enabled.
 			for (int i = 0; i < spreadOut.Length; i++)
 				if (spreadOut[i] && boosterSlotButtonMgr[i] != null) {
-					((FanSpreadButtonMgr)boosterSlotButtonMgr[i]).StartSpreadIn();
+					boosterSlotButtonMgr[i].StartSpreadIn();
 					OnSpreadIn(i);
 				}
 
@@ -623,9 +623,9 @@ public class Lobby : MonoBehaviour
 		}
 
 		// Hide text
-		iTween.Stop(lobbyElementTrans[3].gameObject);
+		iTween.Stop(lobbyElementTrans[(int)LobbyElement.SELECT_BOOSTER].gameObject);
 				
-		iTween.ScaleTo(lobbyElementTrans[3].gameObject, new Hashtable()
+		iTween.ScaleTo(lobbyElementTrans[(int)LobbyElement.SELECT_BOOSTER].gameObject, new Hashtable()
 		{
 			{"x", 0 },
 			{"y", 0 },
@@ -667,13 +667,13 @@ public class Lobby : MonoBehaviour
 		}
 
 		// Show Text
-		iTween.Stop(lobbyElementTrans[3].gameObject);
+		iTween.Stop(lobbyElementTrans[(int)LobbyElement.SELECT_BOOSTER].gameObject);
 				
-		iTween.ScaleTo(lobbyElementTrans[3].gameObject, new Hashtable()
+		iTween.ScaleTo(lobbyElementTrans[(int)LobbyElement.SELECT_BOOSTER].gameObject, new Hashtable()
 		{
-			{"x", lobbyElementScale[3].x },
-			{"y", lobbyElementScale[3].y },
-			{"z", lobbyElementScale[3].z },
+			{"x", lobbyElementScale[(int)LobbyElement.SELECT_BOOSTER].x },
+			{"y", lobbyElementScale[(int)LobbyElement.SELECT_BOOSTER].y },
+			{"z", lobbyElementScale[(int)LobbyElement.SELECT_BOOSTER].z },
 			{"easeType","spring"},
 			{"time", fadeInSpeed}
 		});

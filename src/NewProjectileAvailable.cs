@@ -8,14 +8,14 @@ public class NewProjectileAvailable : HudTutorial
 {		
 	public override void OnTutorial()
     {
-        StartCoroutine(DoTutorial() as IEnumerator);
+        StartCoroutine(DoTutorial());
     }
 	
 	public override IEnumerator DoTutorial()
     {
         Profile profile = SaveData.instance.CurrentProfile();
         // Real-time waits keep the sequence running even when the game's time scale is zero.
-        yield return (StartCoroutine(Util.WaitForRealTime(0.5f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.5f));
         if (GlobalObj.instance.menuPlankData != null)
         {
             GlobalObj.instance.menuPlankData.ScrollOutTitle();
@@ -29,24 +29,24 @@ public class NewProjectileAvailable : HudTutorial
         fadeInArgs.Add("time", 0.33f);
         fadeInArgs.Add("ignoretimescale", true);
         iTween.ColorTo(filter.gameObject, fadeInArgs);
-        yield return (StartCoroutine(Util.WaitForRealTime(0.33f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.33f));
         // Start Tutorial
         InitPrincess();
         PrincessIdle();
-        yield return (StartCoroutine(Util.WaitForRealTime(0.4f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.4f));
         PrincessTalk();
         // The full four-line dialogue plays only the first time; the flag is saved before the text
         // so it is not replayed on later visits.
         if (!profile.GetTutorial(Profile.Tutorial.NEW_PROJECTILE))
         {
             SaveData.instance.CurrentProfile().OnTutorial(Profile.Tutorial.NEW_PROJECTILE, true);
-            yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_01"))) as Coroutine);
+            yield return StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_01")));
             PrincessTalk();
-            yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_02"))) as Coroutine);
+            yield return StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_02")));
             PrincessTalk();
-            yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_03"))) as Coroutine);
+            yield return StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_03")));
             PrincessTalk();
-            yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_04"))) as Coroutine);
+            yield return StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_04")));
             ShowOkButton();
         }
         else
@@ -54,9 +54,9 @@ public class NewProjectileAvailable : HudTutorial
         	// On repeat visits the OK button is shown first, so the single line can be dismissed
         	// without waiting for it to finish.
         	ShowOkButton();
-        	yield return (StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_01"))) as Coroutine);
+        	yield return StartCoroutine(ShowText(LocMgr.GetText("#NEW_PROJECTILE_TUT_01")));
         }
-        yield return (StartCoroutine(WaitForOkButton()) as Coroutine);
+        yield return StartCoroutine(WaitForOkButton());
         HideText();
         HideOkButton();
         Hashtable moveOutArgs = new Hashtable();
@@ -76,11 +76,11 @@ public class NewProjectileAvailable : HudTutorial
         fadeOutArgs.Add("time", 0.33f);
         fadeOutArgs.Add("ignoretimescale", true);
         iTween.ColorTo(filter.gameObject, fadeOutArgs);
-        yield return (StartCoroutine(Util.WaitForRealTime(0.33f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.33f));
         GlobalObj.instance.DropDownShow(MenuPlankData.MenuPlankMode.PLANK_WINNER);
         GlobalObj.instance.dropDown.animation.Play("ShowMenu");
         GlobalObj.instance.dropDown.animation["ShowMenu"].speed = 1.0f;
-        yield return (StartCoroutine(Util.WaitForRealTime(0.5f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.5f));
         // Runs only after the drop-down menu has had 0.5 s to start showing; the object is
         // destroyed last so the coroutine is not cut off early.
         GlobalObj.instance.OnLevelEndProceedToNextOne();

@@ -72,20 +72,20 @@ public class OptInTutorial : HudTutorial
         princessAnim.Play("Talk");
         PrincessTalk();
         StartCoroutine(ShowText(LocMgr.GetText("#AD_OPT_IN")));
-        yield return (StartCoroutine(Util.WaitForRealTime(0.1f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.1f));
         // Buttons appear 0.1 s and 0.05 s apart for a staggered entrance while the text is still
         // showing.
         StartCoroutine(ShowButton(okButton));
-        yield return (StartCoroutine(Util.WaitForRealTime(0.05f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.05f));
         StartCoroutine(ShowButton(noButton));
         // Polls once per frame until OnShowVideo or OnSkipVideo replaces the sentinel.
         while (optInResult == AdOptInResult.AD_OPT_IN_COUNT)
         {
-        	yield return (null as Coroutine);
+        	yield return null;
         }
         HideText();
         StartCoroutine(HideButton(okButton));
-        yield return (StartCoroutine(Util.WaitForRealTime(0.05f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.05f));
         StartCoroutine(HideButton(noButton));
         Hashtable moveOutArgs = new Hashtable();
         moveOutArgs.Add("x", (princessInitPos.x + 16.0f));
@@ -100,7 +100,7 @@ public class OptInTutorial : HudTutorial
         fadeOutArgs.Add("a", 0.0f);
         fadeOutArgs.Add("time", 0.33f);
         iTween.ColorTo(filter.gameObject, fadeOutArgs);
-        yield return (StartCoroutine(Util.WaitForRealTime(0.33f)) as Coroutine);
+        yield return StartCoroutine(Util.WaitForRealTime(0.33f));
         GlobalObj.instance.DisableBackButton(false);
         GameObject.Destroy(gameObject);
     }
