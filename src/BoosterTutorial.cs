@@ -1,7 +1,6 @@
 using System.Collections;
 
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class BoosterTutorial : HudTutorial
@@ -16,7 +15,7 @@ public class BoosterTutorial : HudTutorial
 	{
 		// The plank audio is stopped for the tutorial and restarted at the end only if audio is
 		// enabled.
-		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
+		if(GlobalObj.instance.menuPlankData != null)
 			GlobalObj.instance.menuPlankData.planksDownPrefab.audio.Stop();
 		yield return StartCoroutine(Util.WaitForRealTime(0.5f));		//let booster go away from current loaded level, so player can see it
 		
@@ -26,7 +25,7 @@ public class BoosterTutorial : HudTutorial
 		// saved to restore later.
 		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,filter.position.z-0.1f);
 		
-		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
+		if(GlobalObj.instance.menuPlankData != null)
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		// Enables the filter collider so touches behind the overlay are blocked while it shows.
 		if(filterCol) filterCol.enabled = true;
@@ -61,7 +60,7 @@ public class BoosterTutorial : HudTutorial
 		yield return StartCoroutine(Util.WaitForRealTime(0.33f));
 		
 		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,depthBak);
-		if( SaveData.instance.CurrentProfile().AudioEnabled() && !RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null) )
+		if( SaveData.instance.CurrentProfile().AudioEnabled() && GlobalObj.instance.menuPlankData != null )
 			GlobalObj.instance.menuPlankData.planksDownPrefab.audio.Play();
 		
 		Destroy(gameObject);
@@ -75,7 +74,7 @@ public class BoosterTutorial : HudTutorial
 		float depthBak = boosterTrans.position.z;
 		boosterTrans.position = new Vector3(boosterTrans.position.x,boosterTrans.position.y,filter.position.z-0.1f);
 		
-		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
+		if(GlobalObj.instance.menuPlankData != null)
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		if(filterCol) filterCol.enabled = true;
 		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f},{"ignoretimescale", true}});
@@ -136,7 +135,7 @@ public class BoosterTutorial : HudTutorial
 		
 		ShowOkButton();
 		
-		if(!RuntimeServices.EqualityOperator(GlobalObj.instance.menuPlankData, null))
+		if(GlobalObj.instance.menuPlankData != null)
 			GlobalObj.instance.menuPlankData.ScrollOutTitle();
 		if(filterCol) filterCol.enabled = true;
 		iTween.ColorTo(filter.gameObject, new Hashtable{{"a", filterInitAlpha},{"time", 0.33f},{"ignoretimescale", true}});

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -804,7 +803,7 @@ public partial class GlobalObj : MonoBehaviour
 			UpsightMgr.SendContentRequest("game_launch", false);
 			FlurryAgent.Instance.StartSession(GlobalObj.FLURRY_API);
 			bool musicPlaying = UtilPlugin.IsMusicPlaying();
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\nMusic playing: ", musicPlaying), "\n"));
+			Debug.Log("\nMusic playing: " + musicPlaying + "\n");
 			// Music state is reconciled on resume only when the background-player flag changed
 			// while paused. The flag is then updated so the change is handled once.
 			if (this.bgMusicPlaying != musicPlaying)
@@ -899,7 +898,7 @@ public partial class GlobalObj : MonoBehaviour
 			ConstData.InGameTheme theme = ConstData.instance.endlessAssaultData[this.endlessAssaultDay % ConstData.instance.endlessAssaultData.Length].theme;
 			if (theme == ConstData.InGameTheme.RANDOM)
 			{
-				theme = (ConstData.InGameTheme)(this.endlessAssaultDay % UnityBuiltins.parseInt(6));
+				theme = (ConstData.InGameTheme)(this.endlessAssaultDay % 6);
 			}
 			result = theme;
 		}
@@ -909,7 +908,7 @@ public partial class GlobalObj : MonoBehaviour
 			ConstData.InGameTheme theme = ConstData.instance.challengeData[this.currentChallenge].theme;
 			if (theme == ConstData.InGameTheme.RANDOM)
 			{
-				theme = (ConstData.InGameTheme)(this.currentChallenge % UnityBuiltins.parseInt(6));
+				theme = (ConstData.InGameTheme)(this.currentChallenge % 6);
 			}
 			result = theme;
 		}
@@ -918,7 +917,7 @@ public partial class GlobalObj : MonoBehaviour
 			ConstData.InGameTheme theme = ConstData.instance.GetAssaultData(this.currentStageIndex, this.currentLevelIndex).theme;
 			if (theme == ConstData.InGameTheme.RANDOM)
 			{
-				theme = (ConstData.InGameTheme)(ConstData.instance.StageAssault2AbsoluteIndex(this.currentStageIndex, this.currentLevelIndex) % UnityBuiltins.parseInt(6));
+				theme = (ConstData.InGameTheme)(ConstData.instance.StageAssault2AbsoluteIndex(this.currentStageIndex, this.currentLevelIndex) % 6);
 			}
 			result = theme;
 		}
@@ -1010,17 +1009,17 @@ public partial class GlobalObj : MonoBehaviour
 	{
 		// Event names are 1-based. For example, day 0 gives "endless_assault_1" and stage 0 level
 		// 2 gives "stage_1_level_3".
-		return RuntimeServices.op_Addition("endless_assault_", (this.endlessAssaultDay + 1).ToString());
+		return "endless_assault_" + (this.endlessAssaultDay + 1).ToString();
 	}
 
 	public virtual string EventChallengeName()
 	{
-		return RuntimeServices.op_Addition("challenge_", (this.currentChallenge + 1).ToString());
+		return "challenge_" + (this.currentChallenge + 1).ToString();
 	}
 
 	public virtual string EventStageName()
 	{
-		return RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("stage_", (this.currentStageIndex + 1).ToString()), "_level_"), (this.currentLevelIndex + 1).ToString());
+		return "stage_" + (this.currentStageIndex + 1).ToString() + "_level_" + (this.currentLevelIndex + 1).ToString();
 	}
 
 	public virtual string EventName()

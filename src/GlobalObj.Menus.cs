@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using Boo.Lang;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -34,12 +33,12 @@ public partial class GlobalObj : MonoBehaviour
                 break;
             case 3:
                 OnSave();
-                if (!RuntimeServices.EqualityOperator(SaveData.instance, null))
+                if (SaveData.instance != null)
                     SaveData.instance.ShowAchievementUI();
                 break;
             case 4:
                 OnSave();
-                if (!RuntimeServices.EqualityOperator(SaveData.instance, null))
+                if (SaveData.instance != null)
                     SaveData.instance.ShowLeaderboardsUI();
                 break;
             case 5:
@@ -155,7 +154,7 @@ public partial class GlobalObj : MonoBehaviour
                     {
                         // customButtonData is indexed in parallel with buttonNames, so it must be
                         // at least as long; empty slots get a new entry here.
-                        if (RuntimeServices.EqualityOperator(customButtonData[nameIndex], null))
+                        if (customButtonData[nameIndex] == null)
                             customButtonData[nameIndex] =
                                 new DropDownButtonData();
                         customButtonData[nameIndex].obj = obj;
@@ -266,7 +265,7 @@ public partial class GlobalObj : MonoBehaviour
     /// </summary>
     public virtual int UpdateButtonState(float deltaTime, GlobalButtonData customButtonData, int layer)
     {
-        if (RuntimeServices.op_Equality((Array)customButtonData.buttonData, null))
+        if (customButtonData.buttonData == null)
             return -1;
         int num;
         num = 0;
@@ -278,7 +277,7 @@ public partial class GlobalObj : MonoBehaviour
         while (num < customButtonData.buttonData.Length)
         {
             // Null slots are skipped, so buttonData may contain gaps.
-            if (RuntimeServices.EqualityOperator(customButtonData.buttonData[num], null))
+            if (customButtonData.buttonData[num] == null)
             {
                 num++;
                 continue;
@@ -380,7 +379,7 @@ public partial class GlobalObj : MonoBehaviour
                     for (num = 0; num < inGamePauseTrans.Length; num++)
                         if (inGamePauseTrans[num] != null)
                         {
-                            visible = num == UnityBuiltins.parseInt(1);
+                            visible = num == 1;
                             inGamePauseTrans[num].renderer.enabled = visible;
                         }
             }
@@ -397,7 +396,7 @@ public partial class GlobalObj : MonoBehaviour
                     for (num = 0; num < inGamePauseTrans.Length; num++)
                         if (inGamePauseTrans[num] != null)
                         {
-                            visible = num == UnityBuiltins.parseInt(0);
+                            visible = num == 0;
                             inGamePauseTrans[num].renderer.enabled = visible;
                         }
             }

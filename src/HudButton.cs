@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Starts hidden; touching it tints its shared material and runs the action picked by hudType.
