@@ -1,10 +1,13 @@
+using Boo.Lang;
+using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 public partial class SpringScene : TutorialScene
 {
-	internal sealed partial class SilverCarrierWave : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
+	internal sealed partial class SilverCarrierWave : GenericGenerator<YieldInstruction>
 	{
-		internal sealed partial class SilverCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class SilverCarrierWaveEnumerator : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
 		{
 			/// <summary>
 			/// Boo generator state machine. Each Yield(n, x) hands x to Unity and resumes at case
@@ -31,13 +34,13 @@ public partial class SpringScene : TutorialScene
 				case 2:
 					// Yielding a Coroutine resumes only when it finishes, so the carriers leave
 					// one after another and the second delay counts from the end of the first.
-					return Yield(3, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
+					return Yield(3, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 3:
-					return Yield(4, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
+					return Yield(4, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 4:
 					// This leaves g_WaitForPickTime plus 2 s for the rewards to be picked up
 					// before the next stage.
-					return Yield(5, new UnityEngine.WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
+					return Yield(5, new WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
 				case 5:
 					waveDuration = 20f;
 					VikingSpawnPoint.instance.SpawnPrefab(3);
@@ -54,11 +57,11 @@ public partial class SpringScene : TutorialScene
 					scene.SetProgressBarTime(waveDuration, 0.7f);
 					return Yield(6, scene.StartCoroutine(SceneDefs.instance.WaitForThreatLEqual(waveDuration, 0f)));
 				case 6:
-					return Yield(7, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
+					return Yield(7, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(0.5f, 1.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 7:
-					return Yield(8, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
+					return Yield(8, scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(1.5f, 2.5f), new Box.Reward[1] { Box.Reward.SILVER_COIN }, scene.ComputeBoxCarrierSpeedMult())));
 				case 8:
-					return Yield(9, new UnityEngine.WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
+					return Yield(9, new WaitForSeconds(SceneDefs.g_WaitForPickTime + 2f));
 				case 9:
 					// Camouflage is set up only for the last stage.
 					scene.InitCamouflage(1, SpringScene.springCamouflage);
@@ -87,7 +90,7 @@ public partial class SpringScene : TutorialScene
 	/// its first step.
 	/// </summary>
 	[System.Serializable]
-	internal sealed class GoldRushWave : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class GoldRushWave : GenericGenerator<WaitForSeconds>
 	{
 		internal SpringScene scene;
 
@@ -96,13 +99,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
 			return new GoldRushWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class GoldRushWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class GoldRushWaveEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal float waveDuration;
 
@@ -138,7 +141,7 @@ public partial class SpringScene : TutorialScene
 					scene.SetProgressBarTime(waveDuration, 1f);
 					// The assault turns to FINAL_WAVE after 10 s, while the 75 s of spawns keep
 					// running.
-					return Yield(2, new UnityEngine.WaitForSeconds(10f));
+					return Yield(2, new WaitForSeconds(10f));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
@@ -151,7 +154,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class WindGuardWave : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class WindGuardWave : GenericGenerator<WaitForSeconds>
 	{
 		internal SpringScene scene;
 
@@ -160,13 +163,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
 			return new WindGuardWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class WindGuardWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class WindGuardWaveEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int windImprovementLevel;
 
@@ -191,7 +194,7 @@ public partial class SpringScene : TutorialScene
 					scene.DefRockSetup(false);
 					// The int overload of Random.Range excludes its upper bound, so this carrier
 					// leaves after a whole number of seconds from 20 to 39.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(20, 40), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(20, 40), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					// The level is truncated to int. 0 gives a hurricane from the fortress, 1 a
 					// strong wind, and any other value, negative ones included, a soft breeze.
 					windImprovementLevel = (int)SaveData.instance.CurrentProfile().improvement[(int)Profile.Improvement.SLINGSHOT_RANGE_MULT];
@@ -223,7 +226,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(8, 6, waveDuration * 0.75f, 1f, false)
 					});
 					scene.SetProgressBarTime(waveDuration + 3f, 1f);
-					return Yield(2, new UnityEngine.WaitForSeconds(10f));
+					return Yield(2, new WaitForSeconds(10f));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
@@ -236,7 +239,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class WindSequenceWave : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
+	internal sealed class WindSequenceWave : GenericGenerator<Coroutine>
 	{
 		internal SpringScene scene;
 
@@ -245,13 +248,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.Coroutine> GetEnumerator()
+		public override IEnumerator<Coroutine> GetEnumerator()
 		{
 			return new WindSequenceWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class WindSequenceWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
+		internal sealed class WindSequenceWaveEnumerator : GenericGeneratorEnumerator<Coroutine>, IEnumerator
 		{
 			internal float waveDuration;
 
@@ -308,7 +311,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class BerserkerArrowWave : Boo.Lang.GenericGenerator<UnityEngine.Coroutine>
+	internal sealed class BerserkerArrowWave : GenericGenerator<Coroutine>
 	{
 		internal SpringScene scene;
 
@@ -317,13 +320,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.Coroutine> GetEnumerator()
+		public override IEnumerator<Coroutine> GetEnumerator()
 		{
 			return new BerserkerArrowWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class BerserkerArrowWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.Coroutine>, System.Collections.IEnumerator
+		internal sealed class BerserkerArrowWaveEnumerator : GenericGeneratorEnumerator<Coroutine>, IEnumerator
 		{
 			internal float waveDuration;
 
@@ -345,7 +348,7 @@ public partial class SpringScene : TutorialScene
 					scene.SetWindType(WindType.SOFT_BREEZE, 2f);
 					waveDuration = 60f;
 					// This gives a random start between 45 and 50 s.
-					carrierDelay = UnityEngine.Random.Range(45f, 50f);
+					carrierDelay = Random.Range(45f, 50f);
 					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay, new Box.Reward[1] { Box.Reward.BERSERKER_ARROW }, scene.ComputeBoxCarrierSpeedMult()));
 					// The gold carrier follows the berserker-arrow carrier by 0.66 s.
 					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(carrierDelay + 0.66f, new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
@@ -375,7 +378,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class CatapultObstacleWave : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class CatapultObstacleWave : GenericGenerator<WaitForSeconds>
 	{
 		internal SpringScene scene;
 
@@ -384,13 +387,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
 			return new CatapultObstacleWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class CatapultObstacleWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class CatapultObstacleWaveEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
 			internal int windImprovementLevel;
 
@@ -451,14 +454,14 @@ public partial class SpringScene : TutorialScene
 						new WindData(backWind, 99999f, 99999f)
 					}, ListChangeMode.SEQUENCE);
 					// Both bounds are 3, so the first carrier always leaves after exactly 3 s.
-					firstDelay = UnityEngine.Random.Range(3f, 3f);
+					firstDelay = Random.Range(3f, 3f);
 					// This lands just after the extra group that starts at 45 s.
-					secondDelay = UnityEngine.Random.Range(47f, 48f);
+					secondDelay = Random.Range(47f, 48f);
 					warriorBoxDelay = 0f;
 					coinBoxDelay = 0f;
 					// A coin flip decides which carrier comes at 3 s and which at 47–48 s. Each
 					// reward box is spawned exactly once either way.
-					if (UnityEngine.Random.Range(0f, 1f) <= 0.5f)
+					if (Random.Range(0f, 1f) <= 0.5f)
 					{
 						coinBoxDelay = firstDelay;
 						warriorBoxDelay = secondDelay;
@@ -492,7 +495,7 @@ public partial class SpringScene : TutorialScene
 						new VikingSpawnPoint.PrefabSetupData(9, 4, waveDuration, 1f, false)
 					});
 					scene.SetProgressBarTime(waveDuration, 1f);
-					return Yield(2, new UnityEngine.WaitForSeconds(10f));
+					return Yield(2, new WaitForSeconds(10f));
 				case 2:
 					scene.assaultState = AssaultState.FINAL_WAVE;
 					YieldDefault(1);
@@ -505,7 +508,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class TrenchSiegeWave : Boo.Lang.GenericGenerator<UnityEngine.WaitForSeconds>
+	internal sealed class TrenchSiegeWave : GenericGenerator<WaitForSeconds>
 	{
 		internal SpringScene scene;
 
@@ -514,15 +517,15 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.WaitForSeconds> GetEnumerator()
+		public override IEnumerator<WaitForSeconds> GetEnumerator()
 		{
 			return new TrenchSiegeWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class TrenchSiegeWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.WaitForSeconds>, System.Collections.IEnumerator
+		internal sealed class TrenchSiegeWaveEnumerator : GenericGeneratorEnumerator<WaitForSeconds>, IEnumerator
 		{
-			internal UnityEngine.GameObject siegeObject;
+			internal GameObject siegeObject;
 
 			internal SiegeMgr siegeManager;
 
@@ -542,7 +545,7 @@ public partial class SpringScene : TutorialScene
 				default:
 					scene.DefRockSetup(false);
 					// Find looks the object up by this exact name.
-					siegeObject = UnityEngine.GameObject.Find("Trench_SiegeMgr");
+					siegeObject = GameObject.Find("Trench_SiegeMgr");
 					siegeManager = siegeObject.GetComponent(typeof(SiegeMgr)) as SiegeMgr;
 					scene.SetWindDataList(new WindData[2]
 					{
@@ -550,7 +553,7 @@ public partial class SpringScene : TutorialScene
 						new WindData(WindType.FROM_FORTRESS_SOFT, 4f, 6f)
 					}, ListChangeMode.RANDOM_FROM_LIST);
 					// This carrier leaves between 18 and 22 s.
-					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(UnityEngine.Random.Range(18f, 22f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
+					scene.StartCoroutine(VikingSpawnPoint.instance.WaitAndSpawnBoxCarrier(Random.Range(18f, 22f), new Box.Reward[1] { Box.Reward.GOLD_COIN }, scene.ComputeBoxCarrierSpeedMult()));
 					waveDuration = 60f;
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[3]
 					{
@@ -560,7 +563,7 @@ public partial class SpringScene : TutorialScene
 					});
 					scene.SetProgressBarTime(waveDuration, 1f);
 					// The first group runs for 15 s before the reinforcements below are added.
-					return Yield(2, new UnityEngine.WaitForSeconds(15f));
+					return Yield(2, new WaitForSeconds(15f));
 				case 2:
 					// These reinforcements are spread over 10 s, starting 15 s into the wave.
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[2]
@@ -570,7 +573,7 @@ public partial class SpringScene : TutorialScene
 					});
 					// This wait is 60 - 5 = 55 s. With the earlier 15 s, the retreat comes 70 s
 					// after the wave starts, 10 s after the 60 s progress bar ends.
-					return Yield(3, new UnityEngine.WaitForSeconds(waveDuration - 5f));
+					return Yield(3, new WaitForSeconds(waveDuration - 5f));
 				case 3:
 					// A Unity object tests false when it is null or has been destroyed, so Retreat
 					// is called only on a live SiegeMgr.
@@ -589,7 +592,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed class VehicleAssaultWave : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
+	internal sealed class VehicleAssaultWave : GenericGenerator<YieldInstruction>
 	{
 		internal SpringScene scene;
 
@@ -598,13 +601,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
+		public override IEnumerator<YieldInstruction> GetEnumerator()
 		{
 			return new VehicleAssaultWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed class VehicleAssaultWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
+		internal sealed class VehicleAssaultWaveEnumerator : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
 		{
 			internal int counter;
 
@@ -631,7 +634,7 @@ public partial class SpringScene : TutorialScene
 					waveDuration = 20f;
 					VikingSpawnPoint.instance.SpawnVehicle(12);
 					// The vehicle gets a 5 s head start before the foot groups.
-					return Yield(2, new UnityEngine.WaitForSeconds(5f));
+					return Yield(2, new WaitForSeconds(5f));
 				case 2:
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[4]
 					{
@@ -651,7 +654,7 @@ public partial class SpringScene : TutorialScene
 					delay = 10f;
 					// The second batch below waits 10 s and spreads over 20 - 10 = 10 s, so it
 					// ends together with the batch started above.
-					return Yield(4, new UnityEngine.WaitForSeconds(delay));
+					return Yield(4, new WaitForSeconds(delay));
 				case 4:
 					VikingSpawnPoint.instance.SetupPrefabsEx(new VikingSpawnPoint.PrefabSetupData[2]
 					{
@@ -672,7 +675,7 @@ public partial class SpringScene : TutorialScene
 					scene.SetProgressBarTime(waveDuration, 1f);
 					// The next wave is spawned after 20 * 0.85 = 17 s, before this stage's 20 s of
 					// spawns are over.
-					return Yield(6, new UnityEngine.WaitForSeconds(waveDuration * 0.85f));
+					return Yield(6, new WaitForSeconds(waveDuration * 0.85f));
 				case 6:
 					finalWave = scene.SpawnNextWave();
 					scene.assaultState = AssaultState.FINAL_WAVE;
@@ -686,7 +689,7 @@ public partial class SpringScene : TutorialScene
 	}
 
 	[System.Serializable]
-	internal sealed partial class WindCarrierWave : Boo.Lang.GenericGenerator<UnityEngine.YieldInstruction>
+	internal sealed partial class WindCarrierWave : GenericGenerator<YieldInstruction>
 	{
 		internal SpringScene scene;
 
@@ -695,13 +698,13 @@ public partial class SpringScene : TutorialScene
 			scene = self_;
 		}
 
-		public override IEnumerator<UnityEngine.YieldInstruction> GetEnumerator()
+		public override IEnumerator<YieldInstruction> GetEnumerator()
 		{
 			return new WindCarrierWaveEnumerator(scene);
 		}
 
 		[System.Serializable]
-		internal sealed partial class WindCarrierWaveEnumerator : Boo.Lang.GenericGeneratorEnumerator<UnityEngine.YieldInstruction>, System.Collections.IEnumerator
+		internal sealed partial class WindCarrierWaveEnumerator : GenericGeneratorEnumerator<YieldInstruction>, IEnumerator
 		{
 			internal float waveDuration;
 
