@@ -97,7 +97,7 @@ public enum LobbyState
 	OUT
 }
 
-// Indexes SceneDefs.managers; SlingShot asks for the rock manager as GetMgr(0).
+// Indexes SceneDefs.managers; SlingShot asks for the rock manager as GetMgr(MgrType.ROCK).
 [System.Serializable]
 public enum MgrType
 {

@@ -121,7 +121,7 @@ public class SlingShotTests
 		viking.speed = 0f;
 		foreach (Rock.RockType type in new[] { Rock.RockType.EGG, Rock.RockType.STANDARD_ROCK, Rock.RockType.STANDARD_ROCK })
 		{
-			Rock rock = (Rock)SceneDefs.instance.GetMgr(0).ActivateItem((int)type);
+			Rock rock = (Rock)SceneDefs.instance.GetMgr(MgrType.ROCK).ActivateItem((int)type);
 			rock.transform.position = new Vector3(6f, 6f, 0f);
 			rock.Launch(new Vector3(-1f, 0f, 0f));
 			Engine.Run(2f);
